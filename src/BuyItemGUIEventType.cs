@@ -1,0 +1,9 @@
+/// <summary>
+/// Values are implicit from 0; inserting a member renumbers the later ones.
+/// </summary>
+public enum BuyItemGUIEventType
+{
+    OnBuyButtonClicked,
+    OnBuyButtonIAPClicked,
+    OnCancelButtonClicked
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Values are implicit from 0; inserting a member renumbers the later ones.
+/// </summary>
+public enum BuyableItemEventType
+{
+    ShowItem,
+    ItemPurchased,
+    PutBackItem,
+    ResetItem
+}

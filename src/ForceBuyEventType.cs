@@ -1,0 +1,9 @@
+/// <summary>
+/// Values are implicit from 0; appending keeps the existing numbers.
+/// </summary>
+public enum ForceBuyEventType
+{
+    Begin,
+    BuyItem,
+    End
+}

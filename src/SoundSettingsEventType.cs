@@ -1,0 +1,12 @@
+/// <summary>
+/// Values are implicit from 0; inserting a member renumbers the later ones.
+/// </summary>
+public enum SoundSettingsEventType
+{
+    SavePersistantSettings,
+    LoadPersistantSettings,
+    MuteMusic,
+    UnmuteMusic,
+    MuteSounds,
+    UnmuteSounds
+}
