@@ -143,7 +143,7 @@ public class AdditionalRodBend : MonoBehaviour {
     {
         var startTime = Time.time;
         var progress = 0f;
-        while (EvbeDex.Interpolation.ProgressOverTime(startTime, time, ref progress))
+        while (RGCommon.Interpolation.ProgressOverTime(startTime, time, ref progress))
         {
             // The sine over 0 to pi rises to the full amount halfway through and returns to 0 at
             // the end.
@@ -156,7 +156,7 @@ public class AdditionalRodBend : MonoBehaviour {
     {
         var startTime = Time.time;
         var progress = 0f;
-        while (EvbeDex.Interpolation.ProgressOverTime(startTime, time,ref progress))
+        while (RGCommon.Interpolation.ProgressOverTime(startTime, time,ref progress))
         {
             // A quarter sine wave eases from 0 up to the amount and then stays there until
             // something straightens the rod.
@@ -170,7 +170,7 @@ public class AdditionalRodBend : MonoBehaviour {
         var startTime = Time.time;
         var progress = 0f;
 	    var startBend = fishActivityBend;
-        while (EvbeDex.Interpolation.ProgressOverTime(startTime, time, ref progress))
+        while (RGCommon.Interpolation.ProgressOverTime(startTime, time, ref progress))
         {
             // Since Sin(PI/2) is 1, this is a linear fall from startBend to 0.
             fishActivityBend = startBend * (Mathf.Sin(Mathf.PI / 2) - progress);

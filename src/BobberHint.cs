@@ -2,17 +2,6 @@ using CakewalkIoC.Injection;
 using System.Collections;
 using UnityEngine;
 
-public enum BobberHintType
-{
-	error,
-	idle,
-	lineBreak,
-	noBoat,
-    reelInReminder,
-	tooLate,
-	tooEarly,
-}
-
 public class BobberHint : MonoBehaviour
 {
 	[HideInInspector]

@@ -10,5 +10,7 @@ public enum BobberHintType
     idle,
     reelInReminder,
     castTooLate,
-    castTooEarly
+    castTooEarly,
+    error,
+    noBoat
 }

@@ -1,6 +1,6 @@
 using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 using UnityEngine.UI;
 

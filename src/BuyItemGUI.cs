@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
-using EvbeDex;
+using RGCommon;
 
 public class BuyItemGUI : GazeButton
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using EvbeDex;
+using RGCommon;
 using UnityEngine.UI;
 
 public class BuyPriceTag : MonoBehaviour

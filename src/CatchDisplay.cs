@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Protocol.Server;
 using CakewalkIoC.Signal;
 using UnityEngine.UI;
 using CakewalkIoC.Injection;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Protocol.Server;
 using CakewalkIoC.Injection;
 
 /// <summary>

@@ -1,4 +1,4 @@
-using EvbeDex;
+using RGCommon;
 using CakewalkIoC.Injection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,8 +37,8 @@ public class CatchDisplayMissionProgress : MonoBehaviour
         // Injection must run first, because the Show methods read QuestManager and localization.
         this.Inject();
 
-        missionCardTop = EvbeDex.Find.ComponentOnChild<CatchDisplayMissionCard>(this, "MissionCardTop");
-        missionCardBottom = EvbeDex.Find.ComponentOnChild<CatchDisplayMissionCard>(this, "MissionCardBottom");
+        missionCardTop = RGCommon.Find.ComponentOnChild<CatchDisplayMissionCard>(this, "MissionCardTop");
+        missionCardBottom = RGCommon.Find.ComponentOnChild<CatchDisplayMissionCard>(this, "MissionCardBottom");
 
         // The object starts inactive, so it stays hidden until ShowProgress activates it.
         Hide();

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EvbeDex;
+using RGCommon;
 
 /// <summary>
 /// Animated dashed line for one location; it appears only when that location is licensed and grows

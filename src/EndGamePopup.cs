@@ -3,7 +3,6 @@ using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
 using UnityEngine;
 using UnityEngine.UI;
-using RelationshipsUtils;
 
 /// <summary>
 /// Stays hidden until the quest enters "FinishedGame". It then plays two chains at once: banner,
@@ -107,7 +106,7 @@ public class EndGamePopup : MonoBehaviour
     {
         // Disabled first so further gazes during the 0.5 s shrink cannot dispatch
         // ClickNotification again.
-        EvbeDex.Find.ComponentOnGameObject<EndGamePopupButton>(OkButton).Selectable = false;
+        RGCommon.Find.ComponentOnGameObject<EndGamePopupButton>(OkButton).Selectable = false;
 
         LeanTween.scale(gameObject, new Vector3(0.1f, 0.1f, 0.1f), 0.5f).setEase(LeanTweenType.easeInSine).setOnComplete(() =>
         {
@@ -163,7 +162,7 @@ public class EndGamePopup : MonoBehaviour
 
         // Selectable only after the 1.5 s grow, which starts after the 1 s background scale, so
         // about 2.5 s after Show.
-        LeanTween.scale(OkButton.gameObject, new Vector3(1, 1, 1), 1.5f).setEase(LeanTweenType.easeOutSine).setOnComplete(() => EvbeDex.Find.ComponentOnGameObject<EndGamePopupButton>(OkButton).Selectable = true);
+        LeanTween.scale(OkButton.gameObject, new Vector3(1, 1, 1), 1.5f).setEase(LeanTweenType.easeOutSine).setOnComplete(() => RGCommon.Find.ComponentOnGameObject<EndGamePopupButton>(OkButton).Selectable = true);
     }
 
     private void AnimateBanner()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JalneVex;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Norvevex;
 
 /// <summary>
 /// Shows one fish model under this transform and optionally sways it around Y between 0 and

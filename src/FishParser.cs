@@ -1,5 +1,5 @@
 using UnityEngine;
-using EvbeDex;
+using RGCommon;
 using System.Collections.Generic;
 using System;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 public class FishRegistry : MonoBehaviour{
 	private const string filePath = "Fish/Fish";

@@ -11,5 +11,9 @@ public enum FishingRodEventType
     StopReelIn,
     StopCasting,
     HideRod,
-    VisibleRod
+    VisibleRod,
+    ChangeCasting,
+    HookedFish,
+    EscapedFish,
+    StartBreakAnimation
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
-using EvbeDex;
+using RGCommon;
 
 /// <summary>
 /// Drives a scripted purchase. When the quest enters startStateId, it starts a dialog. Once the

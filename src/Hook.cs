@@ -36,8 +36,8 @@ public class Hook : MonoBehaviour
 	private void Awake()
 	{
 		this.Inject();
-		hookRigidbody = EvbeDex.Find.ComponentOnGameObject<Rigidbody>(this);
-		hookJoint = EvbeDex.Find.ComponentOnGameObject<SpringJoint>(this);
+		hookRigidbody = RGCommon.Find.ComponentOnGameObject<Rigidbody>(this);
+		hookJoint = RGCommon.Find.ComponentOnGameObject<SpringJoint>(this);
 	}
 
 	void Start()
@@ -63,7 +63,7 @@ public class Hook : MonoBehaviour
 
 	public void AttachToBobber()
 	{
-		hookJoint.connectedBody = EvbeDex.Find.ComponentOnGameObject<Rigidbody>(bobber);
+		hookJoint.connectedBody = RGCommon.Find.ComponentOnGameObject<Rigidbody>(bobber);
 		// The hook is placed 0.15 units below the bobber before its physics is turned on again.
 		transform.position = bobber.transform.position - new Vector3(0, 0.15f, 0);
 		hookRigidbody.isKinematic = false;

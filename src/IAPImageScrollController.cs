@@ -1,6 +1,6 @@
 using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -85,7 +85,7 @@ public class IAPImageScrollController : MonoBehaviour
 			scrollrect = scrollbar.transform.parent.GetComponent<ScrollRect>();
 
 		if (contentParent == null)
-			contentParent = EvbeDex.Find.ChildByName(this, "Viewport/Content").GetComponent<RectTransform>();
+			contentParent = RGCommon.Find.ChildByName(this, "Viewport/Content").GetComponent<RectTransform>();
 
 		// One step fewer than the content has images: 4 images give 3 steps, at positions 0, 1/3,
 		// 2/3 and 1. The minimum is 1, so the divisions below never divide by zero.

@@ -1,4 +1,3 @@
-using Cakewalk;
 using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using CakewalkIoC.Injection;
-using RealityFishing;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -29,8 +28,8 @@ public class InventoryEquipButton : GazeButton {
 		// Dependency injection
 		this.Inject();
 
-		backGroundImage = EvbeDex.Find.ComponentOnGameObject<Image>(this);
-		buttonText = EvbeDex.Find.ComponentInChildren<Text>(this);
+		backGroundImage = RGCommon.Find.ComponentOnGameObject<Image>(this);
+		buttonText = RGCommon.Find.ComponentInChildren<Text>(this);
 		inventoryGUI = GetComponentInParent<InventoryGUI>();
 
 		// Starts in the equipped state, which cannot be selected until a bait with stock is

@@ -1,7 +1,6 @@
 using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
-using RealityFishing;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

@@ -1,6 +1,5 @@
 using CakewalkIoC.Injection;
-using RealityFishing;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 using UnityEngine.UI;
 

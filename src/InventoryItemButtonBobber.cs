@@ -1,6 +1,4 @@
-using Explorers;
-using FishODex;
-using RealityFishing;
+using static FishODex;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
-using FishODex;
-using RealityFishing;
+using static FishODex;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
-using Explorers;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 
 [RequireComponent(typeof(InventoryItemButtonBait))]

@@ -61,7 +61,7 @@ public class LaunchShopGUIButton : GazeButton {
 	}
 	void OnForceBuyItemNotification (ForceBuyEventType eventType) 
 	{
-		if (eventType == ForceBuyEventType.Start)
+		if (eventType == ForceBuyEventType.Begin)
 		{
 			disabledByForceBuyItem = true;
 		}

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System.Collections;
-using LoadScene;
-using EvbeDex;
+using static LoadScene;
+using RGCommon;
 using System;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
-using EvbeDex.Shared;
 using CakewalkIoC;
 using CakewalkIoC.Injection;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using EvbeDex;
+using RGCommon;
 
 
 public class MapLabelButton : MonoBehaviour, ILocationEnabled, ILocationMenuItem {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EvbeDex;
+using RGCommon;
 
 public class MapPin : MonoBehaviour, ILocationEnabled {
 

@@ -1,5 +1,5 @@
 using CakewalkIoC.Injection;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
-using Explorers.View;
 using UnityEngine;
 using UnityEngine.UI;
-using EvbeDex;
+using RGCommon;
 
 public class MissionPartUI : MonoBehaviour
 {

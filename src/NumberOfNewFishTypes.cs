@@ -1,6 +1,5 @@
 using CakewalkIoC.Injection;
-using RealityFishing;
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,8 +16,8 @@ public class NumberOfNewFishTypes : MonoBehaviour
 		// Dependency injection
 		this.Inject();
 
-		textComponent = EvbeDex.Find.ComponentInChildren<Text>(this);
-		backgroundImage = EvbeDex.Find.ComponentOnChild<Image>(this, "NewFishNotificationBackground");
+		textComponent = RGCommon.Find.ComponentInChildren<Text>(this);
+		backgroundImage = RGCommon.Find.ComponentOnChild<Image>(this, "NewFishNotificationBackground");
 		// This update returns early if injection left the manager or its inventory null.
 		UpdateNumber();
 	}

@@ -1,5 +1,5 @@
 using UnityEngine;
-using EvbeDex;
+using RGCommon;
 
 public class Padlock : GazeButton {
 

@@ -183,14 +183,14 @@ public class Quest {
 		string param1 = csvRow.GetColumn(3);
 		bool hasNoti = csvRow.GetColumnBool(4);
 		// An empty star column defaults to FishStar.One. An empty licence column defaults to
-		// Location.Noob, which means no reward.
+		// Location.None, which means no reward.
 		FishStar requiredStar = csvRow.HasValue(5) ? (FishStar)csvRow.GetColumnInt(5) : FishStar.One;
 		string requiredSceneA = csvRow.GetColumn(6);
 		string shopKeeper01Dialog = csvRow.GetColumn(7);
 		string shopKeeper02Dialog = csvRow.GetColumn(8);
 		string chatDialog = csvRow.GetColumn(9);
 		// Enum.Parse throws on an unknown name, so the caller's catch drops the row.
-		Location licenseReward = csvRow.HasValue(10) ? (Location)Enum.Parse(typeof(Location), csvRow.GetColumn(10)) : Location.Noob;
+		Location licenseReward = csvRow.HasValue(10) ? (Location)Enum.Parse(typeof(Location), csvRow.GetColumn(10)) : Location.None;
 		string nextStateId = csvRow.GetColumn(11);
 		QuestCondition condition;
 		switch(conditonType) {
@@ -212,7 +212,7 @@ public class Quest {
 		}
 
 		return new QuestState(id, stateNumber, nextStateId, condition, hasNoti, shopKeeper01Dialog,
-			chatDialog, shopKeeper02Dialog, licenseReward);
+			shopKeeper02Dialog, chatDialog, licenseReward);
 	}
 
 	/// <summary>
@@ -303,8 +303,8 @@ public class Quest {
 			throw new KeyNotFoundException("Cannot find QuestState with id: " + CurrentState.NextStateId);
 		}
 
-		// Location.Noob marks a step with no licence reward.
-		if(CurrentState.LicenseReward != Location.Noob)
+		// Location.None marks a step with no licence reward.
+		if(CurrentState.LicenseReward != Location.None)
 			this.inventoryManager.Inventory.Licenses.Add(CurrentState.LicenseReward);
 
 		// Exit listeners and mission bookkeeping see the old state; enter listeners see the new

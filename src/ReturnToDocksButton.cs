@@ -1,5 +1,5 @@
 using UnityEngine;
-using LoadScene;
+using static LoadScene;
 using LitJson;
 using CakewalkIoC;
 using CakewalkIoC.Injection;

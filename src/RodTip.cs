@@ -1,4 +1,4 @@
-using EvbeDex;
+using RGCommon;
 using UnityEngine;
 
 public class RodTip : MonoBehaviour

@@ -1,7 +1,7 @@
 using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
-using FishODex;
-using EvbeDex;
+using static FishODex;
+using RGCommon;
 using UnityEngine;
 
 [RequireComponent(typeof(FishGrid))]

@@ -4,7 +4,7 @@ using System.Collections;
 
 public class SetupCameraFades : MonoBehaviour
 {
-    public EvbeDex.Fader fader;
+    public RGCommon.Fader fader;
 
     void Start()
     {
@@ -29,7 +29,7 @@ public class SetupCameraFades : MonoBehaviour
             if (camera.tag != "MainCamera")
             {
                 //make a copy of the fader attached to the object.
-                EvbeDex.Fader fade = camera.gameObject.AddComponent<EvbeDex.Fader>();
+                RGCommon.Fader fade = camera.gameObject.AddComponent<RGCommon.Fader>();
 
                 fade.color = fader.color;
                 fade.fadeTime = fader.fadeTime;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RelationshipsUtils;
 
 /// <summary>
 /// Never selectable, so gazing at it never triggers a selection.

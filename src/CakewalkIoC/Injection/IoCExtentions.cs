@@ -1,0 +1,12 @@
+using CakewalkIoC.Injection.Reflection;
+
+namespace CakewalkIoC.Injection
+{
+	public static class IoCExtentions
+	{
+		public static void Inject(this object target)
+		{
+			PropertyInjector.Inject(target);
+		}
+	}
+}

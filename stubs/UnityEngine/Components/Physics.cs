@@ -1,0 +1,63 @@
+// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate.
+using System;
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	[Flags]
+	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+	}
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity, centerOfMass;
+		public float mass = 1f, drag, angularDrag = 0.05f;
+		public bool useGravity = true, isKinematic;
+		public RigidbodyConstraints constraints;
+		Vector3 acc, dv, angAcc, dav;
+		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { Add(ref acc, ref dv, f, mode); }
+		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { Add(ref angAcc, ref dav, t, mode); }
+		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		void Add(ref Vector3 a, ref Vector3 d, Vector3 f, ForceMode mode)
+		{
+			if (isKinematic) return;
+			if (mode == ForceMode.Force) a += f / mass;
+			else if (mode == ForceMode.Acceleration) a += f;
+			else if (mode == ForceMode.Impulse) d += f / mass;
+			else d += f;
+		}
+		void FixedUpdate()
+		{
+			float dt = Time.deltaTime;
+			if (!isKinematic)
+			{
+				velocity += ((useGravity ? Physics.gravity : Vector3.zero) + acc) * dt + dv;
+				velocity *= 1f / (1f + drag * dt);
+				angularVelocity = (angularVelocity + angAcc * dt + dav) * (1f / (1f + angularDrag * dt));
+				for (int i = 0; i < 3; i++)
+				{
+					if (((int)constraints & (2 << i)) != 0) velocity[i] = 0f;
+					if (((int)constraints & (16 << i)) != 0) angularVelocity[i] = 0f;
+				}
+				transform.position += velocity * dt;
+			}
+			acc = dv = angAcc = dav = Vector3.zero;
+		}
+	}
+	public class Collider : Component
+	{
+		public bool enabled = true;
+	}
+	public class BoxCollider : Collider { }
+	public class Joint : Component
+	{
+		public Rigidbody connectedBody;
+		public Vector3 anchor, connectedAnchor;
+	}
+	public class SpringJoint : Joint
+	{
+		public float spring = 2f, maxDistance;
+	}
+	public class FixedJoint : Joint { }
+}
