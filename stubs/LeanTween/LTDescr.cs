@@ -47,9 +47,9 @@ public class LTDescr
 			if (onStart != null) onStart();
 		}
 		passed += dt * direction;
-		bool end = direction > 0f ? passed >= time : passed <= 0f;
+		bool end = direction > 0f ? passed >= time - 1e-5f : passed <= 1e-5f;
 		passed = Mathf.Clamp(passed, 0f, time);
-		float ratio = time > 0f ? passed / time : 1f;
+		float ratio = end ? (direction > 0f ? 1f : 0f) : passed / time;
 		Vector3 v = ratio >= 1f ? to : ratio <= 0f ? from : from + (to - from) * Ease(ease, ratio);
 		if (set != null) set(v);
 		if (onUpdate != null) onUpdate(v.x);

@@ -14,8 +14,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		internal override string GetName() { return go.name; }
-		internal override void SetName(string v) { go.name = v; }
+		internal override string GetName() { return go != null ? go.name : base.GetName(); }
+		internal override void SetName(string v) { if (go != null) go.name = v; else base.SetName(v); }
 		internal virtual bool On { get { return true; } }
 		internal bool Ready { get { return live && started && !destroyed; } }
 

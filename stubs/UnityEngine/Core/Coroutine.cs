@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Coroutine and the yield instructions src uses.
-using System;
 using System.Collections;
 
 namespace UnityEngine

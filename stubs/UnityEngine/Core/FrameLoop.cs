@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: the frame loop entry (not Unity API) that the host and the tests call.
-using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 

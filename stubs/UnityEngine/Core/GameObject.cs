@@ -32,6 +32,11 @@ namespace UnityEngine
 		{
 			get { return !destroyed && !dying && selfActive && !asset && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy); }
 		}
+		// Active as a scene object would be; true inside a prefab asset too (Unity's lookups work on prefabs).
+		internal bool Active
+		{
+			get { return !destroyed && !dying && selfActive && (tr.parentT == null || tr.parentT.gameObject.Active); }
+		}
 
 		public void SetActive(bool value)
 		{
@@ -109,7 +114,7 @@ namespace UnityEngine
 		}
 		void Collect<T>(List<T> r, bool inactive)
 		{
-			if (!inactive && !activeInHierarchy) return;
+			if (!inactive && !Active) return;
 			r.AddRange(GetComponents<T>());
 			foreach (Transform ch in tr.children) ch.gameObject.Collect(r, inactive);
 		}
@@ -117,7 +122,7 @@ namespace UnityEngine
 		{
 			for (Transform t = tr; t != null; t = t.parentT)
 			{
-				if (!t.gameObject.activeInHierarchy) continue;
+				if (!t.gameObject.Active) continue;
 				T c = t.gameObject.GetComponent<T>();
 				if (c != null) return c;
 			}

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): the active scene; loading one destroys the old scene's objects (no content is loaded).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {

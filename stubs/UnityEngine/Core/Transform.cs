@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Transform tree (local/world position, rotation, scale) and RectTransform data.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
