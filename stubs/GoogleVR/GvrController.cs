@@ -3,9 +3,7 @@ using UnityEngine;
 
 public static class GvrController
 {
-	// GvrConnectionState is declared in src, which this assembly cannot see: the host assigns the enum value
-	// (e.g. GvrConnectionState.Connected); unset (null) reads as not connected.
-	public static dynamic State { get; set; }
+	public static GvrConnectionState State { get; set; }
 	public static Quaternion Orientation { get; set; } = Quaternion.identity;
 	public static bool Recentering { get; set; }
 	public static bool Recentered { get; set; }

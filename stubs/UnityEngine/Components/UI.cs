@@ -54,6 +54,7 @@ namespace UnityEngine
 }
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;

@@ -1,3 +1,4 @@
+// Stand-in for the Google VR SDK: its controller API status values.
 /// This is the list of possible status values from the controller API
 /// when initializing and returning an updated API status.
 public enum GvrControllerApiStatus {

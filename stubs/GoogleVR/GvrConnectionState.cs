@@ -1,3 +1,4 @@
+// Stand-in for the Google VR SDK: its controller connection states.
 /// This is the list of possible states for a Gvr controller.
 public enum GvrConnectionState {
   /// <summary>
