@@ -33,7 +33,7 @@ public class BaitJar : MonoBehaviour
     private void OnBuyableItemInteraction(string itemId, BuyableItemEventType eventType, BuyableItem.ItemType itemType)
     {
         //See if it's our item.
-        if (itemId != baitType.ToString())
+        if (itemId != baitType.ToString().ToLower())
         {
             return;
         }

@@ -9,8 +9,6 @@ public class BuyableLicense : BuyableItem
 	{
 		get
 		{
-			// Lower-cased, unlike rods and reels, so data lookups for licences must use lower-case
-			// keys.
 			return location.ToString ().ToLower ();
 		}
 	}

@@ -9,7 +9,7 @@ public class BuyableReel : BuyableItem
 	{
 		get
 		{
-			return reelType.ToString ();
+			return reelType.ToString ().ToLower ();
 		}
 	}
 

@@ -9,7 +9,7 @@ public class BuyableRod : BuyableItem
 	{
 		get
 		{
-			return rodType.ToString ();
+			return rodType.ToString ().ToLower ();
 		}
 	}
 	

@@ -7,7 +7,9 @@ public class DayDreamApplicationExit : MonoBehaviour
         // On Android, the back button arrives as KeyCode.Escape.
         if (Input.GetKeyDown(KeyCode.Escape)) 
         {
-            Application.Quit();
+            FishingGameBackButtonBehavior back = FindObjectOfType<FishingGameBackButtonBehavior>();
+            if (back == null || !back.OnMenuBackButtonHandler())
+                Application.Quit();
         }
     }
 

@@ -128,8 +128,9 @@ public class Dialog : MonoBehaviour
 	/// </summary>
 	public void StartDialog(string dialogId)
 	{
-		// Added per dialog and removed at its end; starting another dialog before the end adds
-		// Advance again.
+		// Added per dialog and removed at its end; a dialog that ended elsewhere (the chat) left it
+		// added, so it is removed first to advance once per press.
+		AdvanceDialogSignal.RemoveListener(Advance);
 		AdvanceDialogSignal.AddListener(Advance);
 
 		string dialogPath = string.Format("Dialog/Text/{0}/{1}", localization.CurrentLanguangId, dialogId);

@@ -122,7 +122,7 @@ public class FishODexIAPGazeEventButton : MapGazeEventButton {
 			line.SetActive (true);
 			catchLabel.gameObject.SetActive (true);
 			// The catch counter uses a fixed target of 10 per location.
-			catchLabel.text = InventoryManager.GetNumFishCaughtInLocation (location.ToString ()) + "/10";
+			catchLabel.text = InventoryManager.GetNumFishCaughtInLocation (GetComponentInParent<MapContentScript> ().GetSceneNameFromLocation (location)) + "/10";
 		}
 
 		// The padlock field is set to null after its first unlock, so this block then stops

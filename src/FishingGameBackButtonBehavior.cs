@@ -21,7 +21,7 @@ public class FishingGameBackButtonBehavior : MonoBehaviour {
     /// Does nothing and returns false in TheDocks01. Elsewhere it saves the session, except in
     /// Credits, before loading TheDocks01.
     /// </summary>
-    bool OnMenuBackButtonHandler() {
+    public bool OnMenuBackButtonHandler() {
         if (this.isMainMenuScene) return false;
 
         if (!this.isInCreditsScene) {

@@ -98,7 +98,7 @@ public class MapContentScript : MonoBehaviour {
 			}
 		}
 	}
-	private string GetSceneNameFromLocation(Location loc){
+	public string GetSceneNameFromLocation(Location loc){
 
 		for (int index = 0; index < locationToSceneMapping.Length; ++index) {
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate.
+// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate; SpringJoint holds bodies within maxDistance.
 using System;
 namespace UnityEngine
 {
@@ -58,6 +58,17 @@ namespace UnityEngine
 	public class SpringJoint : Joint
 	{
 		public float spring = 2f, maxDistance;
+		// Keeps the free body (its own, else the connected one) within maxDistance, like a taut line; no spring force.
+		void FixedUpdate()
+		{
+			Rigidbody own = GetComponent<Rigidbody>(), moved = own != null && !own.isKinematic ? own : connectedBody;
+			if (connectedBody == null || moved == null || moved.isKinematic) return;
+			Vector3 end = (moved == own ? connectedBody.transform : transform).position, d = moved.transform.position - end;
+			if (d.magnitude <= maxDistance) return;
+			Vector3 n = d.normalized;
+			moved.transform.position = end + n * maxDistance;
+			moved.velocity -= n * Mathf.Max(0f, Vector3.Dot(moved.velocity, n));
+		}
 	}
 	public class FixedJoint : Joint { }
 }

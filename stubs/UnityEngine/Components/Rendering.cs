@@ -54,7 +54,8 @@ namespace UnityEngine
 	public class Canvas : Behaviour { }
 	public class Font : Object
 	{
-		public Material material;
+		// A font asset always carries its material.
+		public Material material = new Material();
 	}
 	public class TextMesh : Component
 	{

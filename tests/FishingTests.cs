@@ -1,0 +1,418 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// A fishing scene on OceanLake01 as the inspector sets it up: the fish and gear registries, the
+/// lake with its swim and escape areas around the cast spot, Luring, the rod that RodAssembler
+/// builds with hook, bobber and line, and the catch display.
+/// </summary>
+public abstract class FishingScene : GameTest
+{
+	protected const float Dt = 0.02f;
+	protected static readonly Vector3 Spot = new Vector3(0f, 0f, 8f);
+
+	protected AggregationOfFish lake;
+	protected RodAssembler rod;
+	protected GameObject root;
+	protected readonly List<FishEventType> fishEvents = new List<FishEventType>();
+	protected readonly List<BobberHintType> hints = new List<BobberHintType>();
+	protected readonly List<Fish> caught = new List<Fish>();
+	protected readonly List<bool> reeledIn = new List<bool>();
+
+	protected FishingScene()
+	{
+		UnityEngine.Random.InitState(4);
+		GvrController.State = GvrConnectionState.Disconnected;
+		FishBehavior.FishSignal.AddListener((type, fish) => fishEvents.Add(type));
+		FishBehavior.BobberHintSignal.AddListener(type => hints.Add(type));
+		SinkerCasting.CatchFishSignal.AddListener(fish => caught.Add(fish));
+		FishingLine.ReelInDoneSignal.AddListener(withFish => reeledIn.Add(withFish));
+	}
+
+	// A new game at the given quest state with the given bait on, ten seconds after start (a fish
+	// ignores lures in the first ten seconds after it last left a hook); registries and camera.
+	protected Quest Game(string state, BaitType bait = BaitType.Bait1, float rareMultiplier = 1f)
+	{
+		Frames(1, 10f);
+		Service<GameSession>().CreateNewSession("OceanLake01", 0, false);
+		Quest quest = Service<Quest>();
+		quest.InitializeQuest(new Session { QuestState = quest.GetStateFromId(state) });
+		Service<InventoryManager>().Inventory.CurrentBait = bait;
+
+		GameObject registries = new GameObject("Registries");
+		registries.SetActive(false);
+		GameObject fish = Prefab("Fish", null, typeof(Animation), typeof(Fish));
+		foreach (string clip in new[] { "Swim", "Hooked", "Struggle", "PullUp" })
+			fish.GetComponent<Animation>().AddClip(new AnimationClip(), clip);
+		fish.GetComponent<Fish>().SplashParticlesPrefab = Prefab("Splash", null, typeof(ParticleSystem));
+		Prefab("Body", fish, typeof(SkinnedMeshRenderer));
+		registries.AddComponent<FishRegistry>().fishPrefabs = Enum.GetValues(typeof(FishType)).Cast<FishType>()
+			.Select(type => new FishRegistry.PrefabInfo { fishType = type, prefab = fish }).ToArray();
+		GearRegistry gear = registries.AddComponent<GearRegistry>();
+		gear.baits = Enum.GetValues(typeof(BaitType)).Cast<BaitType>().Select(type =>
+		{
+			GameObject b = Prefab(type.ToString(), null, typeof(MeshRenderer), typeof(Bait));
+			b.GetComponent<Bait>().rareFishMultiplier = rareMultiplier;
+			return new GearRegistry.BaitInfo { baitType = type, prefab = b };
+		}).ToArray();
+		registries.SetActive(true);
+
+		root = new GameObject("GameRoot");
+		Camera camera = new GameObject("CenterCamera").AddComponent<Camera>();
+		camera.transform.parent = root.transform;
+		camera.transform.position = new Vector3(0f, 1.6f, 0f);
+		return quest;
+	}
+
+	// The fish of the scene's table swim in a square of the given size around the cast spot.
+	protected void Lake(float size)
+	{
+		GameObject fishes = new GameObject("Fishes");
+		fishes.transform.position = Spot;
+		fishes.transform.localScale = new Vector3(size, 1f, size);
+		fishes.AddComponent<MeshRenderer>();
+		lake = fishes.AddComponent<AggregationOfFish>();
+		lake.fishRoot = root;
+		lake.swimBoundaries = Area("SwimArea", size);
+		lake.escapeArea = Area("EscapeArea", 2 * size);
+	}
+
+	static FlatPolygon Area(string name, float size)
+	{
+		FlatPolygon area = new GameObject(name).AddComponent<FlatPolygon>();
+		area.transform.position = Spot;
+		float h = size / 2;
+		area.points = new[] { new Vector2(-h, -h), new Vector2(h, -h), new Vector2(h, h), new Vector2(-h, h) };
+		return area;
+	}
+
+	// The rod as RodAssembler builds it from the GearRegistry prefabs, the line on the rod tip,
+	// Luring (started before the assembler, whose notification hands it the hook) and the input.
+	protected void Rod(float tensionFillTime = 0.6f)
+	{
+		GameObject hint = Prefab("Hint", null, typeof(MeshRenderer), typeof(TextMesh), typeof(BobberHint));
+		hint.GetComponent<MeshRenderer>().sharedMaterial = new Material();
+		GameObject particles = Prefab("Particles", null, typeof(ParticleSystem));
+
+		GameObject meter = Prefab("TensionMeter", null, typeof(MeshRenderer), typeof(TensionMeter));
+		TensionMeter tension = meter.GetComponent<TensionMeter>();
+		tension.fishTensionMultiplier = 1f;
+		tension.fishTensionFillTime = tensionFillTime;
+		tension.buildUp = Prefab("BuildUp", meter, typeof(MeshRenderer)).transform;
+		tension.buildUp.GetComponent<MeshRenderer>().sharedMaterial = new Material();
+		tension.glow = Prefab("Glow", meter).transform;
+		tension.bobberPin = Prefab("Pin", meter).transform;
+
+		GameObject bobber = Prefab("Bobber1", null, typeof(MeshRenderer), typeof(Rigidbody), typeof(Buoyancy), typeof(Bobber), typeof(BobberHintSpawner));
+		Bobber b = bobber.GetComponent<Bobber>();
+		b.waterRingsPrefab = b.splashParticlesPrefab = b.waveParticlesPrefab = particles;
+		b.tensionMeterPrefab = meter;
+		b.exclamationMarkPrefab = Prefab("Exclamation", null, typeof(ExclamationMark));
+		bobber.GetComponent<BobberHintSpawner>().bobberTooltipPrefab = hint;
+
+		GameObject hook = Prefab("Hook", null, typeof(Rigidbody), typeof(SpringJoint), typeof(Hook));
+		hook.GetComponent<SpringJoint>().maxDistance = 0.15f;
+		GameObject marker = Prefab("AimMarker", null, typeof(MeshRenderer), typeof(AimMarker), typeof(AimHintSpawner));
+		marker.GetComponent<AimHintSpawner>().bobberTooltipPrefab = hint;
+
+		GameObject registry = GearRegistry.Instance.gameObject;
+		registry.SetActive(false);
+		GearRegistry gear = GearRegistry.Instance;
+		gear.rods = new[] { new GearRegistry.RodInfo { rodType = RodType.Rod1, Defualt = RodPrefab<SinkerCastingAdvanced>(marker), Spimple = RodPrefab<SinkerCasting>(marker) } };
+		gear.bobbers = new[] { new GearRegistry.BobberInfo { bobberType = BobberType.Bobber1, prefab = bobber } };
+		gear.reels = new[] { new GearRegistry.ReelInfo { reelType = ReelType.Reel1, prefab = Prefab("Reel1", null, typeof(Reel)) } };
+		registry.SetActive(true);
+
+		GameObject holder = new GameObject("RodHolder");
+		holder.transform.parent = root.transform;
+		holder.transform.position = new Vector3(0.25f, 1.2f, 0.2f);
+		holder.AddComponent<RodRotator>();
+		GameObject tip = new GameObject("RodTip");
+		tip.transform.parent = holder.transform;
+		tip.transform.localPosition = new Vector3(0f, 0f, 1.5f);
+		tip.AddComponent<SpringJoint>();
+		tip.AddComponent<FishingLine>().playerTranform = GameObject.Find("CenterCamera").transform;
+		GameObject controller = new GameObject("RodPositionController");
+		controller.AddComponent<RodPostionController>();
+
+		new GameObject("Luring").AddComponent<Luring>().fishes = lake;
+		rod = new GameObject("RodAssembler").AddComponent<RodAssembler>();
+		rod.transform.parent = root.transform;
+		rod.rodTip = tip;
+		rod.rodHolder = holder;
+		rod.centerCamera = GameObject.Find("CenterCamera").GetComponent<Camera>();
+		rod.hookPrefab = hook;
+		rod.rodPostionController = controller;
+		new GameObject("Controller").AddComponent<InputManager>();
+	}
+
+	static GameObject RodPrefab<T>(GameObject marker) where T : SinkerCasting
+	{
+		GameObject rod = Prefab(typeof(T).Name, null, typeof(T), typeof(RodTilt), typeof(RodBend));
+		rod.GetComponent<T>().targetMarketPrefab = marker;
+		rod.GetComponent<RodBend>().firstJoint = Prefab("Joint0", rod).transform;
+		return rod;
+	}
+
+	// A node of a prefab: outside the scene until Instantiate copies its root.
+	protected static GameObject Prefab(string name, GameObject parent, params Type[] components)
+	{
+		GameObject node = FrameLoop.Prefab(name);
+		foreach (Type type in components)
+			node.AddComponent(type);
+		if (parent != null)
+			node.transform.parent = parent.transform;
+		return node;
+	}
+
+	protected Hook Hook() { return rod.GetComponentInChildren<Hook>(true); }
+	protected Bobber Bobber() { return rod.GetComponentInChildren<Bobber>(true); }
+	protected SinkerCasting Casting() { return rod.rodHolder.GetComponentInChildren<SinkerCasting>(true); }
+
+	// The moment a cast lands: line released, the bobber on the water at the spot, the hook below.
+	protected void Cast()
+	{
+		Casting().currentState = SinkerCasting.FishingState.Casting;
+		Service<FishingRodEvent>().Dispatch(FishingRodEventType.StartCasting);
+		Service<FishingRodEvent>().Dispatch(FishingRodEventType.ReleaseLine);
+		Bobber().transform.position = Spot;
+		Hook().transform.position = Spot + new Vector3(0f, -0.15f, 0f);
+		Bobber().GetComponent<Rigidbody>().velocity = Hook().GetComponent<Rigidbody>().velocity = Vector3.zero;
+	}
+
+	protected static bool Until(Func<bool> done, float seconds, Action each = null)
+	{
+		for (float t = 0f; t < seconds && !done(); t += Dt)
+		{
+			Frames(1, Dt);
+			if (each != null)
+				each();
+		}
+		return done();
+	}
+
+	protected static void Button(bool held)
+	{
+		Input.SetButton("Interact", held);
+		Frames(1, Dt);
+	}
+
+	// Text of the bobber hints shown under the game root.
+	protected string[] HintTexts()
+	{
+		return root.GetComponentsInChildren<BobberHint>().Select(h => h.GetComponent<TextMesh>().text).Where(t => t != "" && t != "XXX").ToArray();
+	}
+
+	// A fishing scene with the line out and a fish on the hook (struck in its hook window).
+	protected void HookAFish(float tensionFillTime = 0.6f)
+	{
+		Game("Tutorial02");
+		Lake(1f);
+		Rod(tensionFillTime);
+		Frames(5, Dt);
+		Cast();
+		Assert.True(Until(() => fishEvents.Contains(FishEventType.Hook), 20f), string.Join(",", fishEvents));
+		Button(true);
+		Assert.Contains(FishEventType.CaptureBegin, fishEvents);
+	}
+
+	// The catch display prefab with its panel's children, spawned by a CatchDisplayHolder.
+	protected static void Display(GameObject root)
+	{
+		GameObject panel = Prefab("CatchDisplay", null, typeof(CatchDisplay));
+		GameObject canvas = Prefab("Canvas", panel, typeof(Canvas));
+		GameObject progress = Prefab("MissionProgress", canvas, typeof(CatchDisplayMissionProgress));
+		foreach (string card in new[] { "MissionCardTop", "MissionCardBottom" })
+		{
+			GameObject c = Prefab(card, progress, typeof(CatchDisplayMissionCard));
+			Prefab("Headline", c, typeof(Text));
+			Prefab("Label", c, typeof(Text));
+			Prefab("Done", c);
+		}
+		Prefab("MissionLogButton", progress, typeof(ButtonEffect));
+		foreach (string text in new[] { "TextFishName", "TextFishNameShadow", "HeadlineRecord", "TextRecordWeight", "TextWeight", "TextValue", "TextNewRecord", "TextBalance" })
+			Prefab(text, canvas, typeof(Text));
+		Prefab("Shine", canvas, typeof(Image), typeof(CatchDisplayBgRays));
+		Prefab("ButtonKeep", canvas, typeof(ButtonEffect));
+		for (int i = 1; i <= 3; i++)
+		{
+			Prefab("RecordStar" + i, canvas);
+			Prefab("StarOutline" + i, panel);
+			Prefab("Star" + i, panel, typeof(CatchDisplayStar));
+			Prefab("ParticleStar" + i, panel, typeof(ParticleSystem));
+		}
+		Prefab("StarExplosion", panel, typeof(ParticleSystem));
+		Prefab("FishHolder", panel, typeof(FishDisplay));
+		GameObject holder = new GameObject("CatchDisplayHolder");
+		holder.transform.parent = root.transform;
+		holder.AddComponent<CatchDisplayHolder>().CatchDisplayPrefab = panel;
+	}
+}
+
+public class FishingTests : FishingScene
+{
+	[Fact]
+	public void J5_LakeIsStockedFromTheSceneTableAndFishSwimInTheirArea()
+	{
+		Game("Tutorial02");
+		Lake(6f);
+		Frames(10, Dt);
+		Assert.Equal(6, lake.Fishes.Count);
+		Assert.All(lake.Fishes, f => Assert.Contains(f.fish.FishData.fishType, new[] { FishType.TinyWhite, FishType.MandarinTang, FishType.Clownfish }));
+		Vector3[] start = lake.Fishes.Select(f => f.fish.transform.position).ToArray();
+		Frames(500, Dt);
+		Assert.All(lake.Fishes, f =>
+		{
+			Vector3 p = f.fish.transform.position - Spot;
+			Assert.True(Mathf.Abs(p.x) < 3.5f && Mathf.Abs(p.z) < 3.5f && p.y < 0f, f.fish.name + " at " + p);
+		});
+		Assert.NotEqual(start, lake.Fishes.Select(f => f.fish.transform.position).ToArray());
+	}
+
+	[Theory]
+	[InlineData("Tutorial01", 1f, 0, "")]
+	[InlineData("Tutorial03", 1f, 6, "TinyWhite MandarinTang Clownfish")]
+	[InlineData("SaveMoney01", 0f, 8, "TrashBoot TrashBeercan1 TrashBeercan2 ParrotPerch TinyWhite ZebraTuna MandarinTang ChiliAnchovy Clownfish PickledHerring")]
+	[InlineData("CleanBeach01", 0f, 10, "TrashBoot TrashBeercan1 TrashBeercan2 ParrotPerch TinyWhite ZebraTuna MandarinTang ChiliAnchovy Clownfish PickledHerring")]
+	public void StockFollowsTheQuestStateColumnAndRareFishTheBait(string state, float rareMultiplier, int count, string species)
+	{
+		Game(state, BaitType.Bait1, rareMultiplier);
+		Lake(6f);
+		Frames(20, Dt);
+		Assert.Equal(count, lake.Fishes.Count);
+		Assert.All(lake.Fishes, f => Assert.Contains(f.fish.FishData.fishType.ToString(), species.Split(' ')));
+	}
+
+	[Fact]
+	public void EquippingABaitThatDrawsRareFishRestocksTheLake()
+	{
+		Game("SaveMoney01", BaitType.Bait1, 0f);
+		Lake(6f);
+		Frames(20, Dt);
+		Assert.DoesNotContain(lake.Fishes, f => f.fish.FishData.fishRarity == FishRarity.Rare);
+		foreach (GearRegistry.BaitInfo bait in GearRegistry.Instance.baits)
+			bait.prefab.GetComponent<Bait>().rareFishMultiplier = bait.baitType == BaitType.Bait2 ? 20f : 0f;
+		Service<InventoryManager>().Inventory.CurrentBait = BaitType.Bait2;
+		InventoryGUI.equipBaitNotification.Dispatch(BaitType.Bait2);
+		Frames(20, Dt);
+		Assert.Equal(8, lake.Fishes.Count);
+		Assert.Contains(lake.Fishes, f => f.fish.FishData.fishRarity == FishRarity.Rare);
+	}
+
+	[Fact]
+	public void J6_AFishNearTheHookApproachesNibblesAndIsHookedWhenStruckInTime()
+	{
+		HookAFish();
+		Assert.Equal(new[] { FishEventType.Approach, FishEventType.Nibble, FishEventType.Hook, FishEventType.CaptureBegin, FishEventType.CaptureStruggle }, fishEvents.Distinct());
+		Assert.NotNull(Hook().HookedFish);
+		Assert.Empty(hints);
+	}
+
+	[Theory]
+	[InlineData(true, BobberHintType.tooEarly, "Too early!")]
+	[InlineData(false, BobberHintType.tooLate, "Too late!")]
+	public void StrikingOutsideTheHookWindowLosesTheFishWithItsHint(bool whileNibbling, BobberHintType hint, string text)
+	{
+		Game("Tutorial02");
+		Lake(1f);
+		Rod();
+		Frames(5, Dt);
+		Cast();
+		Assert.True(Until(() => fishEvents.Contains(FishEventType.Nibble), 20f));
+		FishBehavior nibbler = Hook().Baitee;
+		if (whileNibbling)
+			Button(true);
+		Assert.True(Until(() => fishEvents.Contains(FishEventType.MoveAwayFromSinker), 10f));
+		Assert.DoesNotContain(FishEventType.CaptureBegin, fishEvents);
+		Assert.Equal(new[] { hint }, hints);
+		Assert.NotSame(nibbler, Hook().Baitee);
+		Frames(25, Dt);
+		Assert.Equal(new[] { text }, HintTexts());
+	}
+
+	[Fact]
+	public void J7_ReelingAgainstTheTensionBringsTheFishToTheRod()
+	{
+		HookAFish();
+		float maxTension = 0f;
+		Assert.True(Until(() => reeledIn.Count > 0, 15f, () =>
+		{
+			TensionMeter meter = Bobber().GetComponentInChildren<TensionMeter>();
+			if (meter != null)
+				maxTension = Mathf.Max(maxTension, meter.buildUp.localScale.x);
+		}));
+		Assert.Equal(new[] { true }, reeledIn);
+		Assert.True(maxTension > 0.3f, "tension " + maxTension);
+		Assert.Contains(FishEventType.CaptureEnd, fishEvents);
+		Assert.DoesNotContain(FishEventType.EscapeHook, fishEvents);
+		Assert.NotNull(Hook().HookedFish);
+	}
+
+	[Theory]
+	[InlineData(true, 0.1f, BobberHintType.lineBreak, "The line broke!")]
+	[InlineData(false, 0.6f, BobberHintType.idle, "Keep reeling!")]
+	public void AHookedFishEscapesAtFullTensionOrAfterFiveIdleSeconds(bool keepReeling, float tensionFillTime, BobberHintType hint, string text)
+	{
+		HookAFish(tensionFillTime);
+		float struck = Time.time;
+		if (!keepReeling)
+			Button(false);
+		Assert.True(Until(() => fishEvents.Contains(FishEventType.EscapeHook), 8f));
+		Assert.Equal(keepReeling, Time.time - struck < 1f);
+		Assert.Equal(new[] { hint }, hints);
+		Assert.Null(Hook().HookedFish);
+		Frames(5, Dt);
+		Assert.Null(Bobber().GetComponentInChildren<TensionMeter>());
+		Assert.Equal(new[] { text }, HintTexts());
+	}
+
+	[Fact]
+	public void J8_ALandedFishIsHandedOnToQuestBaitLakeAndCatchDisplay()
+	{
+		Quest quest = Game("Tutorial02", BaitType.Bait1QuestUpgrade);
+		Lake(6f);
+		Rod();
+		Display(root);
+		Frames(10, Dt);
+		FishBehavior behavior = lake.Fishes[0];
+		Hook().Allocate(behavior);
+		Hook().HookFish();
+		FishingLine.ReelInDoneSignal.Dispatch(true);
+		Frames(50, Dt);
+		Assert.Empty(caught);
+		Frames(20, Dt);
+		Assert.Equal(new[] { behavior.fish }, caught);
+		Assert.False(behavior.fish.gameObject.activeSelf);
+		Assert.Null(Hook().HookedFish);
+		Assert.Equal(1, quest.CurrentState.Condition.CurrentProgress);
+		Inventory inventory = Service<InventoryManager>().Inventory;
+		Assert.Equal(0, inventory.Baits[BaitType.Bait1QuestUpgrade]);
+		Assert.Equal(BaitType.Bait1, inventory.CurrentBait);
+		Assert.Equal(behavior.fish.FishData.worth, inventory.Money);
+		Assert.True(UnityEngine.Object.FindObjectOfType<CatchDisplay>() != null);
+		Assert.DoesNotContain(behavior, lake.Fishes);
+		Assert.Equal(6, lake.Fishes.Count);
+	}
+
+	[Fact]
+	public void J10_TimingHintsShowTheirLocalisedTextOverBobberAndAimMarker()
+	{
+		Game("Tutorial02");
+		Rod();
+		Frames(5, Dt);
+		Vector3 bobber = Bobber().transform.position;
+		FishBehavior.BobberHintSignal.Dispatch(BobberHintType.lineBreak);
+		BobberHint shown = root.GetComponentsInChildren<BobberHint>().Single();
+		Assert.Equal("The line broke!", shown.GetComponent<TextMesh>().text);
+		Assert.True(Vector3.Distance(new Vector3(bobber.x, 0.3f, bobber.z), shown.transform.position) < 0.001f);
+		FishBehavior.BobberHintSignal.Dispatch(BobberHintType.castTooEarly);
+		Frames(30, Dt);
+		Assert.Equal(new[] { "The line broke!", "Released too early!" }, HintTexts());
+		Frames(200, Dt);
+		Assert.Empty(root.GetComponentsInChildren<BobberHint>());
+	}
+}

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class InventoryTests : GameTest
+{
+	static readonly Sprite equippedBait = new Sprite(), plainBait = new Sprite(), rod2 = new Sprite(), reel3 = new Sprite(), bobber2 = new Sprite();
+	GameObject root;
+	InventoryEquipButton equip;
+
+	// The inventory screen as its scene holds it: texts, gear buttons, a button per bait (the default baits
+	// shown only when they are the default), the equip button and the sprite registry.
+	Inventory Open(int bait2)
+	{
+		InventoryManager manager = Service<InventoryManager>();
+		manager.InitializeInventory(null);
+		Service<Quest>().InitializeQuest(null);
+		Inventory inventory = manager.Inventory;
+		inventory.Rod = RodType.Rod2;
+		inventory.Reel = ReelType.Reel3;
+		inventory.Bobber = BobberType.Bobber2;
+		inventory.Money = 42;
+		inventory.Baits[BaitType.Bait2] = bait2;
+
+		InventoryImageRegistry registry = Make<InventoryImageRegistry>("InventoryImageRegistry");
+		registry.RodSpriteList = new[] { new InventoryImageRegistry.RodSprite { rodType = RodType.Rod2, sprite = rod2 } };
+		registry.ReelSpriteList = new[] { new InventoryImageRegistry.ReelSprite { reelType = ReelType.Reel3, sprite = reel3 } };
+		registry.BobberSpriteList = new[] { new InventoryImageRegistry.BobberSprite { bobberType = BobberType.Bobber2, sprite = bobber2 } };
+
+		root = new GameObject("Inventory");
+		root.SetActive(false);
+		InventoryGUI gui = root.AddComponent<InventoryGUI>();
+		gui.descriptionHeader = Child("Header").AddComponent<Text>();
+		gui.descriptionText = Child("Description").AddComponent<Text>();
+		gui.BalanceText = Child("Balance").AddComponent<Text>();
+		InventoryItemButtonRod rod = Child("Rod").AddComponent<InventoryItemButtonRod>();
+		rod.thumbnail = Child("Rod/Thumbnail").AddComponent<Image>();
+		rod.selectedGlow = Child("Rod/Glow").AddComponent<Image>();
+		InventoryItemButtonReel reel = Child("Reel").AddComponent<InventoryItemButtonReel>();
+		reel.thumbnail = Child("Reel/Thumbnail").AddComponent<Image>();
+		reel.selectedGlow = Child("Reel/Glow").AddComponent<Image>();
+		InventoryItemButtonBobber bobber = Child("Bobber").AddComponent<InventoryItemButtonBobber>();
+		bobber.thumbnail = Child("Bobber/Thumbnail").AddComponent<Image>();
+		bobber.selectedGlow = Child("Bobber/Glow").AddComponent<Image>();
+		foreach (BaitType type in new[] { BaitType.Bait1, BaitType.Bait1QuestUpgrade, BaitType.Bait2, BaitType.BaitIAP1 })
+		{
+			InventoryItemButtonBait bait = Child(type.ToString()).AddComponent<InventoryItemButtonBait>();
+			bait.baitType = type;
+			bait.defaultBackGround = plainBait;
+			bait.equippedBackGround = equippedBait;
+			bait.backgroundImage = bait.gameObject.AddComponent<Image>();
+			bait.selectedGlow = Child(type + "/Glow").AddComponent<Image>();
+			bait.amountText = Child(type + "/Amount").AddComponent<Text>();
+			if (type <= BaitType.Bait1QuestUpgrade)
+			{
+				bait.infiniteAmount = true;
+				bait.gameObject.AddComponent<InventoryItemDefaultBait>();
+			}
+		}
+		equip = Child("Equip").AddComponent<InventoryEquipButton>();
+		equip.backGroundImage = equip.gameObject.AddComponent<Image>();
+		equip.buttonText = Child("Equip/Text").AddComponent<Text>();
+		root.SetActive(true);
+		Frames();
+		return inventory;
+	}
+
+	GameObject Child(string path)
+	{
+		GameObject parent = root;
+		foreach (string name in path.Split('/'))
+		{
+			Transform t = parent.transform.Find(name);
+			if (t == null)
+				(t = new GameObject(name).transform).SetParent(parent.transform);
+			parent = t.gameObject;
+		}
+		return parent;
+	}
+
+	string Text(string path) { return Child(path).GetComponent<Text>().text; }
+	InventoryItemButtonBait Bait(BaitType type) { return Child(type.ToString()).GetComponent<InventoryItemButtonBait>(); }
+
+	[Fact]
+	public void EquippedGearShowsAndABaitInStockCanBeEquipped()
+	{
+		Inventory inventory = Open(3);
+		Assert.Same(rod2, Child("Rod/Thumbnail").GetComponent<Image>().sprite);
+		Assert.Same(reel3, Child("Reel/Thumbnail").GetComponent<Image>().sprite);
+		Assert.Same(bobber2, Child("Bobber/Thumbnail").GetComponent<Image>().sprite);
+		Assert.Equal("Carbon Rod", Text("Header"));
+		Assert.Equal("42", Text("Balance"));
+		Assert.Equal("Equipped", Text("Equip/Text"));
+		Assert.False(equip.IsSelectable(null));
+		Assert.Equal("3", Text("Bait2/Amount"));
+		Assert.Same(equippedBait, Bait(BaitType.Bait1).backgroundImage.sprite);
+
+		List<BaitType> equipped = new List<BaitType>();
+		InventoryGUI.equipBaitNotification.AddListener(b => equipped.Add(b));
+		Bait(BaitType.Bait2).OnSelect(null);
+		Assert.Equal("Shrimp", Text("Header"));
+		Assert.Equal("Equip", Text("Equip/Text"));
+		Assert.True(equip.IsSelectable(null));
+		equip.OnSelect(null);
+		Assert.Equal(BaitType.Bait2, inventory.CurrentBait);
+		Assert.Equal(new[] { BaitType.Bait2 }, equipped);
+		Assert.Same(equippedBait, Bait(BaitType.Bait2).backgroundImage.sprite);
+		Assert.Same(plainBait, Bait(BaitType.Bait1).backgroundImage.sprite);
+		Assert.Equal("Equipped", Text("Equip/Text"));
+		Assert.False(equip.IsSelectable(null));
+
+		root.SetActive(false);
+		inventory.Money = 7;
+		inventory.Baits[BaitType.Bait2] = 2;
+		root.SetActive(true);
+		Assert.Equal("Carbon Rod", Text("Header"));
+		Assert.Equal("7", Text("Balance"));
+		Assert.Equal("2", Text("Bait2/Amount"));
+	}
+
+	// A bait with none left can't be equipped; one the inventory never had has no button; only the default
+	// bait among the quest baits is shown.
+	[Fact]
+	public void BaitWithNoneLeftCannotBeEquippedAndMissingBaitsAreHidden()
+	{
+		Inventory inventory = Open(0);
+		Bait(BaitType.Bait2).OnSelect(null);
+		Assert.Equal("Equip", Text("Equip/Text"));
+		Assert.False(equip.IsSelectable(null));
+		Assert.Equal(BaitType.Bait1, inventory.CurrentBait);
+		Assert.False(Child("BaitIAP1").activeSelf);
+		Assert.True(Child("Bait1").activeSelf);
+		Assert.False(Child("Bait1QuestUpgrade").activeSelf);
+	}
+}

@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SettingsAndGazeTests : GameTest
+{
+	static GameObject Prefab(string name, params Type[] components)
+	{
+		GameObject prefab = FrameLoop.Prefab(name);
+		foreach (Type type in components)
+			prefab.AddComponent(type);
+		return prefab;
+	}
+
+	static T Child<T>(Component parent, string name) where T : Component
+	{
+		T child = new GameObject(name).AddComponent<T>();
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	static SwitchCastingButton MakeSwitchButton(ControllerSettingsGui gui, bool clickToCast)
+	{
+		GameObject go = new GameObject(clickToCast ? "ClickToCast" : "Gesture");
+		go.transform.parent = gui.transform;
+		SwitchCastingButton button = go.AddComponent<SwitchCastingButton>();
+		button.clickToCastBtn = clickToCast;
+		button.selectedGlow = Child<Image>(button, "Glow");
+		button.backgroundImage = go.AddComponent<Image>();
+		button.defaultBackGround = new Sprite();
+		button.activeBackGround = new Sprite();
+		return button;
+	}
+
+	static void MakeRodAssembler()
+	{
+		GameObject bobber = Prefab("Bobber", typeof(Rigidbody), typeof(MeshRenderer), typeof(Bobber));
+		bobber.GetComponent<Bobber>().waveParticlesPrefab = Prefab("Waves", typeof(ParticleSystem));
+		Type[] rod = { typeof(SinkerCasting), typeof(RodBend), typeof(RodTilt) };
+		GearRegistry gear = Make<GearRegistry>("GearRegistry");
+		gear.rods = new[] { new GearRegistry.RodInfo { rodType = RodType.Rod1, Defualt = Prefab("RodGesture", rod), Spimple = Prefab("RodSimple", rod) } };
+		gear.bobbers = new[] { new GearRegistry.BobberInfo { bobberType = BobberType.Bobber1, prefab = bobber } };
+		gear.reels = new[] { new GearRegistry.ReelInfo { reelType = ReelType.Reel1, prefab = Prefab("Reel", typeof(Reel)) } };
+		gear.baits = new[] { new GearRegistry.BaitInfo { baitType = BaitType.Bait1, prefab = Prefab("Bait") } };
+
+		Transform root = new GameObject("GameRoot").transform;
+		RodAssembler assembler = Child<RodAssembler>(root, "RodAssembler");
+		assembler.rodTip = Child<SpringJoint>(root, "RodTip").gameObject;
+		assembler.rodTip.AddComponent<FishingLine>().playerTranform = root;
+		assembler.rodHolder = new GameObject("RodHolder");
+		assembler.centerCamera = Make<Camera>("Camera");
+		assembler.hookPrefab = Prefab("Hook", typeof(Rigidbody), typeof(SpringJoint), typeof(Hook));
+		assembler.rodPostionController = new GameObject("RodPositionController");
+		assembler.rodPostionController.AddComponent<RodPostionController>();
+	}
+
+	[Theory]
+	[InlineData(1, false)]
+	[InlineData(2, true)]
+	public void SwitchingCastingModeRebuildsTheRodUnlessInTutorial01(int slot, bool inTutorial01)
+	{
+		GameSession sessions = Service<GameSession>();
+		sessions.StartSession(slot);
+		if (inTutorial01)
+			Service<Quest>().GoToNextState();
+		MakeRodAssembler();
+		GameObject panel = new GameObject("ControllerSettings");
+		panel.SetActive(false);
+		ControllerSettingsGui gui = panel.AddComponent<ControllerSettingsGui>();
+		SwitchCastingButton clickToCast = MakeSwitchButton(gui, true);
+		SwitchCastingButton gesture = MakeSwitchButton(gui, false);
+		panel.SetActive(true);
+		List<GameObject> rods = new List<GameObject>();
+		RodAssembler.RodAssembledNotification.AddListener(parts => rods.Add(parts.rod));
+		Frames();
+		Assert.Equal("RodGesture(Clone)", rods[0].name);
+		Assert.True(gesture.selectedGlow.gameObject.activeSelf);
+		Assert.False(clickToCast.selectedGlow.gameObject.activeSelf);
+
+		GazeButton.PostSelectAction action = clickToCast.OnSelect(clickToCast.gameObject);
+		Assert.Equal(!inTutorial01, sessions.GetIsSimpleCasting());
+		Assert.Equal(inTutorial01 ? 1 : 2, rods.Count);
+		Assert.Equal(inTutorial01, gesture.selectedGlow.gameObject.activeSelf);
+		Assert.Equal(!inTutorial01, clickToCast.selectedGlow.gameObject.activeSelf);
+		Assert.Equal(inTutorial01 ? Color.grey : Color.white, clickToCast.backgroundImage.color);
+		if (inTutorial01)
+			Assert.Equal(GazeButton.PostSelectAction.Restart, action);
+		else
+			Assert.Equal("RodSimple(Clone)", rods[1].name);
+	}
+
+	[Fact]
+	public void GazedButtonIsSelectedByKeyThenByTheSlowerGazeTimer()
+	{
+		CrosshairTimer crosshair = Make<CrosshairTimer>("Crosshair");
+		crosshair.cameraTransform = Make<Camera>("Camera").transform;
+		crosshair.enableTimeout = true;
+		ButtonEffect button = Make<ButtonEffect>("Button");
+		int selects = 0;
+		button.OnSelectSignal.AddListener(() => selects++);
+		crosshair.SetGazedObject(button.gameObject, button);
+		Frames(30);
+		Assert.Equal(CrosshairTimer.State.Focused, crosshair.InteractionState);
+		Assert.Equal(-button.activeZOffset, button.transform.localPosition.z, 3);
+
+		Input.SetKey(KeyCode.Space, true);
+		Frames(2);
+		Input.SetKey(KeyCode.Space, false);
+		Assert.Equal(1, selects);
+		Assert.Equal(CrosshairTimer.State.Leaving, crosshair.InteractionState);
+
+		crosshair.SetGazedObject(null, null);
+		Frames(5);
+		crosshair.SetGazedObject(button.gameObject, button);
+		Frames(120);
+		Assert.Equal(1, selects);
+		Frames(70);
+		Assert.Equal(2, selects);
+		Assert.Equal(1, crosshair.AmountOfButtonInteractions);
+		Assert.Equal(1, crosshair.AmountOfGazeInteractions);
+	}
+
+	[Fact]
+	public void UnselectableGazeBufferIsNeverFocused()
+	{
+		CrosshairTimer crosshair = Make<CrosshairTimer>("Crosshair");
+		crosshair.cameraTransform = Make<Camera>("Camera").transform;
+		UIGroundGazeBuffer buffer = Make<UIGroundGazeBuffer>("Ground");
+		crosshair.SetGazedObject(buffer.gameObject, buffer);
+		Frames(5);
+		Input.SetKey(KeyCode.Space, true);
+		Frames(5);
+		Assert.Equal(CrosshairTimer.State.Idle, crosshair.InteractionState);
+		Assert.Equal(0, crosshair.AmountOfButtonInteractions);
+	}
+
+	[Theory]
+	[InlineData(false, 1)]
+	[InlineData(true, 0)]
+	public void ControllerClickIsInputUnlessRecentering(bool recentering, int keyDowns)
+	{
+		Make<InputManagerDayDream>("Controller");
+		List<InputType> inputs = new List<InputType>();
+		InputManager.InputSignal.AddListener(inputs.Add);
+		GvrController.Recentering = recentering;
+		GvrController.ClickButtonDown = true;
+		try
+		{
+			Frames();
+		}
+		finally
+		{
+			GvrController.Recentering = GvrController.ClickButtonDown = false;
+		}
+		Assert.Equal(keyDowns, inputs.FindAll(i => i == InputType.KeyDown).Count);
+	}
+
+	[Fact]
+	public void RodHidesWhileTheControllerIsOutOfView()
+	{
+		Quest quest = Service<Quest>();
+		quest.InitializeQuest(null);
+		quest.GoToNextState();
+		Transform head = new GameObject("Head").transform;
+		ControllerUnhider unhider = Make<ControllerUnhider>("ControllerUnhider");
+		unhider.cameraTransform = head;
+		unhider.thresholdLower = 40;
+		unhider.thresholdUpper = 60;
+
+		ControllerVisualization controller = Make<ControllerVisualization>("Controller");
+		controller.controllerRenderer = Child<MeshRenderer>(controller, "Model");
+		controller.laserRenderer = Child<LineRenderer>(controller, "Laser");
+		controller.touchIndicator = Child<MeshRenderer>(controller, "Touch").transform;
+		controller.touchIndicator.GetComponent<Renderer>().material = new Material();
+		controller.idleMaterial = new Material();
+
+		RodRotator holder = Make<RodRotator>("RodHolder");
+		SinkerCasting rod = Child<SinkerCasting>(holder, "Rod");
+		rod.rodTip = Child<SpringJoint>(holder, "RodTip").transform;
+		rod.targetMarketPrefab = FrameLoop.Prefab("AimMarker");
+		rod.gameRootTransform = head;
+		rod.mainCamera = Make<Camera>("Camera");
+		Frames(30);
+		Assert.True(rod.gameObject.activeSelf);
+		Assert.Equal(0f, controller.idleMaterial.color.a);
+
+		head.localEulerAngles = new Vector3(0, 90, 0);
+		Frames(60);
+		Assert.False(rod.gameObject.activeSelf);
+		Assert.Equal(SinkerCasting.FishingState.UIVisible, rod.currentState);
+		Assert.Equal(1f, controller.idleMaterial.color.a);
+
+		head.localEulerAngles = new Vector3(0, 50, 0);
+		Frames(60);
+		Assert.False(rod.gameObject.activeSelf);
+		head.localEulerAngles = new Vector3(0, 350, 0);
+		Frames(60);
+		Assert.True(rod.gameObject.activeSelf);
+		Assert.Equal(SinkerCasting.FishingState.Aiming, rod.currentState);
+		Assert.Equal(0f, controller.idleMaterial.color.a);
+	}
+
+	[Fact]
+	public void EyeCamerasGetTheFaderAndTheStereoMode()
+	{
+		GameObject head = new GameObject("Head");
+		head.SetActive(false);
+		RGCommon.Fader fader = head.AddComponent<RGCommon.Fader>();
+		fader.color = Color.grey;
+		fader.fadeTime = 2f;
+		head.AddComponent<SetupCameraFades>().fader = fader;
+		head.AddComponent<StereoCamera>();
+		head.AddComponent<GvrViewer>().VRModeEnabled = false;
+		head.AddComponent<StereoCameraDayDream>();
+		Camera center = Child<Camera>(fader, "Center");
+		center.tag = "MainCamera";
+		Camera left = Child<Camera>(fader, "Left");
+		Camera right = Child<Camera>(fader, "Right");
+		head.SetActive(true);
+		Frames(3);
+		Assert.True(head.GetComponent<GvrViewer>().VRModeEnabled);
+		Assert.False(center.enabled);
+		Assert.True(left.enabled && right.enabled);
+		Assert.Null(center.GetComponent<RGCommon.Fader>());
+		Assert.Equal(2f, left.GetComponent<RGCommon.Fader>().fadeTime);
+		Assert.Equal(Color.grey, right.GetComponent<RGCommon.Fader>().color);
+	}
+}

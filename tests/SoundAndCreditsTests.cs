@@ -1,0 +1,163 @@
+using System.Linq;
+using CakewalkIoC;
+using DarkTonic.MasterAudio;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class SoundAndCreditsTests : GameTest
+{
+	static AudioMixer StartSoundManager()
+	{
+		AudioMixer mixer = new AudioMixer();
+		Make<SoundManager>("SoundManager").MasterMixer = mixer;
+		Frames();
+		return mixer;
+	}
+
+	static float[] Volumes(AudioMixer mixer)
+	{
+		return new[] { "MusicVolume", "Sound1Volume", "Sound2Volume" }.Select(k => { float v; mixer.GetFloat(k, out v); return v; }).ToArray();
+	}
+
+	// Leaves the settings page (which saves), then tears the game down and starts it again.
+	static AudioMixer Restart(SettingsScreen settings)
+	{
+		settings.gameObject.SetActive(false);
+		SceneManager.LoadScene("Quit");
+		FrameLoop.Reset();
+		IoCContainer.Reset();
+		return StartSoundManager();
+	}
+
+	[Fact]
+	public void MusicAndSoundMutesAreSetOnTheMixerAndKeptOverARestart()
+	{
+		AudioMixer mixer = StartSoundManager();
+		SettingsScreen settings = Make<SettingsScreen>("Settings");
+		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.MuteMusic);
+		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.MuteSounds);
+		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.UnmuteSounds);
+		Assert.Equal(new[] { -80f, 0f, 0f }, Volumes(mixer));
+
+		mixer = Restart(settings);
+		Assert.Equal(new[] { -80f, 0f, 0f }, Volumes(mixer));
+		Assert.True(SoundManager.MusicMuted);
+
+		settings = Make<SettingsScreen>("Settings");
+		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.UnmuteMusic);
+		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.MuteSounds);
+		mixer = Restart(settings);
+		Assert.Equal(new[] { 0f, -80f, -80f }, Volumes(mixer));
+		Assert.True(SoundManager.SoundsMuted && !SoundManager.MusicMuted);
+	}
+
+	[Fact]
+	public void GameEventsPlayTheirSounds()
+	{
+		StartSoundManager();
+		MasterAudio.Played.Clear();
+		MasterAudio.FadedOut.Clear();
+		Transform phone = new GameObject("Phone").transform;
+		phone.position = new Vector3(1, 2, 3);
+		Service<FishODexEvent>().Dispatch(FishODexEventType.Open, phone);
+		FishODex.SoundSignal.Dispatch(FishODexSoundEventType.Close);
+		FishODexCallNotification.CallSignal.Dispatch(phone, true);
+		FishODexCallNotification.CallSignal.Dispatch(phone, false);
+		CatchDisplay.CatchDisplaySignal.Dispatch(CatchDisplayEventType.Star3);
+		Assert.Equal(new[] { "UiSoundPowerOn", "UiSoundstatic", "Uidecline", "RingTone", "ScoreBoardStar03", "ScoreBoardChimes", "TestBoardEventHighScoreMusic" }, MasterAudio.Played.Select(s => s.Name));
+		Assert.Equal(phone.position, MasterAudio.Played[0].Position);
+		Assert.Equal(new[] { "RingTone" }, MasterAudio.FadedOut);
+	}
+
+	// Credits left from Swamp_01: line A starts visible, line B below the lower bound.
+	static Text[] Credits()
+	{
+		SceneManager.LoadScene("Swamp_01");
+		Make<CreditsButton>("CreditsButton").OnSelect(null);
+		Assert.Equal("Credits", SceneManager.GetActiveScene().name);
+		GameObject frame = new GameObject("Frame");
+		GameObject upper = new GameObject("UpperBounds"), lower = new GameObject("LowerBounds"), lines = new GameObject("Lines");
+		upper.transform.SetParent(frame.transform);
+		lower.transform.SetParent(frame.transform);
+		lines.transform.SetParent(frame.transform);
+		upper.transform.position = new Vector3(0, 2, 0);
+		Text[] text = new[] { 1f, -1f }.Select(y =>
+		{
+			Text t = new GameObject("Line").AddComponent<Text>();
+			t.transform.SetParent(lines.transform);
+			t.transform.position = new Vector3(0, y, 0);
+			return t;
+		}).ToArray();
+		lines.AddComponent<CreditsScreen>();
+		Make<InputManager>("Input");
+		Frames();
+		return text;
+	}
+
+	[Fact]
+	public void CreditsScrollFadeAndGoBackToTheSceneBefore()
+	{
+		Text[] lines = Credits();
+		Assert.Equal((true, false, 0f), (lines[0].gameObject.activeSelf, lines[1].gameObject.activeSelf, lines[1].color.a));
+
+		Frames(25, 0.1f);
+		Assert.True(lines[1].gameObject.activeSelf);
+		Assert.Equal(1f, lines[1].color.a, 2);
+		Assert.Equal(0f, lines[0].color.a, 2);
+		Assert.Equal("Credits", SceneManager.GetActiveScene().name);
+
+		Frames(25, 0.1f);
+		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void KeyLeavesTheCreditsEarly()
+	{
+		Credits();
+		Input.SetButton("Interact", true);
+		Frames();
+		Input.SetButton("Interact", false);
+		Frames();
+		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
+	}
+
+	static int SavedMoney(int sessionId)
+	{
+		IoCContainer.Reset();
+		Session saved = Service<GameSession>().Sessions.FirstOrDefault(s => s.Id == sessionId);
+		return saved == null ? -1 : saved.Inventory.Money;
+	}
+
+	[Theory]
+	[InlineData("Swamp_01", 1, true, false)]
+	[InlineData("Credits", 2, false, false)]
+	[InlineData("TheDocks01", 3, true, true)]
+	public void BackKeySavesThenGoesToTheDocksOrQuits(string scene, int sessionId, bool saves, bool quits)
+	{
+		Service<GameSession>().StartSession(sessionId);
+		SceneManager.LoadScene(scene);
+		Service<InventoryManager>().Inventory.Money = 77;
+		Make<ApplicationEvent>("ApplicationEvent");
+		Make<FishingGameBackButtonBehavior>("BackButton");
+		Make<DayDreamApplicationExit>("Exit");
+		Frames();
+		Input.SetKey(KeyCode.Escape, true);
+		Frames();
+		Assert.Equal(quits, FrameLoop.HasQuit);
+		Assert.Equal("TheDocks01", SceneManager.GetActiveScene().name);
+		Assert.Equal(saves ? 77 : -1, SavedMoney(sessionId));
+	}
+
+	[Fact]
+	public void ReturnToDocksButtonSavesAndLoadsTheDocks()
+	{
+		Service<GameSession>().StartSession(4);
+		Service<InventoryManager>().Inventory.Money = 55;
+		Make<ReturnToDocksButton>("ReturnToDocks").OnSelect(null);
+		Assert.Equal("TheDocks01", SceneManager.GetActiveScene().name);
+		Assert.Equal(55, SavedMoney(4));
+	}
+}
