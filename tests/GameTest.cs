@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using CakewalkIoC;
 using UnityEngine;
 using Xunit;
@@ -43,7 +42,7 @@ public abstract class GameTest
 		for (int i = list.Count - 1; i >= 0; i--)
 		{
 			Delegate d = (Delegate)list[i];
-			if (d.Target != null && !d.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute)))
+			if (d.Target != null && d.Target.GetType().Name != "<>c")
 				list.RemoveAt(i);
 		}
 	}
