@@ -3,10 +3,9 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static CatchDisplayEventType;
 
-/// <summary>
-/// J9: the catch display that a CatchDisplayHolder spawns, told of a catch by CatchFishSignal.
-/// </summary>
+// J9: the catch display that a CatchDisplayHolder spawns, told of a catch by CatchFishSignal.
 public class CatchDisplayTests : FishingScene
 {
 	readonly List<CatchDisplayEventType> shown = new List<CatchDisplayEventType>();
@@ -14,9 +13,9 @@ public class CatchDisplayTests : FishingScene
 
 	Inventory Inventory { get { return Service<InventoryManager>().Inventory; } }
 
-	Quest Scene()
+	Quest Scene(string state = "Tutorial02")
 	{
-		Quest quest = Game("Tutorial02");
+		Quest quest = Game(state);
 		Display(root);
 		Frames(2, Dt);
 		panel = root.GetComponentInChildren<CatchDisplay>(true);
@@ -52,19 +51,35 @@ public class CatchDisplayTests : FishingScene
 		Assert.Equal("5", Text("TextBalance"));
 		Assert.Equal("Catch any fish 1/1", Text("MissionProgress/MissionCardBottom/Label"));
 		Assert.True(panel.transform.Find("Canvas/MissionProgress/MissionCardBottom/Done").gameObject.activeSelf);
-		panel.transform.Find("Canvas/ButtonKeep").GetComponent<ButtonEffect>().OnSelect(null);
+		ButtonEffect keep = panel.transform.Find("Canvas/ButtonKeep").GetComponent<ButtonEffect>();
+		keep.OnSelect(null);
 		Assert.True(panel.gameObject.activeSelf);
 		Frames(250, Dt);
-		Assert.Equal(new[] { CatchDisplayEventType.Show, CatchDisplayEventType.StartCountUp, CatchDisplayEventType.Star1,
-			CatchDisplayEventType.Star2, CatchDisplayEventType.Shine2, CatchDisplayEventType.Record }, shown);
+		Assert.Equal(new[] { Show, StartCountUp, Star1, Star2, Shine2, CatchDisplayEventType.Record }, shown);
 		Assert.Equal(Weight(0.5f), Text("TextWeight"));
 		Assert.Equal("New fish!", Text("TextNewRecord"));
 		Assert.Equal("Tutorial02", quest.CurrentState.Id);
-		panel.transform.Find("Canvas/ButtonKeep").GetComponent<ButtonEffect>().OnSelect(null);
+		keep.OnSelect(null);
 		Assert.False(panel.gameObject.activeSelf);
-		Assert.Equal(new[] { CatchDisplayEventType.Hide, CatchDisplayEventType.KeepButton }, shown.Skip(6));
+		Assert.Equal(new[] { Hide, KeepButton }, shown.Skip(6));
 		Assert.Equal("Tutorial03", quest.CurrentState.Id);
 		Assert.Equal(5, Inventory.Money);
+	}
+
+	[Fact]
+	public void TheMissionLogButtonClosesThePanelAndOpensThePhonesMissionLog()
+	{
+		Scene("SaveMoney01");
+		List<FishODexSpawnContent> opened = new List<FishODexSpawnContent>();
+		FishODexSpawner.FishODexSpawnSignal.AddListener(opened.Add);
+		Catch(0.5f);
+		Skip();
+		Assert.Equal("Coins 5/200", Text("MissionProgress/MissionCardBottom/Label"));
+		ButtonEffect missionLog = panel.transform.Find("Canvas/MissionProgress/MissionLogButton").GetComponent<ButtonEffect>();
+		Assert.True(missionLog.gameObject.activeInHierarchy);
+		missionLog.OnSelect(null);
+		Assert.False(panel.gameObject.activeSelf);
+		Assert.Equal(new[] { FishODexSpawnContent.MissionLog }, opened);
 	}
 
 	[Theory]

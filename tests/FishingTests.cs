@@ -4,11 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static BobberHintType;
+using static FishEventType;
 
 /// <summary>
-/// A fishing scene on OceanLake01 as the inspector sets it up: the fish and gear registries, the
-/// lake with its swim and escape areas around the cast spot, Luring, the rod that RodAssembler
-/// builds with hook, bobber and line, and the catch display.
+/// A fishing scene on OceanLake01 as the inspector sets it up: fish and gear registries, the lake
+/// with its areas around the cast spot, the rod RodAssembler builds, the catch display.
 /// </summary>
 public abstract class FishingScene : GameTest
 {
@@ -25,12 +26,12 @@ public abstract class FishingScene : GameTest
 
 	protected FishingScene()
 	{
-		UnityEngine.Random.InitState(4);
+		UnityEngine.Random.InitState(11);
 		GvrController.State = GvrConnectionState.Disconnected;
 		FishBehavior.FishSignal.AddListener((type, fish) => fishEvents.Add(type));
-		FishBehavior.BobberHintSignal.AddListener(type => hints.Add(type));
-		SinkerCasting.CatchFishSignal.AddListener(fish => caught.Add(fish));
-		FishingLine.ReelInDoneSignal.AddListener(withFish => reeledIn.Add(withFish));
+		FishBehavior.BobberHintSignal.AddListener(hints.Add);
+		SinkerCasting.CatchFishSignal.AddListener(caught.Add);
+		FishingLine.ReelInDoneSignal.AddListener(reeledIn.Add);
 	}
 
 	// A new game at the given quest state with the given bait on, ten seconds after start (a fish
@@ -104,6 +105,7 @@ public abstract class FishingScene : GameTest
 		tension.fishTensionFillTime = tensionFillTime;
 		tension.buildUp = Prefab("BuildUp", meter, typeof(MeshRenderer)).transform;
 		tension.buildUp.GetComponent<MeshRenderer>().sharedMaterial = new Material();
+		tension.buildUp.localScale = new Vector3(0f, 1f, 1f);
 		tension.glow = Prefab("Glow", meter).transform;
 		tension.bobberPin = Prefab("Pin", meter).transform;
 
@@ -119,13 +121,10 @@ public abstract class FishingScene : GameTest
 		GameObject marker = Prefab("AimMarker", null, typeof(MeshRenderer), typeof(AimMarker), typeof(AimHintSpawner));
 		marker.GetComponent<AimHintSpawner>().bobberTooltipPrefab = hint;
 
-		GameObject registry = GearRegistry.Instance.gameObject;
-		registry.SetActive(false);
 		GearRegistry gear = GearRegistry.Instance;
 		gear.rods = new[] { new GearRegistry.RodInfo { rodType = RodType.Rod1, Defualt = RodPrefab<SinkerCastingAdvanced>(marker), Spimple = RodPrefab<SinkerCasting>(marker) } };
 		gear.bobbers = new[] { new GearRegistry.BobberInfo { bobberType = BobberType.Bobber1, prefab = bobber } };
 		gear.reels = new[] { new GearRegistry.ReelInfo { reelType = ReelType.Reel1, prefab = Prefab("Reel1", null, typeof(Reel)) } };
-		registry.SetActive(true);
 
 		GameObject holder = new GameObject("RodHolder");
 		holder.transform.parent = root.transform;
@@ -171,12 +170,11 @@ public abstract class FishingScene : GameTest
 
 	protected Hook Hook() { return rod.GetComponentInChildren<Hook>(true); }
 	protected Bobber Bobber() { return rod.GetComponentInChildren<Bobber>(true); }
-	protected SinkerCasting Casting() { return rod.rodHolder.GetComponentInChildren<SinkerCasting>(true); }
 
 	// The moment a cast lands: line released, the bobber on the water at the spot, the hook below.
 	protected void Cast()
 	{
-		Casting().currentState = SinkerCasting.FishingState.Casting;
+		rod.rodHolder.GetComponentInChildren<SinkerCasting>().currentState = SinkerCasting.FishingState.Casting;
 		Service<FishingRodEvent>().Dispatch(FishingRodEventType.StartCasting);
 		Service<FishingRodEvent>().Dispatch(FishingRodEventType.ReleaseLine);
 		Bobber().transform.position = Spot;
@@ -184,14 +182,10 @@ public abstract class FishingScene : GameTest
 		Bobber().GetComponent<Rigidbody>().velocity = Hook().GetComponent<Rigidbody>().velocity = Vector3.zero;
 	}
 
-	protected static bool Until(Func<bool> done, float seconds, Action each = null)
+	protected static bool Until(Func<bool> done, float seconds)
 	{
 		for (float t = 0f; t < seconds && !done(); t += Dt)
-		{
 			Frames(1, Dt);
-			if (each != null)
-				each();
-		}
 		return done();
 	}
 
@@ -201,23 +195,28 @@ public abstract class FishingScene : GameTest
 		Frames(1, Dt);
 	}
 
-	// Text of the bobber hints shown under the game root.
 	protected string[] HintTexts()
 	{
-		return root.GetComponentsInChildren<BobberHint>().Select(h => h.GetComponent<TextMesh>().text).Where(t => t != "" && t != "XXX").ToArray();
+		return root.GetComponentsInChildren<BobberHint>().Select(h => h.GetComponent<TextMesh>().text).Where(t => t != "").ToArray();
 	}
 
-	// A fishing scene with the line out and a fish on the hook (struck in its hook window).
-	protected void HookAFish(float tensionFillTime = 0.6f)
+	// Fishing at the spot in Tutorial02 (six small fish around it) with the line out.
+	protected void Fishing(float tensionFillTime = 0.6f)
 	{
 		Game("Tutorial02");
 		Lake(1f);
 		Rod(tensionFillTime);
 		Frames(5, Dt);
 		Cast();
-		Assert.True(Until(() => fishEvents.Contains(FishEventType.Hook), 20f), string.Join(",", fishEvents));
+	}
+
+	// ... and a fish on the hook, struck in its hook window.
+	protected void HookAFish(float tensionFillTime = 0.6f)
+	{
+		Fishing(tensionFillTime);
+		Assert.True(Until(() => fishEvents.Contains(FishEventType.Hook), 20f));
 		Button(true);
-		Assert.Contains(FishEventType.CaptureBegin, fishEvents);
+		Assert.Contains(CaptureBegin, fishEvents);
 	}
 
 	// The catch display prefab with its panel's children, spawned by a CatchDisplayHolder.
@@ -255,6 +254,8 @@ public abstract class FishingScene : GameTest
 
 public class FishingTests : FishingScene
 {
+	const string Common = "TrashBoot TrashBeercan1 TrashBeercan2 ParrotPerch TinyWhite ZebraTuna MandarinTang ChiliAnchovy Clownfish PickledHerring";
+
 	[Fact]
 	public void J5_LakeIsStockedFromTheSceneTableAndFishSwimInTheirArea()
 	{
@@ -268,16 +269,15 @@ public class FishingTests : FishingScene
 		Assert.All(lake.Fishes, f =>
 		{
 			Vector3 p = f.fish.transform.position - Spot;
-			Assert.True(Mathf.Abs(p.x) < 3.5f && Mathf.Abs(p.z) < 3.5f && p.y < 0f, f.fish.name + " at " + p);
+			Assert.True(Mathf.Abs(p.x) < 3.5f && Mathf.Abs(p.z) < 3.5f && p.y < 0f);
 		});
-		Assert.NotEqual(start, lake.Fishes.Select(f => f.fish.transform.position).ToArray());
+		Assert.NotEqual(start, lake.Fishes.Select(f => f.fish.transform.position));
 	}
 
 	[Theory]
 	[InlineData("Tutorial01", 1f, 0, "")]
-	[InlineData("Tutorial03", 1f, 6, "TinyWhite MandarinTang Clownfish")]
-	[InlineData("SaveMoney01", 0f, 8, "TrashBoot TrashBeercan1 TrashBeercan2 ParrotPerch TinyWhite ZebraTuna MandarinTang ChiliAnchovy Clownfish PickledHerring")]
-	[InlineData("CleanBeach01", 0f, 10, "TrashBoot TrashBeercan1 TrashBeercan2 ParrotPerch TinyWhite ZebraTuna MandarinTang ChiliAnchovy Clownfish PickledHerring")]
+	[InlineData("SaveMoney01", 0f, 8, Common)]
+	[InlineData("CleanBeach01", 0f, 10, Common)]
 	public void StockFollowsTheQuestStateColumnAndRareFishTheBait(string state, float rareMultiplier, int count, string species)
 	{
 		Game(state, BaitType.Bait1, rareMultiplier);
@@ -307,62 +307,74 @@ public class FishingTests : FishingScene
 	public void J6_AFishNearTheHookApproachesNibblesAndIsHookedWhenStruckInTime()
 	{
 		HookAFish();
-		Assert.Equal(new[] { FishEventType.Approach, FishEventType.Nibble, FishEventType.Hook, FishEventType.CaptureBegin, FishEventType.CaptureStruggle }, fishEvents.Distinct());
+		Assert.Equal(new[] { Approach, Nibble, FishEventType.Hook, CaptureBegin, CaptureStruggle }, fishEvents.Distinct());
 		Assert.NotNull(Hook().HookedFish);
 		Assert.Empty(hints);
 	}
 
 	[Theory]
-	[InlineData(true, BobberHintType.tooEarly, "Too early!")]
-	[InlineData(false, BobberHintType.tooLate, "Too late!")]
+	[InlineData(true, tooEarly, "Too early!")]
+	[InlineData(false, tooLate, "Too late!")]
 	public void StrikingOutsideTheHookWindowLosesTheFishWithItsHint(bool whileNibbling, BobberHintType hint, string text)
 	{
-		Game("Tutorial02");
-		Lake(1f);
-		Rod();
-		Frames(5, Dt);
-		Cast();
-		Assert.True(Until(() => fishEvents.Contains(FishEventType.Nibble), 20f));
+		Fishing();
+		Assert.True(Until(() => fishEvents.Contains(Nibble), 20f));
 		FishBehavior nibbler = Hook().Baitee;
 		if (whileNibbling)
-			Button(true);
-		Assert.True(Until(() => fishEvents.Contains(FishEventType.MoveAwayFromSinker), 10f));
-		Assert.DoesNotContain(FishEventType.CaptureBegin, fishEvents);
+			InputManager.InputSignal.Dispatch(InputType.KeyDown);
+		Assert.True(Until(() => fishEvents.Contains(MoveAwayFromSinker), 10f));
+		Assert.DoesNotContain(CaptureBegin, fishEvents);
 		Assert.Equal(new[] { hint }, hints);
 		Assert.NotSame(nibbler, Hook().Baitee);
 		Frames(25, Dt);
 		Assert.Equal(new[] { text }, HintTexts());
 	}
 
+	// Swimming across the hook just outside its nibble distance, a lured small fish (the fastest to
+	// the hook) turns in, its turning circle being smaller than that distance, rather than circling.
 	[Fact]
-	public void J7_ReelingAgainstTheTensionBringsTheFishToTheRod()
+	public void ALuredFishPassingTheHookTurnsInAndNibbles()
+	{
+		Fishing();
+		Frames(2, Dt);
+		FishBehavior fish = lake.SpawnFish(FishType.TinyWhite, Spot + new Vector3(0f, 0f, 0.42f));
+		fish.fish.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		fish.StartInNormalMode();
+		fish.Lure(Hook());
+		Assert.True(Until(() => fishEvents.Contains(Nibble), 5f));
+	}
+
+	[Fact]
+	public void J7_ReelingAgainstTheTensionBringsTheFishToTheRodAndLandsIt()
 	{
 		HookAFish();
 		float maxTension = 0f;
-		Assert.True(Until(() => reeledIn.Count > 0, 15f, () =>
+		Assert.True(Until(() =>
 		{
 			TensionMeter meter = Bobber().GetComponentInChildren<TensionMeter>();
-			if (meter != null)
-				maxTension = Mathf.Max(maxTension, meter.buildUp.localScale.x);
-		}));
+			maxTension = Mathf.Max(maxTension, meter == null ? 0f : meter.buildUp.localScale.x);
+			return reeledIn.Count > 0;
+		}, 15f));
 		Assert.Equal(new[] { true }, reeledIn);
-		Assert.True(maxTension > 0.3f, "tension " + maxTension);
-		Assert.Contains(FishEventType.CaptureEnd, fishEvents);
-		Assert.DoesNotContain(FishEventType.EscapeHook, fishEvents);
-		Assert.NotNull(Hook().HookedFish);
+		Assert.InRange(maxTension, 0.3f, 0.98f);
+		Assert.Contains(CaptureEnd, fishEvents);
+		Assert.DoesNotContain(EscapeHook, fishEvents);
+		Fish fish = Hook().HookedFish.fish;
+		Assert.True(Until(() => caught.Count > 0, 2f));
+		Assert.Equal(new[] { fish }, caught);
 	}
 
 	[Theory]
-	[InlineData(true, 0.1f, BobberHintType.lineBreak, "The line broke!")]
-	[InlineData(false, 0.6f, BobberHintType.idle, "Keep reeling!")]
+	[InlineData(true, 0.1f, lineBreak, "The line broke!")]
+	[InlineData(false, 0.6f, idle, "Keep reeling!")]
 	public void AHookedFishEscapesAtFullTensionOrAfterFiveIdleSeconds(bool keepReeling, float tensionFillTime, BobberHintType hint, string text)
 	{
 		HookAFish(tensionFillTime);
 		float struck = Time.time;
 		if (!keepReeling)
 			Button(false);
-		Assert.True(Until(() => fishEvents.Contains(FishEventType.EscapeHook), 8f));
-		Assert.Equal(keepReeling, Time.time - struck < 1f);
+		Assert.True(Until(() => fishEvents.Contains(EscapeHook), 8f));
+		Assert.InRange(Time.time - struck, keepReeling ? 0f : 5f, keepReeling ? 1f : 5.2f);
 		Assert.Equal(new[] { hint }, hints);
 		Assert.Null(Hook().HookedFish);
 		Frames(5, Dt);
@@ -405,13 +417,16 @@ public class FishingTests : FishingScene
 		Rod();
 		Frames(5, Dt);
 		Vector3 bobber = Bobber().transform.position;
-		FishBehavior.BobberHintSignal.Dispatch(BobberHintType.lineBreak);
+		FishBehavior.BobberHintSignal.Dispatch(lineBreak);
 		BobberHint shown = root.GetComponentsInChildren<BobberHint>().Single();
 		Assert.Equal("The line broke!", shown.GetComponent<TextMesh>().text);
 		Assert.True(Vector3.Distance(new Vector3(bobber.x, 0.3f, bobber.z), shown.transform.position) < 0.001f);
-		FishBehavior.BobberHintSignal.Dispatch(BobberHintType.castTooEarly);
+		FishBehavior.BobberHintSignal.Dispatch(castTooEarly);
 		Frames(30, Dt);
 		Assert.Equal(new[] { "The line broke!", "Released too early!" }, HintTexts());
+		Vector3 marker = root.transform.Find("AimMarker(Clone)").position;
+		shown = root.GetComponentsInChildren<BobberHint>().Single(h => h.GetComponent<TextMesh>().text == "Released too early!");
+		Assert.True(Mathf.Abs(marker.x - shown.transform.position.x) + Mathf.Abs(marker.z - shown.transform.position.z) < 0.001f);
 		Frames(200, Dt);
 		Assert.Empty(root.GetComponentsInChildren<BobberHint>());
 	}

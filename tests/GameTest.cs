@@ -24,6 +24,7 @@ public abstract class GameTest
 			folders[GetType()] = folder = Path.Combine(Path.GetTempPath(), "fishing-tests", GetType().Name + "-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
 		FrameLoop.Reset();
+		UnityEngine.Random.InitState(0);
 		IoCContainer.Reset();
 		foreach (Type type in typeof(Quest).Assembly.GetTypes())
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
