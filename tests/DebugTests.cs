@@ -9,32 +9,12 @@ using static CatchDisplayDebug.DebugNumStars;
 // the object a release build drops.
 public class DebugTests : GameTest
 {
-	static GameObject Prefab(string name, GameObject parent, params Type[] components)
-	{
-		GameObject node = FrameLoop.Prefab(name);
-		foreach (Type type in components)
-			node.AddComponent(type);
-		if (parent != null)
-			node.transform.parent = parent.transform;
-		return node;
-	}
-
 	// A cheat session on OceanLake01 with the fish registry (one fish prefab for every species)
 	// and the gear registry's baits.
 	static Inventory Scene()
 	{
 		Service<GameSession>().CreateNewSession("OceanLake01", 0, true);
-		GameObject registries = new GameObject("Registries");
-		registries.SetActive(false);
-		GameObject fish = Prefab("Fish", null, typeof(Animation), typeof(Fish));
-		foreach (string clip in new[] { "Swim", "Hooked", "Struggle", "PullUp" })
-			fish.GetComponent<Animation>().AddClip(new AnimationClip(), clip);
-		Prefab("Body", fish, typeof(SkinnedMeshRenderer));
-		registries.AddComponent<FishRegistry>().fishPrefabs = Enum.GetValues(typeof(FishType)).Cast<FishType>()
-			.Select(type => new FishRegistry.PrefabInfo { fishType = type, prefab = fish }).ToArray();
-		registries.AddComponent<GearRegistry>().baits = Enum.GetValues(typeof(BaitType)).Cast<BaitType>()
-			.Select(type => new GearRegistry.BaitInfo { baitType = type, prefab = Prefab(type.ToString(), null, typeof(MeshRenderer), typeof(Bait)) }).ToArray();
-		registries.SetActive(true);
+		Registries();
 		return Service<InventoryManager>().Inventory;
 	}
 

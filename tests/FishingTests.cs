@@ -44,23 +44,8 @@ public abstract class FishingScene : GameTest
 		quest.InitializeQuest(new Session { QuestState = quest.GetStateFromId(state) });
 		Service<InventoryManager>().Inventory.CurrentBait = bait;
 
-		GameObject registries = new GameObject("Registries");
-		registries.SetActive(false);
-		GameObject fish = Prefab("Fish", null, typeof(Animation), typeof(Fish));
-		foreach (string clip in new[] { "Swim", "Hooked", "Struggle", "PullUp" })
-			fish.GetComponent<Animation>().AddClip(new AnimationClip(), clip);
-		fish.GetComponent<Fish>().SplashParticlesPrefab = Prefab("Splash", null, typeof(ParticleSystem));
-		Prefab("Body", fish, typeof(SkinnedMeshRenderer));
-		registries.AddComponent<FishRegistry>().fishPrefabs = Enum.GetValues(typeof(FishType)).Cast<FishType>()
-			.Select(type => new FishRegistry.PrefabInfo { fishType = type, prefab = fish }).ToArray();
-		GearRegistry gear = registries.AddComponent<GearRegistry>();
-		gear.baits = Enum.GetValues(typeof(BaitType)).Cast<BaitType>().Select(type =>
-		{
-			GameObject b = Prefab(type.ToString(), null, typeof(MeshRenderer), typeof(Bait));
-			b.GetComponent<Bait>().rareFishMultiplier = rareMultiplier;
-			return new GearRegistry.BaitInfo { baitType = type, prefab = b };
-		}).ToArray();
-		registries.SetActive(true);
+		foreach (GearRegistry.BaitInfo info in Registries().baits)
+			info.prefab.GetComponent<Bait>().rareFishMultiplier = rareMultiplier;
 
 		root = new GameObject("GameRoot");
 		Camera camera = new GameObject("CenterCamera").AddComponent<Camera>();
@@ -155,17 +140,6 @@ public abstract class FishingScene : GameTest
 		rod.GetComponent<T>().targetMarketPrefab = marker;
 		rod.GetComponent<RodBend>().firstJoint = Prefab("Joint0", rod).transform;
 		return rod;
-	}
-
-	// A node of a prefab: outside the scene until Instantiate copies its root.
-	protected static GameObject Prefab(string name, GameObject parent, params Type[] components)
-	{
-		GameObject node = FrameLoop.Prefab(name);
-		foreach (Type type in components)
-			node.AddComponent(type);
-		if (parent != null)
-			node.transform.parent = parent.transform;
-		return node;
 	}
 
 	protected Hook Hook() { return rod.GetComponentInChildren<Hook>(true); }

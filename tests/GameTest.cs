@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using CakewalkIoC;
 using UnityEngine;
@@ -56,6 +57,50 @@ public abstract class GameTest
 	protected static T Make<T>(string name) where T : Component
 	{
 		return new GameObject(name).AddComponent<T>();
+	}
+
+	// A node of a prefab: outside the scene until Instantiate copies its root.
+	protected static GameObject Prefab(string name, GameObject parent, params Type[] components)
+	{
+		GameObject node = FrameLoop.Prefab(name);
+		foreach (Type type in components)
+			node.AddComponent(type);
+		if (parent != null)
+			node.transform.parent = parent.transform;
+		return node;
+	}
+
+	// The object at a path of names under the parent ("a/b/c"), made where it is missing.
+	protected static GameObject Child(GameObject parent, string path)
+	{
+		foreach (string name in path.Split('/'))
+		{
+			Transform t = parent.transform.Find(name);
+			if (t == null)
+				(t = new GameObject(name).transform).SetParent(parent.transform);
+			parent = t.gameObject;
+		}
+		return parent;
+	}
+
+	// The fish and gear registries of a lake scene: one fish prefab for every species, a bait
+	// prefab for every bait type.
+	protected static GearRegistry Registries()
+	{
+		GameObject registries = new GameObject("Registries");
+		registries.SetActive(false);
+		GameObject fish = Prefab("Fish", null, typeof(Animation), typeof(Fish));
+		foreach (string clip in new[] { "Swim", "Hooked", "Struggle", "PullUp" })
+			fish.GetComponent<Animation>().AddClip(new AnimationClip(), clip);
+		fish.GetComponent<Fish>().SplashParticlesPrefab = Prefab("Splash", null, typeof(ParticleSystem));
+		Prefab("Body", fish, typeof(SkinnedMeshRenderer));
+		registries.AddComponent<FishRegistry>().fishPrefabs = Enum.GetValues(typeof(FishType)).Cast<FishType>()
+			.Select(type => new FishRegistry.PrefabInfo { fishType = type, prefab = fish }).ToArray();
+		GearRegistry gear = registries.AddComponent<GearRegistry>();
+		gear.baits = Enum.GetValues(typeof(BaitType)).Cast<BaitType>()
+			.Select(type => new GearRegistry.BaitInfo { baitType = type, prefab = Prefab(type.ToString(), null, typeof(MeshRenderer), typeof(Bait)) }).ToArray();
+		registries.SetActive(true);
+		return gear;
 	}
 
 	protected static void Frames(int count = 1, float deltaTime = 1f / 60f)

@@ -66,18 +66,7 @@ public class InventoryTests : GameTest
 		return inventory;
 	}
 
-	GameObject Child(string path)
-	{
-		GameObject parent = root;
-		foreach (string name in path.Split('/'))
-		{
-			Transform t = parent.transform.Find(name);
-			if (t == null)
-				(t = new GameObject(name).transform).SetParent(parent.transform);
-			parent = t.gameObject;
-		}
-		return parent;
-	}
+	GameObject Child(string path) { return Child(root, path); }
 
 	string Text(string path) { return Child(path).GetComponent<Text>().text; }
 	InventoryItemButtonBait Bait(BaitType type) { return Child(type.ToString()).GetComponent<InventoryItemButtonBait>(); }

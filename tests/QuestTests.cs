@@ -135,22 +135,6 @@ public class QuestTests : GameTest
 		Assert.Equal(progress, quest.CurrentState.Condition.CurrentProgress);
 	}
 
-	static GameObject Child(GameObject parent, string path)
-	{
-		GameObject go = parent;
-		foreach (string name in path.Split('/'))
-		{
-			Transform t = go.transform.Find(name);
-			if (t == null)
-			{
-				t = new GameObject(name).transform;
-				t.SetParent(go.transform, false);
-			}
-			go = t.gameObject;
-		}
-		return go;
-	}
-
 	static T Add<T>(GameObject parent, string path) where T : Component
 	{
 		return Child(parent, path).AddComponent<T>();

@@ -6,14 +6,6 @@ using Xunit;
 
 public class SettingsAndGazeTests : GameTest
 {
-	static GameObject Prefab(string name, params Type[] components)
-	{
-		GameObject prefab = FrameLoop.Prefab(name);
-		foreach (Type type in components)
-			prefab.AddComponent(type);
-		return prefab;
-	}
-
 	static T Child<T>(Component parent, string name) where T : Component
 	{
 		T child = new GameObject(name).AddComponent<T>();
@@ -36,14 +28,14 @@ public class SettingsAndGazeTests : GameTest
 
 	static void MakeRodAssembler()
 	{
-		GameObject bobber = Prefab("Bobber", typeof(Rigidbody), typeof(MeshRenderer), typeof(Bobber));
-		bobber.GetComponent<Bobber>().waveParticlesPrefab = Prefab("Waves", typeof(ParticleSystem));
+		GameObject bobber = Prefab("Bobber", null, typeof(Rigidbody), typeof(MeshRenderer), typeof(Bobber));
+		bobber.GetComponent<Bobber>().waveParticlesPrefab = Prefab("Waves", null, typeof(ParticleSystem));
 		Type[] rod = { typeof(SinkerCasting), typeof(RodBend), typeof(RodTilt) };
 		GearRegistry gear = Make<GearRegistry>("GearRegistry");
-		gear.rods = new[] { new GearRegistry.RodInfo { rodType = RodType.Rod1, Defualt = Prefab("RodGesture", rod), Spimple = Prefab("RodSimple", rod) } };
+		gear.rods = new[] { new GearRegistry.RodInfo { rodType = RodType.Rod1, Defualt = Prefab("RodGesture", null, rod), Spimple = Prefab("RodSimple", null, rod) } };
 		gear.bobbers = new[] { new GearRegistry.BobberInfo { bobberType = BobberType.Bobber1, prefab = bobber } };
-		gear.reels = new[] { new GearRegistry.ReelInfo { reelType = ReelType.Reel1, prefab = Prefab("Reel", typeof(Reel)) } };
-		gear.baits = new[] { new GearRegistry.BaitInfo { baitType = BaitType.Bait1, prefab = Prefab("Bait") } };
+		gear.reels = new[] { new GearRegistry.ReelInfo { reelType = ReelType.Reel1, prefab = Prefab("Reel", null, typeof(Reel)) } };
+		gear.baits = new[] { new GearRegistry.BaitInfo { baitType = BaitType.Bait1, prefab = Prefab("Bait", null) } };
 
 		Transform root = new GameObject("GameRoot").transform;
 		RodAssembler assembler = Child<RodAssembler>(root, "RodAssembler");
@@ -51,7 +43,7 @@ public class SettingsAndGazeTests : GameTest
 		assembler.rodTip.AddComponent<FishingLine>().playerTranform = root;
 		assembler.rodHolder = new GameObject("RodHolder");
 		assembler.centerCamera = Make<Camera>("Camera");
-		assembler.hookPrefab = Prefab("Hook", typeof(Rigidbody), typeof(SpringJoint), typeof(Hook));
+		assembler.hookPrefab = Prefab("Hook", null, typeof(Rigidbody), typeof(SpringJoint), typeof(Hook));
 		assembler.rodPostionController = new GameObject("RodPositionController");
 		assembler.rodPostionController.AddComponent<RodPostionController>();
 	}

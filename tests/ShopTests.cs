@@ -32,18 +32,6 @@ public class ShopTests : GameTest
 		return manager.Inventory;
 	}
 
-	static GameObject Child(GameObject parent, string path)
-	{
-		foreach (string name in path.Split('/'))
-		{
-			Transform t = parent.transform.Find(name);
-			if (t == null)
-				(t = new GameObject(name).transform).SetParent(parent.transform);
-			parent = t.gameObject;
-		}
-		return parent;
-	}
-
 	// A shelf item with its collider and gaze button, as the shop scene holds it.
 	static LaunchShopGUIButton Item<T>(Action<T> set) where T : BuyableItem
 	{

@@ -19,16 +19,6 @@ public class TutorialTests : GameTest
 		Tutorial.StateChangeSignal.AddListener(step => steps.Add(step));
 	}
 
-	static GameObject Prefab(string name, GameObject parent, params Type[] components)
-	{
-		GameObject go = FrameLoop.Prefab(name);
-		if (parent != null)
-			go.transform.SetParent(parent.transform);
-		foreach (Type type in components)
-			go.AddComponent(type);
-		return go;
-	}
-
 	// The beach of OceanLake01 at a quest state: fish and gear registries, the lake, and with a
 	// tutorial its dialog window prefab (Dialog, TutorialDialog, text, image) and target area.
 	void Beach(string state, bool withTutorial, string scene = "OceanLake01")
@@ -38,17 +28,7 @@ public class TutorialTests : GameTest
 		quest = Service<Quest>();
 		quest.InitializeQuest(new Session { QuestState = quest.GetStateFromId(state) });
 
-		GameObject registries = new GameObject("Registries");
-		registries.SetActive(false);
-		GameObject fish = Prefab("Fish", null, typeof(Animation), typeof(Fish));
-		foreach (string clip in new[] { "Swim", "Hooked", "Struggle", "PullUp" })
-			fish.GetComponent<Animation>().AddClip(new AnimationClip(), clip);
-		Prefab("Body", fish, typeof(SkinnedMeshRenderer));
-		registries.AddComponent<FishRegistry>().fishPrefabs = Enum.GetValues(typeof(FishType)).Cast<FishType>()
-			.Select(type => new FishRegistry.PrefabInfo { fishType = type, prefab = fish }).ToArray();
-		registries.AddComponent<GearRegistry>().baits = Enum.GetValues(typeof(BaitType)).Cast<BaitType>()
-			.Select(type => new GearRegistry.BaitInfo { baitType = type, prefab = Prefab("Bait", null, typeof(MeshRenderer), typeof(Bait)) }).ToArray();
-		registries.SetActive(true);
+		Registries();
 
 		GameObject fishes = new GameObject("Fishes");
 		fishes.transform.position = new Vector3(0f, 0f, 8f);
