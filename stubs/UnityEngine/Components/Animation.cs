@@ -15,12 +15,10 @@ namespace UnityEngine
 	{
 		[SerializeField] List<AnimationState> states = new List<AnimationState>();
 		public bool isPlaying;
-		string playing;
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
 		public void AddClip(AnimationClip clip, string newName) { states.Add(new AnimationState { name = newName }); }
-		public bool Play(string name) { if (this[name] == null) return false; playing = name; return isPlaying = true; }
-		public bool IsPlaying(string name) { return isPlaying && playing == name; }
-		public void Stop() { isPlaying = false; playing = null; }
+		public bool Play(string name) { if (this[name] == null) return false; return isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 	}
 	public class Animator : Behaviour
@@ -30,7 +28,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetTrigger(string name) { triggers.Add(name); }
-		public bool GetBool(string name) { return triggers.Contains(name); }
 	}
 	public class StateMachineBehaviour : Object
 	{

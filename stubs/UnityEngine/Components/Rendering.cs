@@ -17,7 +17,6 @@ namespace UnityEngine
 		public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) ? (float)v : 0f; }
 		public void SetTextureOffset(string name, Vector2 offset) { props[name + "_Offset"] = offset; }
 		public void EnableKeyword(string k) { keywords.Add(k); }
-		public bool IsKeywordEnabled(string k) { return keywords.Contains(k); }
 	}
 	public class Renderer : Component
 	{

@@ -105,8 +105,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] data = new byte[0];
-		public TextAsset() { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		public string text { get { return new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd(); } }
 		public byte[] bytes { get { return data; } }
 
@@ -115,7 +113,7 @@ namespace UnityEngine
 			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			foreach (string f in Directory.GetFiles(dir, Path.GetFileName(path) + ".*"))
-				if (!f.EndsWith(".meta") && Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
+				if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
 					return new TextAsset { data = File.ReadAllBytes(f), name = Path.GetFileName(path) };
 			return null;
 		}

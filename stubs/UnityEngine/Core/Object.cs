@@ -34,7 +34,6 @@ namespace UnityEngine
 		{
 			if (Alive(obj)) FrameLoop.pendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.t + t));
 		}
-		public static void DestroyImmediate(Object obj) { if (Alive(obj)) obj.Kill(); }
 		internal virtual void Kill() { destroyed = true; }
 
 		public static void DontDestroyOnLoad(Object target)
