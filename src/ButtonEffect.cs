@@ -15,7 +15,7 @@ public class ButtonEffect : GazeButton
 	float startZ;
 	bool isSelectable = true;
 
-	void Awake () 
+	protected virtual void Awake () 
 	{
 		this.Inject ();
 		startZ = transform.localPosition.z;

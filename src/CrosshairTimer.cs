@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
+using CakewalkIoC.Injection;
 
 
 /// <summary>
@@ -39,6 +40,12 @@ public class CrosshairTimer : MonoBehaviour
 
 	private State state = State.Idle;
 
+	[Dependency]
+	public UIDisplayEvent UIDisplaySignal { get; set; }
+
+	// The button that has the focus until the gaze leaves it or it can no longer be selected.
+	private GazeButton focusedButton;
+
 
     public State InteractionState
     {
@@ -68,6 +75,19 @@ public class CrosshairTimer : MonoBehaviour
 		public bool selected = false;
 		public bool selectedWithKey;
 		public bool waitForLookAway;
+	}
+
+	void Awake () {
+		this.Inject ();
+	}
+
+	void Update () {
+		RaycastHit hit;
+		if (Physics.Raycast(GetCameraRay(), out hit, Mathf.Infinity, layerForImpact)) {
+			SetGazedObject(hit.collider.gameObject, hit.collider.GetComponentInParent<GazeButton>());
+		} else {
+			SetGazedObject(null, null);
+		}
 	}
 
 	private IEnumerator Start () {
@@ -134,7 +154,7 @@ public class CrosshairTimer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Compares against the object last passed to SetGazedObject; no ray is cast here.
+	/// Compares against the object that the camera ray hit this frame.
 	/// </summary>
 	private bool LookingAtObject(GameObject gameObject) {
 		GazeButton button = null;
@@ -170,7 +190,7 @@ public class CrosshairTimer : MonoBehaviour
     GameObject gazedObject;
     GazeButton gazedButton;
 	/// <summary>
-	/// Another component pushes the gazed object in every time it changes.
+	/// Update pushes in the object that the camera ray hits, every frame.
 	/// </summary>
 	public void SetGazedObject(GameObject gameObject, GazeButton gazeButton) {
         this.gazedObject = gameObject;
@@ -217,6 +237,7 @@ public class CrosshairTimer : MonoBehaviour
 			if (IsSelectable(target.button, target.gameObject)) {
 				break;
 			}
+			EndFocus();
 
 			yield return null;
 		}
@@ -229,7 +250,12 @@ public class CrosshairTimer : MonoBehaviour
         PlaySound(focusSound);
 
 		// Just changed target, focus!
+		if (focusedButton != target.button) {
+			EndFocus();
+		}
 		target.button.OnStartGaze();
+		focusedButton = target.button;
+		UIDisplaySignal.Dispatch(UIEventType.StartGaze);
 
 		state = State.Focused;
 		
@@ -297,6 +323,19 @@ public class CrosshairTimer : MonoBehaviour
     }
 
 
+
+	// The focused button and the rod learn that the gaze left it.
+	void EndFocus() {
+		if (System.Object.ReferenceEquals(focusedButton, null)) {
+			return;
+		}
+		// A button destroyed while focused gets no call; the rod still learns that the focus ended.
+		if (focusedButton != null) {
+			focusedButton.OnStopGaze();
+		}
+		focusedButton = null;
+		UIDisplaySignal.Dispatch(UIEventType.StopGaze);
+	}
 
 	// Wait for user to look away
 	IEnumerator WaitForLookAway(Target target, SelectionState selectionState) {

@@ -32,8 +32,8 @@ public class SwitchCastingButton : ButtonEffect {
 		}
 	}
 
-	private void Awake(){
-		this.Inject ();
+	protected override void Awake(){
+		base.Awake ();
 		controllerSettingGui = GetComponentInParent<ControllerSettingsGui> ();
 	}
 

@@ -76,14 +76,13 @@ public class DebugTests : GameTest
 	[Fact]
 	public void DebugTogglerFlipsItsTargetOnEachGazeSelectionWithoutLookingAway()
 	{
-		CrosshairTimer crosshair = Make<CrosshairTimer>("Crosshair");
-		crosshair.cameraTransform = Make<Camera>("Camera").transform;
+		CrosshairTimer crosshair = Eyes();
 		GameObject target = new GameObject("DebugPanel");
 		GameObject button = new GameObject("DebugButton");
 		button.AddComponent<BoxCollider>();
 		DebugToggler toggler = button.AddComponent<DebugToggler>();
 		toggler.ObjectToToggle = target;
-		crosshair.SetGazedObject(button, toggler);
+		LookAt(crosshair, button);
 		foreach (bool shown in new[] { false, true })
 		{
 			Frames(10);

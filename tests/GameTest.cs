@@ -103,6 +103,27 @@ public abstract class GameTest
 		return gear;
 	}
 
+	// The player's eyes: the gaze crosshair on a camera (a new one 100 m before the origin when none
+	// is given) that can gaze at every layer.
+	protected static CrosshairTimer Eyes(Transform camera = null)
+	{
+		if (camera == null)
+			(camera = Make<Camera>("Camera").transform).position = new Vector3(0f, 0f, -100f);
+		CrosshairTimer crosshair = camera.gameObject.AddComponent<CrosshairTimer>();
+		crosshair.cameraTransform = camera;
+		crosshair.layerForImpact = ~0;
+		return crosshair;
+	}
+
+	// Turns the eyes to the centre of the object's collider (given one where the scene has none),
+	// or up to the empty sky.
+	protected static void LookAt(CrosshairTimer eyes, GameObject target)
+	{
+		BoxCollider box = target == null ? null : target.GetComponent<BoxCollider>() ?? target.AddComponent<BoxCollider>();
+		eyes.cameraTransform.rotation = target == null ? Quaternion.Euler(-90f, 0f, 0f)
+			: Quaternion.LookRotation(target.transform.TransformPoint(box.center) - eyes.cameraTransform.position);
+	}
+
 	protected static void Frames(int count = 1, float deltaTime = 1f / 60f)
 	{
 		FrameLoop.Run(count, deltaTime);

@@ -30,16 +30,13 @@ public class PhoneAndMapTests : GameTest
 	void Select(GazeButton button, GameObject target = null)
 	{
 		if (!crosshair)
-		{
-			crosshair = Make<CrosshairTimer>("Crosshair");
-			crosshair.cameraTransform = crosshair.transform;
-		}
-		crosshair.SetGazedObject(target ?? button.gameObject, button);
+			crosshair = Eyes();
+		LookAt(crosshair, target ?? button.gameObject);
 		Frames(3);
 		Input.SetKey(KeyCode.Space, true);
 		Frames();
 		Input.SetKey(KeyCode.Space, false);
-		crosshair.SetGazedObject(null, null);
+		LookAt(crosshair, null);
 		Frames(2);
 	}
 
@@ -51,6 +48,7 @@ public class PhoneAndMapTests : GameTest
 		phone.mapContent = Page("Map");
 		phone.missionLogContent = Page("MissionLog");
 		spawner = Make<FishODexSpawner>("Spawner");
+		spawner.transform.position = new Vector3(0f, -300f, 0f);
 		spawner.fishODex = phone;
 	}
 
@@ -103,7 +101,9 @@ public class PhoneAndMapTests : GameTest
 		Child(grid.itemTemplate, "FishNameText", typeof(Text));
 		Child(grid.itemTemplate, "NewFishIcon");
 		grid.nextPageButton = Child<FlipPageButton>(gridPage, "Next");
+		grid.nextPageButton.transform.localPosition = new Vector3(80f, -80f, 0f);
 		grid.previousPageButton = Child<FlipPageButton>(gridPage, "Previous");
+		grid.previousPageButton.transform.localPosition = new Vector3(-80f, -80f, 0f);
 		grid.pageNumberText = Child<Text>(gridPage, "PageNumber");
 		grid.unknownFishImage = new Sprite();
 
@@ -117,6 +117,7 @@ public class PhoneAndMapTests : GameTest
 		info.text = "{{name}}: {{record}} ({{limit2}}, {{limit3+}})";
 		FishODexMenuButton tab = Child<FishODexMenuButton>(phone.gameObject, "FishTab");
 		tab.content = gridPage;
+		tab.transform.localPosition = new Vector3(0f, 80f, 0f);
 
 		Select(spawner);
 		Select(tab);
@@ -198,6 +199,7 @@ public class PhoneAndMapTests : GameTest
 		{
 			GameObject button = Child(m.page, location.ToString(), typeof(MapGazeEventButton), typeof(BoxCollider));
 			button.GetComponent<MapGazeEventButton>().location = location;
+			button.transform.localPosition = new Vector3(location == Location.Swamp ? -50f : 50f, 0f, 0f);
 			button.AddComponent<MapLabelButton>();
 			Child(button, "Label");
 		}
@@ -219,6 +221,7 @@ public class PhoneAndMapTests : GameTest
 
 		m.cave = Child<FishODexIAPGazeEventButton>(m.page, "Cave");
 		m.cave.location = Location.Cave;
+		m.cave.transform.localPosition = new Vector3(0f, 50f, 0f);
 		m.cave.content = m.buyPage;
 		m.cave.itemID = "cave";
 		m.cave.disabledQuestStates = m.cave.wobblingQuestStates = new string[0];

@@ -228,15 +228,28 @@ public class RodAndCastTests : GameTest, IDisposable
 	[InlineData(0f, 60f, false)]
 	[InlineData(-30f, 0f, false)]
 	[InlineData(10f, 0f, true)]
-	public void PressOutsideTheAimBoundsOrOnUIDoesNotCast(float pitch, float yaw, bool gazingAtUI)
+	public void PressOutsideTheAimBoundsOrOnAGazedButtonDoesNotCast(float pitch, float yaw, bool gazingAtButton)
 	{
 		Scene(true);
-		if (gazingAtUI)
-			Service<UIDisplayEvent>().Dispatch(UIEventType.StartGaze);
+		CrosshairTimer eyes = Eyes(Camera.main.transform);
+		GameObject canvas = new GameObject("Canvas");
+		canvas.transform.position = new Vector3(0f, 1.6f, 3f);
+		canvas.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
+		ButtonEffect button = Child(canvas, "Button").AddComponent<ButtonEffect>();
+		int selects = 0;
+		button.OnSelectSignal.AddListener(() => selects++);
+		LookAt(eyes, gazingAtButton ? button.gameObject : null);
 		Aim(pitch, yaw);
 		Button(true, 60);
 		Assert.Equal(SinkerCasting.FishingState.Aiming, Rod().currentState);
 		Assert.Empty(rodEvents);
+		Assert.Equal(gazingAtButton ? 1 : 0, selects);
+
+		// Looking away from the button, the same press casts.
+		LookAt(eyes, null);
+		Button(false, 5);
+		Button(true);
+		Assert.Equal(gazingAtButton, Rod().currentState == SinkerCasting.FishingState.Casting);
 	}
 
 	[Theory]

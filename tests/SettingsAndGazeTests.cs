@@ -30,9 +30,16 @@ public class SettingsAndGazeTests : GameTest
 	{
 		GameObject bobber = Prefab("Bobber", null, typeof(Rigidbody), typeof(MeshRenderer), typeof(Bobber));
 		bobber.GetComponent<Bobber>().waveParticlesPrefab = Prefab("Waves", null, typeof(ParticleSystem));
-		Type[] rod = { typeof(SinkerCasting), typeof(RodBend), typeof(RodTilt) };
+		GameObject marker = Prefab("AimMarker", null, typeof(MeshRenderer), typeof(AimMarker));
+		Func<string, GameObject> rod = name =>
+		{
+			GameObject r = Prefab(name, null, typeof(SinkerCasting), typeof(RodBend), typeof(RodTilt));
+			r.GetComponent<SinkerCasting>().targetMarketPrefab = marker;
+			r.GetComponent<RodBend>().firstJoint = Prefab("Joint", r).transform;
+			return r;
+		};
 		GearRegistry gear = Make<GearRegistry>("GearRegistry");
-		gear.rods = new[] { new GearRegistry.RodInfo { rodType = RodType.Rod1, Defualt = Prefab("RodGesture", null, rod), Spimple = Prefab("RodSimple", null, rod) } };
+		gear.rods = new[] { new GearRegistry.RodInfo { rodType = RodType.Rod1, Defualt = rod("RodGesture"), Spimple = rod("RodSimple") } };
 		gear.bobbers = new[] { new GearRegistry.BobberInfo { bobberType = BobberType.Bobber1, prefab = bobber } };
 		gear.reels = new[] { new GearRegistry.ReelInfo { reelType = ReelType.Reel1, prefab = Prefab("Reel", null, typeof(Reel)) } };
 		gear.baits = new[] { new GearRegistry.BaitInfo { baitType = BaitType.Bait1, prefab = Prefab("Bait", null) } };
@@ -42,6 +49,7 @@ public class SettingsAndGazeTests : GameTest
 		assembler.rodTip = Child<SpringJoint>(root, "RodTip").gameObject;
 		assembler.rodTip.AddComponent<FishingLine>().playerTranform = root;
 		assembler.rodHolder = new GameObject("RodHolder");
+		assembler.rodHolder.AddComponent<RodRotator>();
 		assembler.centerCamera = Make<Camera>("Camera");
 		assembler.hookPrefab = Prefab("Hook", null, typeof(Rigidbody), typeof(SpringJoint), typeof(Hook));
 		assembler.rodPostionController = new GameObject("RodPositionController");
@@ -63,6 +71,8 @@ public class SettingsAndGazeTests : GameTest
 		ControllerSettingsGui gui = panel.AddComponent<ControllerSettingsGui>();
 		SwitchCastingButton clickToCast = MakeSwitchButton(gui, true);
 		SwitchCastingButton gesture = MakeSwitchButton(gui, false);
+		clickToCast.transform.localPosition = new Vector3(0f, 0f, 20f);
+		gesture.transform.localPosition = new Vector3(50f, 0f, 20f);
 		panel.SetActive(true);
 		List<GameObject> rods = new List<GameObject>();
 		RodAssembler.RodAssembledNotification.AddListener(parts => rods.Add(parts.rod));
@@ -71,28 +81,31 @@ public class SettingsAndGazeTests : GameTest
 		Assert.True(gesture.selectedGlow.gameObject.activeSelf);
 		Assert.False(clickToCast.selectedGlow.gameObject.activeSelf);
 
-		GazeButton.PostSelectAction action = clickToCast.OnSelect(clickToCast.gameObject);
+		CrosshairTimer eyes = Eyes();
+		LookAt(eyes, clickToCast.gameObject);
+		Frames(20);
+		Assert.Equal(inTutorial01 ? 20f : 20f - clickToCast.activeZOffset, clickToCast.transform.localPosition.z, 3);
+		Input.SetKey(KeyCode.Space, true);
+		Frames();
+		Input.SetKey(KeyCode.Space, false);
 		Assert.Equal(!inTutorial01, sessions.GetIsSimpleCasting());
 		Assert.Equal(inTutorial01 ? 1 : 2, rods.Count);
 		Assert.Equal(inTutorial01, gesture.selectedGlow.gameObject.activeSelf);
 		Assert.Equal(!inTutorial01, clickToCast.selectedGlow.gameObject.activeSelf);
 		Assert.Equal(inTutorial01 ? Color.grey : Color.white, clickToCast.backgroundImage.color);
-		if (inTutorial01)
-			Assert.Equal(GazeButton.PostSelectAction.Restart, action);
-		else
+		if (!inTutorial01)
 			Assert.Equal("RodSimple(Clone)", rods[1].name);
 	}
 
 	[Fact]
 	public void GazedButtonIsSelectedByKeyThenByTheSlowerGazeTimer()
 	{
-		CrosshairTimer crosshair = Make<CrosshairTimer>("Crosshair");
-		crosshair.cameraTransform = Make<Camera>("Camera").transform;
+		CrosshairTimer crosshair = Eyes();
 		crosshair.enableTimeout = true;
 		ButtonEffect button = Make<ButtonEffect>("Button");
 		int selects = 0;
 		button.OnSelectSignal.AddListener(() => selects++);
-		crosshair.SetGazedObject(button.gameObject, button);
+		LookAt(crosshair, button.gameObject);
 		Frames(30);
 		Assert.Equal(CrosshairTimer.State.Focused, crosshair.InteractionState);
 		Assert.Equal(-button.activeZOffset, button.transform.localPosition.z, 3);
@@ -103,9 +116,11 @@ public class SettingsAndGazeTests : GameTest
 		Assert.Equal(1, selects);
 		Assert.Equal(CrosshairTimer.State.Leaving, crosshair.InteractionState);
 
-		crosshair.SetGazedObject(null, null);
-		Frames(5);
-		crosshair.SetGazedObject(button.gameObject, button);
+		LookAt(crosshair, null);
+		Frames(15);
+		Assert.Equal(CrosshairTimer.State.Idle, crosshair.InteractionState);
+		Assert.Equal(0f, button.transform.localPosition.z, 3);
+		LookAt(crosshair, button.gameObject);
 		Frames(120);
 		Assert.Equal(1, selects);
 		Frames(70);
@@ -117,10 +132,9 @@ public class SettingsAndGazeTests : GameTest
 	[Fact]
 	public void UnselectableGazeBufferIsNeverFocused()
 	{
-		CrosshairTimer crosshair = Make<CrosshairTimer>("Crosshair");
-		crosshair.cameraTransform = Make<Camera>("Camera").transform;
+		CrosshairTimer crosshair = Eyes();
 		UIGroundGazeBuffer buffer = Make<UIGroundGazeBuffer>("Ground");
-		crosshair.SetGazedObject(buffer.gameObject, buffer);
+		LookAt(crosshair, buffer.gameObject);
 		Frames(5);
 		Input.SetKey(KeyCode.Space, true);
 		Frames(5);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate; SpringJoint holds bodies within maxDistance.
+// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate; SpringJoint holds bodies within maxDistance; Raycast tests BoxCollider shapes.
 using System;
 namespace UnityEngine
 {
@@ -8,6 +8,38 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		// The nearest enabled BoxCollider on an active object of the mask's layers that the ray enters within maxDistance;
+		// a box around the ray's origin is not hit, as in the engine.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
+				Transform t = box.transform;
+				Vector3 o = t.InverseTransformPoint(ray.origin) - box.center, d = t.InverseTransformPoint(ray.origin + ray.direction) - box.center - o;
+				float enter = float.MinValue, exit = float.MaxValue;
+				for (int i = 0; i < 3; i++)
+				{
+					float h = box.size[i] / 2f;
+					if (d[i] == 0f) { if (Mathf.Abs(o[i]) > h) exit = float.MinValue; continue; }
+					float a = (-h - o[i]) / d[i], b = (h - o[i]) / d[i];
+					enter = Mathf.Max(enter, Mathf.Min(a, b));
+					exit = Mathf.Min(exit, Mathf.Max(a, b));
+				}
+				if (enter >= 0f && enter <= exit && enter <= maxDistance && (hitInfo.collider == null || enter < hitInfo.distance))
+				{
+					hitInfo.collider = box;
+					hitInfo.distance = enter;
+				}
+			}
+			return hitInfo.collider != null;
+		}
+	}
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public float distance;
 	}
 	public class Rigidbody : Component
 	{
@@ -49,7 +81,10 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 	}
-	public class BoxCollider : Collider { }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+	}
 	public class Joint : Component
 	{
 		public Rigidbody connectedBody;
