@@ -129,12 +129,12 @@ public class BuyButton : GazeButton
     }
 
     /// <summary>
-    /// Equipped and out-of-stock only change the look; selectability checks affordability and
-    /// availability.
+    /// A button shown disabled (equipped, out of stock, not available, not affordable) can't be
+    /// selected.
     /// </summary>
     public override bool IsSelectable(GameObject obj)
     {
-        if(disableAfterClick)
+        if(disableAfterClick || isEquipped || outOfStock)
         {
             return false;
         }

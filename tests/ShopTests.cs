@@ -103,7 +103,7 @@ public class ShopTests : GameTest
 	[Theory]
 	[InlineData("BuyReel01", 5, ReelType.Reel1, "reel2", BuyableItem.ItemType.Reel, "10", "Not enough coins", false)]
 	[InlineData("Intro01", 100, ReelType.Reel1, "reel2", BuyableItem.ItemType.Reel, "10", "Not available yet", false)]
-	[InlineData("Intro01", 100, ReelType.Reel1, "reel1", BuyableItem.ItemType.Reel, "0", "Equipped", null)]
+	[InlineData("Intro01", 100, ReelType.Reel1, "reel1", BuyableItem.ItemType.Reel, "0", "Equipped", false)]
 	[InlineData("SaveMoney01", 500, ReelType.Reel1, "reel3", BuyableItem.ItemType.Reel, "120", "Not available yet", false)]
 	[InlineData("SaveMoney01", 500, ReelType.Reel2, "reel3", BuyableItem.ItemType.Reel, "120", "", true)]
 	[InlineData("BuyBait01", 0, ReelType.Reel1, "bait2", BuyableItem.ItemType.Bait, "0", "", true)]
@@ -111,15 +111,14 @@ public class ShopTests : GameTest
 	[InlineData("TalkToDarma07", 0, ReelType.Reel1, "bait1questupgrade", BuyableItem.ItemType.Bait, "0", "", true)]
 	[InlineData("BuyBait01", 0, ReelType.Reel1, "bait1questupgrade", BuyableItem.ItemType.Bait, "0", "Not available yet", false)]
 	[InlineData("Intro01", 50, ReelType.Reel1, "baitiap1", BuyableItem.ItemType.Bait, "50", "", true)]
-	public void ItemStateDecidesWhatIsShownAndWhetherItCanBeBought(string state, int money, ReelType reel, string id, BuyableItem.ItemType type, string price, string info, bool? canBuy)
+	public void ItemStateDecidesWhatIsShownAndWhetherItCanBeBought(string state, int money, ReelType reel, string id, BuyableItem.ItemType type, string price, string info, bool canBuy)
 	{
 		Begin(state, money).Reel = reel;
 		Frames();
 		LaunchShopGUIButton.LaunchShopSignal.Dispatch(id, type);
 		Assert.Equal(price, Shown("PriceTag/TextPrice"));
 		Assert.Equal(info, Shown("BuyDialog/BuyButton/TextButtonInfo"));
-		if (canBuy.HasValue)
-			Assert.Equal(canBuy.Value, Button.IsSelectable(null));
+		Assert.Equal(canBuy, Button.IsSelectable(null));
 	}
 
 	[Fact]
@@ -165,16 +164,18 @@ public class ShopTests : GameTest
 	}
 
 	// Bought gear replaces what is equipped and a licence is added; the quest hears of a bought rod or bobber.
+	// On the shelf again (the scene loaded again) the bought item can't be bought twice.
 	[Theory]
 	[InlineData("BuyBobber01", "bobber2", 100, 85, "BuyBait01")]
 	[InlineData("BuyRod01", "rod2", 100, 0, "GoToCave01")]
-	[InlineData("GoToSwamp01", "swamp", 150, 50, "GoToSwamp01")]
+	[InlineData("GoToSwamp01", "swamp", 250, 150, "GoToSwamp01")]
 	public void BoughtGearIsEquippedAndALicenceAdded(string state, string id, int money, int left, string next)
 	{
 		Inventory inventory = Begin(state, money);
-		LaunchShopGUIButton launch = id.StartsWith("rod") ? Item<BuyableRod>(r => r.rodType = RodType.Rod2)
+		Func<LaunchShopGUIButton> shelf = () => id.StartsWith("rod") ? Item<BuyableRod>(r => r.rodType = RodType.Rod2)
 			: id.StartsWith("bobber") ? Item<BuyableBobber>(b => b.bobberType = BobberType.Bobber2)
 			: Item<BuyableLicense>(l => l.location = Location.Swamp);
+		LaunchShopGUIButton launch = shelf();
 		Frames();
 		launch.OnSelect(null);
 		Button.OnSelect(null);
@@ -183,6 +184,11 @@ public class ShopTests : GameTest
 		Assert.Contains(id, new[] { inventory.Rod.ToString().ToLower(), inventory.Bobber.ToString().ToLower(), inventory.Licenses[inventory.Licenses.Count - 1].ToString().ToLower() });
 		Frames(90, 0.02f);
 		Assert.False(launch);
+
+		launch = shelf();
+		Frames();
+		launch.OnSelect(null);
+		Assert.False(Button.IsSelectable(null));
 	}
 
 	static bool Wobbling(Transform t)
