@@ -106,7 +106,8 @@ public class ChatContent : DialogView
     {
         if (currentLineContext.isLast)
         {
-            EndDialogSignal.Dispatch(dialogId);
+            // Ended through its Dialog, which then stops listening for advances.
+            GetComponentInParent<Dialog>().Advance();
             continueButton.gameObject.SetActive(false);
         }
     }

@@ -128,8 +128,8 @@ public class Dialog : MonoBehaviour
 	/// </summary>
 	public void StartDialog(string dialogId)
 	{
-		// Added per dialog and removed at its end; a dialog that ended elsewhere (the chat) left it
-		// added, so it is removed first to advance once per press.
+		// Added per dialog and removed at its end; removed first so a dialog started again before
+		// its end advances once per press.
 		AdvanceDialogSignal.RemoveListener(Advance);
 		AdvanceDialogSignal.AddListener(Advance);
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -187,6 +188,18 @@ public class DialogTests : GameTest
 		chat.continueButton.OnSelect(null);
 		Frames(60, 0.05f);
 		Assert.Equal("TalkToDarma07", quest.CurrentState.Id);
+
+		// The finished chat stays ended while Dharma Mae's dialog advances.
+		List<string> ended = new List<string>();
+		Service<DialogEndEvent>().AddListener(ended.Add);
+		SpeechBubble[] bubbles = Docks("Player", "Shopkeep2");
+		ShopKeeper02Interaction dharma = Keeper<ShopKeeper02Interaction>(new[] { "Shopkeep2Greeting" }, new[] { "Shopkeep2Filler" });
+		Frames(60, 0.05f);
+		Continue(bubbles[1]);
+		Frames(60, 0.05f);
+		Assert.Equal("Dharma Mae: From now on they're your everyday bait. Rare fish love them.", Said(bubbles[1]));
+		Assert.Empty(ended);
+		Assert.False(dharma.IsSelectable(null));
 	}
 
 	[Fact]
