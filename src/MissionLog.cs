@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Mission pages sit PaddingBetweenCards apart horizontally. Four cards are reused as the content
-/// scrolls, and the reachable pages run from 0 to the active mission index.
+/// scrolls, and the reachable pages run from 0 to the active mission index, or to the last mission
+/// when the state is in none (FinishedGame).
 /// </summary>
 public class MissionLog : MonoBehaviour
 {
@@ -79,7 +80,7 @@ public class MissionLog : MonoBehaviour
 	{
 		if (QuestManager != null && startHasRun)
 		{
-			Scroll(QuestManager.GetActiveMissionIndex(), false);
+			Scroll(GetLastPage(), false);
 		}
 	}
 
@@ -89,7 +90,7 @@ public class MissionLog : MonoBehaviour
 		// The first flag is true when a page lies to the left, the second when one lies to the
 		// right.
 		bool onFirstPage = currentPage > 0;
-		bool onLastPage = currentPage < QuestManager.GetActiveMissionIndex();
+		bool onLastPage = currentPage < GetLastPage();
 
 		scrollLeftBtn.gameObject.SetActive(onFirstPage);
 		scrollRightBtn.gameObject.SetActive(onLastPage);
@@ -109,7 +110,7 @@ public class MissionLog : MonoBehaviour
 	{
 		currentPage = toPage;
 		// With an active index of 2, only pages 0 to 2 can be reached.
-		currentPage = Mathf.Clamp(currentPage, 0, QuestManager.GetActiveMissionIndex());
+		currentPage = Mathf.Clamp(currentPage, 0, GetLastPage());
 
 		// Page 3 with a padding of 1400 gives x = -4200.
 		float xPos = PaddingBetweenCards * currentPage * -1;
@@ -148,7 +149,7 @@ public class MissionLog : MonoBehaviour
 		{
 			IsInitialized = true;
 			QuestState state = QuestManager.CurrentState;
-			int activeMissionIndex = QuestManager.GetActiveMissionIndex();
+			int activeMissionIndex = GetLastPage();
 
 			for (int i = 0; i < missionCards.Length; i++)
 			{
@@ -170,6 +171,13 @@ public class MissionLog : MonoBehaviour
 				}
 			}
 		}
+	}
+
+	// FinishedGame is in no mission and comes after them all.
+	int GetLastPage()
+	{
+		int activeMissionIndex = QuestManager.GetActiveMissionIndex();
+		return activeMissionIndex == -1 ? QuestManager.Missions.Length - 1 : activeMissionIndex;
 	}
 
 	void MoveToLocalX(Transform t, float x)

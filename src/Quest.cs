@@ -375,11 +375,13 @@ public class Quest {
 
 	/// <summary>
 	/// Missions up to and including the active one mark their quests up to the current state; later
-	/// missions are reset. With no current state, every mission is reset.
+	/// missions are reset. With no current state, every mission is reset; a state in no mission
+	/// (FinishedGame) comes after them all and completes every mission.
 	/// </summary>
 	public void SyncMissionCompletedStatus() {
 		int activeMissionIndex = -1;
 		if(CurrentState != null) {
+			activeMissionIndex = Missions.Length - 1;
 			for(int i = 0, iEnd = Missions.Length; i < iEnd; i++) {
 				if(Missions[i].ContainsQuest(CurrentState)) {
 					activeMissionIndex = i;

@@ -196,6 +196,16 @@ public class QuestTests : GameTest
 		right.OnSelect(null);
 		Frames(30);
 		Assert.Equal(4, page().PageNumber);
+
+		// FinishedGame is in no mission: the log opens on the last mission, done.
+		Enter("FinishedGame");
+		log.SetActive(false);
+		log.SetActive(true);
+		Assert.Equal(quest.Missions.Length - 1, page().PageNumber);
+		Assert.Equal(new[] { "Catch every kind of fish [x]" }, Shown(page()));
+		Assert.True(page().transform.Find("MissionCompletedCheckmark").GetComponent<Image>().enabled);
+		Assert.True(left.gameObject.activeSelf);
+		Assert.False(right.gameObject.activeSelf);
 	}
 
 	[Fact]
