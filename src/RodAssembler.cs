@@ -195,12 +195,7 @@ public class RodAssembler : MonoBehaviour
 			// When the current bait runs out, the default bait is equipped and its object takes
 			// the old bait's place on the hook.
 			inventory.CurrentBait = inventory.DefaultBait;
-			Destroy(parts.bait);
-
-			GameObject defaultBaitPrefab = GearRegistry.Instance.GetBaitByType(inventory.DefaultBait);
-
-			parts.bait = Instantiate(defaultBaitPrefab, parts.hook.transform.position, Quaternion.identity) as GameObject;
-			parts.bait.transform.parent = parts.hook.transform;
+			InventoryGUI.equipBaitNotification.Dispatch(inventory.DefaultBait);
 		}
 	}
 

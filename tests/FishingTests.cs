@@ -365,6 +365,7 @@ public class FishingTests : FishingScene
 		Display(root);
 		Frames(10, Dt);
 		FishBehavior behavior = lake.Fishes[0];
+		FishBehavior[] stocked = lake.Fishes.ToArray();
 		Hook().Allocate(behavior);
 		Hook().HookFish();
 		FishingLine.ReelInDoneSignal.Dispatch(true);
@@ -381,6 +382,8 @@ public class FishingTests : FishingScene
 		Assert.Equal(behavior.fish.FishData.worth, inventory.Money);
 		Assert.True(UnityEngine.Object.FindObjectOfType<CatchDisplay>() != null);
 		Assert.DoesNotContain(behavior, lake.Fishes);
+		// The used-up bait fell back to the default bait as an equip does, so the lake is restocked.
+		Assert.Empty(lake.Fishes.Intersect(stocked));
 		Assert.Equal(6, lake.Fishes.Count);
 	}
 
