@@ -6,7 +6,7 @@ public class CheatButton : GazeButton {
 
 	[Dependency]
 	public GameSession gameSession{ get; set;}
-	public string scene = "Swamp01";
+	public string scene = "Swamp_01";
 
 	void Start () 
 	{

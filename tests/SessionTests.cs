@@ -116,15 +116,22 @@ public class SessionTests : GameTest
 			CheatButton button = Make<CheatButton>("CheatButton");
 			TextMesh label = new GameObject("Label").AddComponent<TextMesh>();
 			label.transform.parent = button.transform;
-			button.scene = "CherryFalls01";
 			Frames();
-			Assert.Equal("CherryFalls01", label.text);
+			Assert.Equal("Swamp_01", label.text);
 			button.OnSelect(button.gameObject);
 		}
 		else
-			LoadScene.LoadSceneSignal.Dispatch("CherryFalls01");
-		Assert.Equal("CherryFalls01", SceneManager.GetActiveScene().name);
+			LoadScene.LoadSceneSignal.Dispatch("Swamp_01");
+		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
 		Make<EnterGamePlayScene>("EnterGamePlayScene");
+		// The lake of the scene stocks from the scene's fish table.
+		Registries();
+		AggregationOfFish lake = Make<MeshRenderer>("Fishes").gameObject.AddComponent<AggregationOfFish>();
+		lake.fishRoot = lake.gameObject;
+		lake.swimBoundaries = lake.escapeArea = lake.gameObject.AddComponent<FlatPolygon>();
+		lake.swimBoundaries.points = new[] { new Vector2(-3f, -3f), new Vector2(3f, -3f), new Vector2(3f, 3f), new Vector2(-3f, 3f) };
+		Frames(10);
+		Assert.NotEmpty(lake.Fishes);
 
 		Assert.Equal("FinishedGame", Service<Quest>().CurrentState.Id);
 		Inventory inventory = Service<InventoryManager>().Inventory;
