@@ -21,7 +21,7 @@ public class RodSwosh : MonoBehaviour {
 	private Vector3[] positionDeltas;
 	private int sampleIndex;
 
-	private bool rodVisible;
+	private bool rodVisible = true;
 
 	[Dependency]
 	private FishingRodEvent FishingRodEvent { get; set; }

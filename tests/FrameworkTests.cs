@@ -27,6 +27,7 @@ public class FrameworkTests : GameTest
 		// RodSwosh's [Dependency] is private; it whooshes only while the rod is visible.
 		RodSwosh swosh = Make<RodSwosh>("Rod");
 		int played = MasterAudio.Played.Count;
+		casting.FishingRodSignal.Dispatch(FishingRodEventType.HideRod);
 		Action swing = () => { for (int i = 0; i < 40; i++) { swosh.transform.position += Vector3.right; Frames(); } };
 		swing();
 		Assert.Equal(played, MasterAudio.Played.Count);

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +71,7 @@ public class RodAndCastTests : GameTest, IDisposable
 		tip.transform.localPosition = new Vector3(0f, 0f, 1.5f);
 		tip.AddComponent<SpringJoint>().maxDistance = 0.15f;
 		tip.AddComponent<FishingLine>().playerTranform = camera.transform;
+		tip.AddComponent<RodSwosh>();
 
 		assembler = new GameObject("RodAssembler").AddComponent<RodAssembler>();
 		assembler.transform.parent = root.transform;
@@ -188,9 +191,11 @@ public class RodAndCastTests : GameTest, IDisposable
 		Scene(true);
 		Aim(10f, 0f);
 		Vector3 hanging = Bobber().transform.position;
+		int played = MasterAudio.Played.Count;
 		Button(true);
 		Assert.Equal(SinkerCasting.FishingState.Casting, Rod().currentState);
 		Button(false, 240);
+		Assert.Contains(MasterAudio.Played.Skip(played), s => s.Name == "WhooshCastReel2");
 		Assert.Contains(FishingRodEventType.ReleaseLine, rodEvents);
 		Assert.Equal(new[] { Bobber() }, splashes);
 		Assert.Equal(SinkerCasting.FishingState.InWater, Rod().currentState);
