@@ -31,12 +31,12 @@ public class AimMarker : MonoBehaviour {
 
 	/// <summary>
 	/// Skips the first enable, which runs before Start has stored startScale, and afterwards resets
-	/// the scale and spawns the tutorial arrow again.
+	/// the scale and spawns the tutorial arrow again if it was destroyed.
 	/// </summary>
 	void OnEnable(){
 		if (startHasRun) {
 			transform.localScale = startScale;
-			if(Quest.CurrentState.Id == "Tutorial01"){
+			if(Quest.CurrentState.Id == "Tutorial01" && tutorialArrow == null){
 				SpawnTutorialArrow ();
 			}
 		}

@@ -16,12 +16,12 @@ public class RodAndCastTests : GameTest, IDisposable
 
 	// A fishing scene as the inspector sets it up: gear prefabs in the GearRegistry, the rod's
 	// holder and tip under the position controller, the camera, the assembler and the input manager.
-	void Scene(bool simpleCasting)
+	void Scene(bool simpleCasting, string state = "Intro02")
 	{
 		GameSession session = Service<GameSession>();
 		session.CreateNewSession("OceanLake01", 0, false);
 		Quest quest = Service<Quest>();
-		while (quest.CurrentState.Id != "Intro02")
+		while (quest.CurrentState.Id != state)
 			quest.GoToNextState();
 		session.SetCastingModeSimple(simpleCasting);
 		GvrController.State = GvrConnectionState.Connected;
@@ -41,7 +41,7 @@ public class RodAndCastTests : GameTest, IDisposable
 		hook.AddComponent<global::Hook>();
 		GameObject marker = FrameLoop.Prefab("AimMarker");
 		marker.AddComponent<MeshRenderer>();
-		marker.AddComponent<AimMarker>();
+		marker.AddComponent<AimMarker>().tutorialArrowPrefab = FrameLoop.Prefab("TutorialArrow");
 		GameObject reel = FrameLoop.Prefab("Reel1");
 		reel.AddComponent<Reel>();
 
@@ -188,8 +188,12 @@ public class RodAndCastTests : GameTest, IDisposable
 	[Fact]
 	public void ClickToCastSwingsTheRodAndThrowsTheBobberIntoTheWater()
 	{
-		Scene(true);
+		Scene(true, "Tutorial01");
 		Aim(10f, 0f);
+		// Aimed out of bounds and back, the marker keeps its one tutorial arrow.
+		Aim(-30f, 0f);
+		Aim(10f, 0f);
+		Assert.Equal(1, assembler.transform.parent.GetComponentInChildren<AimMarker>().transform.childCount);
 		Vector3 hanging = Bobber().transform.position;
 		int played = MasterAudio.Played.Count;
 		Button(true);
