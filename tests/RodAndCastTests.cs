@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
 
@@ -14,12 +16,12 @@ public class RodAndCastTests : GameTest, IDisposable
 
 	// A fishing scene as the inspector sets it up: gear prefabs in the GearRegistry, the rod's
 	// holder and tip under the position controller, the camera, the assembler and the input manager.
-	void Scene(bool simpleCasting)
+	void Scene(bool simpleCasting, string state = "Intro02")
 	{
 		GameSession session = Service<GameSession>();
 		session.CreateNewSession("OceanLake01", 0, false);
 		Quest quest = Service<Quest>();
-		while (quest.CurrentState.Id != "Intro02")
+		while (quest.CurrentState.Id != state)
 			quest.GoToNextState();
 		session.SetCastingModeSimple(simpleCasting);
 		GvrController.State = GvrConnectionState.Connected;
@@ -39,7 +41,7 @@ public class RodAndCastTests : GameTest, IDisposable
 		hook.AddComponent<global::Hook>();
 		GameObject marker = FrameLoop.Prefab("AimMarker");
 		marker.AddComponent<MeshRenderer>();
-		marker.AddComponent<AimMarker>();
+		marker.AddComponent<AimMarker>().tutorialArrowPrefab = FrameLoop.Prefab("TutorialArrow");
 		GameObject reel = FrameLoop.Prefab("Reel1");
 		reel.AddComponent<Reel>();
 
@@ -69,6 +71,7 @@ public class RodAndCastTests : GameTest, IDisposable
 		tip.transform.localPosition = new Vector3(0f, 0f, 1.5f);
 		tip.AddComponent<SpringJoint>().maxDistance = 0.15f;
 		tip.AddComponent<FishingLine>().playerTranform = camera.transform;
+		tip.AddComponent<RodSwosh>();
 
 		assembler = new GameObject("RodAssembler").AddComponent<RodAssembler>();
 		assembler.transform.parent = root.transform;
@@ -185,12 +188,18 @@ public class RodAndCastTests : GameTest, IDisposable
 	[Fact]
 	public void ClickToCastSwingsTheRodAndThrowsTheBobberIntoTheWater()
 	{
-		Scene(true);
+		Scene(true, "Tutorial01");
 		Aim(10f, 0f);
+		// Aimed out of bounds and back, the marker keeps its one tutorial arrow.
+		Aim(-30f, 0f);
+		Aim(10f, 0f);
+		Assert.Equal(1, assembler.transform.parent.GetComponentInChildren<AimMarker>().transform.childCount);
 		Vector3 hanging = Bobber().transform.position;
+		int played = MasterAudio.Played.Count;
 		Button(true);
 		Assert.Equal(SinkerCasting.FishingState.Casting, Rod().currentState);
 		Button(false, 240);
+		Assert.Contains(MasterAudio.Played.Skip(played), s => s.Name == "WhooshCastReel2");
 		Assert.Contains(FishingRodEventType.ReleaseLine, rodEvents);
 		Assert.Equal(new[] { Bobber() }, splashes);
 		Assert.Equal(SinkerCasting.FishingState.InWater, Rod().currentState);
