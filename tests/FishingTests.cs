@@ -103,6 +103,8 @@ public abstract class FishingScene : GameTest
 
 		GameObject hook = Prefab("Hook", null, typeof(Rigidbody), typeof(SpringJoint), typeof(Hook));
 		hook.GetComponent<SpringJoint>().maxDistance = 0.15f;
+		hook.GetComponent<SpringJoint>().spring = 100f;
+		hook.GetComponent<SpringJoint>().damper = 10f;
 		GameObject marker = Prefab("AimMarker", null, typeof(MeshRenderer), typeof(AimMarker), typeof(AimHintSpawner));
 		marker.GetComponent<AimHintSpawner>().bobberTooltipPrefab = hint;
 
@@ -318,38 +320,54 @@ public class FishingTests : FishingScene
 		Assert.True(Until(() => fishEvents.Contains(Nibble), 5f));
 	}
 
-	[Fact]
-	public void J7_ReelingAgainstTheTensionBringsTheFishToTheRodAndLandsIt()
+	// As a new player tries it: a cast by swinging the controller, Interact pressed at the bite and
+	// then held through the fish's struggles (the meter fills and the line breaks), held only while
+	// the fish tires (it comes in to the rod and is landed) or let go (after five idle seconds the
+	// fish swims off).
+	[Theory]
+	[InlineData(true, true, 0.9f, 0.98f, "The line broke!")]
+	[InlineData(false, true, 0.1f, 0.5f, null)]
+	[InlineData(false, false, 0f, 0.1f, "Keep reeling!")]
+	public void J7_ReelingAgainstTheTensionLandsTheFishOrLosesIt(bool whileStruggling, bool whileTired, float tensionFrom, float tensionTo, string text)
 	{
-		HookAFish();
-		float maxTension = 0f;
+		Game("Tutorial02");
+		Lake(10f);
+		Rod(0.1f);
+		GearRegistry.Instance.rods[0].Defualt.GetComponent<SinkerCastingAdvanced>().avrageCount = 5;
+		GvrController.State = GvrConnectionState.Connected;
+		Frames(60, Dt);
+		Button(true);
+		for (int i = -5; i <= 12; i++)
+		{
+			GvrController.Orientation = Quaternion.Euler(-100f + 5f * Mathf.Max(0, i), 0f, 0f);
+			Button(i < 12);
+		}
+		GvrController.Orientation = Quaternion.identity;
+		Frames(1, Dt);
+		GvrController.State = GvrConnectionState.Disconnected;
+		Assert.True(Until(() => fishEvents.Contains(FishEventType.Hook), 30f));
+
+		float struck = Time.time, maxTension = 0f;
+		Button(true);
+		Fish fish = Hook().HookedFish.fish;
 		Assert.True(Until(() =>
 		{
+			Input.SetButton("Interact", fishEvents.Last() == CaptureStruggle ? whileStruggling : whileTired);
 			TensionMeter meter = Bobber().GetComponentInChildren<TensionMeter>();
 			maxTension = Mathf.Max(maxTension, meter == null ? 0f : meter.buildUp.localScale.x);
-			return reeledIn.Count > 0;
-		}, 15f));
-		Assert.Equal(new[] { true }, reeledIn);
-		Assert.InRange(maxTension, 0.3f, 0.98f);
-		Assert.Contains(CaptureEnd, fishEvents);
-		Assert.DoesNotContain(EscapeHook, fishEvents);
-		Fish fish = Hook().HookedFish.fish;
-		Assert.True(Until(() => caught.Count > 0, 2f));
-		Assert.Equal(new[] { fish }, caught);
-	}
-
-	[Theory]
-	[InlineData(true, 0.1f, lineBreak, "The line broke!")]
-	[InlineData(false, 0.6f, idle, "Keep reeling!")]
-	public void AHookedFishEscapesAtFullTensionOrAfterFiveIdleSeconds(bool keepReeling, float tensionFillTime, BobberHintType hint, string text)
-	{
-		HookAFish(tensionFillTime);
-		float struck = Time.time;
-		if (!keepReeling)
-			Button(false);
-		Assert.True(Until(() => fishEvents.Contains(EscapeHook), 8f));
-		Assert.InRange(Time.time - struck, keepReeling ? 0f : 5f, keepReeling ? 1f : 5.2f);
-		Assert.Equal(new[] { hint }, hints);
+			return caught.Count > 0 || fishEvents.Contains(EscapeHook);
+		}, 20f));
+		Assert.InRange(maxTension, tensionFrom, tensionTo);
+		if (text == null)
+		{
+			Assert.Equal(new[] { true }, reeledIn);
+			Assert.Contains(CaptureEnd, fishEvents);
+			Assert.Equal(new[] { fish }, caught);
+			Assert.Empty(hints);
+			return;
+		}
+		if (!whileTired)
+			Assert.InRange(Time.time - struck, 5f, 5.2f);
 		Assert.Null(Hook().HookedFish);
 		Frames(5, Dt);
 		Assert.Null(Bobber().GetComponentInChildren<TensionMeter>());

@@ -68,6 +68,7 @@ public class RodAndCastTests : GameTest, IDisposable
 		tip.transform.parent = holder.transform;
 		tip.transform.localPosition = new Vector3(0f, 0f, 1.5f);
 		tip.AddComponent<SpringJoint>().maxDistance = 0.15f;
+		tip.GetComponent<SpringJoint>().spring = 100f;
 		tip.AddComponent<FishingLine>().playerTranform = camera.transform;
 
 		assembler = new GameObject("RodAssembler").AddComponent<RodAssembler>();

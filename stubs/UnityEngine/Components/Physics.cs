@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate; SpringJoint holds bodies within maxDistance.
+// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate; SpringJoint pulls its bodies together past maxDistance.
 using System;
 namespace UnityEngine
 {
@@ -57,17 +57,17 @@ namespace UnityEngine
 	}
 	public class SpringJoint : Joint
 	{
-		public float spring = 2f, maxDistance;
-		// Keeps the free body (its own, else the connected one) within maxDistance, like a taut line; no spring force.
+		public float spring = 10f, damper = 0.2f, maxDistance;
+		// Past maxDistance pulls the two bodies together with spring times the stretch plus damper times the speed at which they part along the line: a force that each body's Rigidbody integrates in its FixedUpdate (this step, or the next if that ran first); a missing or kinematic body stays put.
 		void FixedUpdate()
 		{
-			Rigidbody own = GetComponent<Rigidbody>(), moved = own != null && !own.isKinematic ? own : connectedBody;
-			if (connectedBody == null || moved == null || moved.isKinematic) return;
-			Vector3 end = (moved == own ? connectedBody.transform : transform).position, d = moved.transform.position - end;
+			Rigidbody own = GetComponent<Rigidbody>();
+			if (connectedBody == null) return;
+			Vector3 d = connectedBody.transform.position - transform.position, n = d.normalized;
 			if (d.magnitude <= maxDistance) return;
-			Vector3 n = d.normalized;
-			moved.transform.position = end + n * maxDistance;
-			moved.velocity -= n * Mathf.Max(0f, Vector3.Dot(moved.velocity, n));
+			Vector3 f = n * (spring * (d.magnitude - maxDistance) + damper * Vector3.Dot(connectedBody.velocity - (own != null ? own.velocity : Vector3.zero), n));
+			connectedBody.AddForce(-f);
+			if (own != null) own.AddForce(f);
 		}
 	}
 	public class FixedJoint : Joint { }
