@@ -4,9 +4,10 @@ using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
 
 /// <summary>
-/// The phone: shows one content page at a time. The phone object and its pages start inactive;
-/// FishODexSpawner opens it. A page opened as a sub page (FishODexMenuButton.SelectSignal with
-/// true, the fish details) is left again with GoBackSignal; a tab clears that history.
+/// The phone: shows one content page at a time. The phone prefab and its pages are inactive;
+/// FishODexSpawner opens a copy of it, and Close destroys that copy. A page opened as a sub page
+/// (FishODexMenuButton.SelectSignal with true, the fish details) is left again with GoBackSignal;
+/// a tab clears that history.
 /// </summary>
 public class FishODex : MonoBehaviour {
 
@@ -70,7 +71,7 @@ public class FishODex : MonoBehaviour {
 		fishToShow = null;
 		FishODexSignal.Dispatch(FishODexEventType.Close, transform);
 		UIDisplaySignal.Dispatch(UIEventType.Remove);
-		gameObject.SetActive(false);
+		Destroy(gameObject);
 	}
 
 	private void ShowContent(GameObject content, bool subPage, string itemId) {

@@ -8,9 +8,11 @@ public class InventoryTests : GameTest
 	static readonly Sprite equippedBait = new Sprite(), plainBait = new Sprite(), rod2 = new Sprite(), reel3 = new Sprite(), bobber2 = new Sprite();
 	GameObject root;
 	InventoryEquipButton equip;
+	FishODexSpawner spawner;
 
-	// The inventory screen as its scene holds it: texts, gear buttons, a button per bait (the default baits
-	// shown only when they are the default), the equip button and the sprite registry.
+	// The inventory screen as the phone prefab holds it: texts, gear buttons, a button per bait (the default baits
+	// shown only when they are the default), the equip button; its tab, the phone's close button and the sprite
+	// registry. The phone is opened on it.
 	Inventory Open(int bait2)
 	{
 		InventoryManager manager = Service<InventoryManager>();
@@ -28,8 +30,15 @@ public class InventoryTests : GameTest
 		registry.ReelSpriteList = new[] { new InventoryImageRegistry.ReelSprite { reelType = ReelType.Reel3, sprite = reel3 } };
 		registry.BobberSpriteList = new[] { new InventoryImageRegistry.BobberSprite { bobberType = BobberType.Bobber2, sprite = bobber2 } };
 
-		root = new GameObject("Inventory");
+		GameObject phone = FrameLoop.Prefab("Phone");
+		phone.SetActive(false);
+		spawner = Make<FishODexSpawner>("Spawner");
+		spawner.fishODex = phone.AddComponent<FishODex>();
+		spawner.fishODex.mapContent = Child(phone, "Map");
+		root = Child(phone, "Inventory");
 		root.SetActive(false);
+		Child(phone, "Tab").AddComponent<FishODexMenuButton>().content = root;
+		Child(phone, "Close").AddComponent<FishODexCloseButton>();
 		InventoryGUI gui = root.AddComponent<InventoryGUI>();
 		gui.descriptionHeader = Child("Header").AddComponent<Text>();
 		gui.descriptionText = Child("Description").AddComponent<Text>();
@@ -61,9 +70,20 @@ public class InventoryTests : GameTest
 		equip = Child("Equip").AddComponent<InventoryEquipButton>();
 		equip.backGroundImage = equip.gameObject.AddComponent<Image>();
 		equip.buttonText = Child("Equip/Text").AddComponent<Text>();
-		root.SetActive(true);
 		Frames();
+		OpenPhone();
 		return inventory;
+	}
+
+	// The spawner opens a copy of the phone prefab; its tab shows the inventory screen.
+	void OpenPhone()
+	{
+		spawner.OnSelect(null);
+		FishODex phone = Object.FindObjectOfType<FishODex>();
+		phone.GetComponentInChildren<FishODexMenuButton>().OnSelect(null);
+		root = phone.transform.Find("Inventory").gameObject;
+		equip = root.GetComponentInChildren<InventoryEquipButton>();
+		Frames();
 	}
 
 	GameObject Child(string path) { return Child(root, path); }
@@ -121,5 +141,13 @@ public class InventoryTests : GameTest
 		Assert.False(Child("BaitIAP1").activeSelf);
 		Assert.True(Child("Bait1").activeSelf);
 		Assert.False(Child("Bait1QuestUpgrade").activeSelf);
+
+		// Bait bought while the phone is closed shows, with its count, at the next opening.
+		Object.FindObjectOfType<FishODexCloseButton>().OnSelect(null);
+		Frames();
+		inventory.Baits[BaitType.BaitIAP1] = 5;
+		OpenPhone();
+		Assert.True(Child("BaitIAP1").activeSelf);
+		Assert.Equal("5", Text("BaitIAP1/Amount"));
 	}
 }

@@ -43,9 +43,10 @@ public class PhoneAndMapTests : GameTest
 		Frames(2);
 	}
 
+	// The phone prefab, which the spawner copies at each opening.
 	void Phone()
 	{
-		GameObject g = new GameObject("FishODex");
+		GameObject g = FrameLoop.Prefab("FishODex");
 		g.SetActive(false);
 		phone = g.AddComponent<FishODex>();
 		phone.mapContent = Page("Map");
@@ -59,6 +60,20 @@ public class PhoneAndMapTests : GameTest
 		GameObject page = Child(phone.gameObject, name);
 		page.SetActive(false);
 		return page;
+	}
+
+	// The open phone's copy of a part of the phone prefab.
+	static T Shown<T>(T part) where T : Component
+	{
+		string path = part.name;
+		for (Transform t = part.transform.parent; t.parent != null; t = t.parent)
+			path = t.name + "/" + path;
+		return Object.FindObjectOfType<FishODex>().transform.Find(path).GetComponent<T>();
+	}
+
+	static GameObject Shown(GameObject part)
+	{
+		return Shown(part.transform).gameObject;
 	}
 
 	static void Registry(params FishType[] types)
@@ -84,7 +99,7 @@ public class PhoneAndMapTests : GameTest
 	[Fact]
 	public void FishODexShowsEveryFishOnPagesAndTheDetailsOfACaughtOne()
 	{
-		Registry(FishType.PunkPike);
+		Registry(FishType.PunkPike, FishType.SkullBass);
 		Service<InventoryManager>().InitializeInventory(null);
 		Inventory inventory = Service<InventoryManager>().Inventory;
 		inventory.AddToFishRecord(Caught(FishType.PunkPike, 2.5f));
@@ -117,52 +132,67 @@ public class PhoneAndMapTests : GameTest
 		info.text = "{{name}}: {{record}} ({{limit2}}, {{limit3+}})";
 		FishODexMenuButton tab = Child<FishODexMenuButton>(phone.gameObject, "FishTab");
 		tab.content = gridPage;
+		FishODexCloseButton close = Child<FishODexCloseButton>(phone.gameObject, "Close");
 
 		Select(spawner);
-		Select(tab);
+		Select(Shown(tab));
 		Frames(2);
 
-		Func<int, GameObject> entry = i => content.transform.Find("Entry" + i).gameObject;
+		Func<int, GameObject> entry = i => Shown(content).transform.Find("Entry" + i).gameObject;
 		Func<int, string> label = i => entry(i).transform.Find("FishNameText").GetComponent<Text>().text;
 		Func<int, int> starCount = i => entry(i).transform.Find("Stars").Cast<Transform>().Count(s => s.gameObject.activeSelf);
 		Func<int, bool> isNew = i => entry(i).transform.Find("NewFishIcon").gameObject.activeSelf;
 		int pages = (FishRegistry.Instance.Fishes.Count + 9) / 10;
-		Assert.Equal(FishRegistry.Instance.Fishes.Count, content.transform.childCount - 1);
+		Assert.Equal(FishRegistry.Instance.Fishes.Count, Shown(content).transform.childCount - 1);
 		Assert.Equal(("Punk Pike", 2, true), (label(0), starCount(0), isNew(0)));
 		Assert.Equal(("---", 0, false), (label(1), starCount(1), isNew(1)));
 		Assert.Same(FishRegistry.Instance.GetFishPrefab(FishType.PunkPike).GetComponent<Fish>().flatImage, entry(0).transform.Find("FishImage").GetComponent<Image>().sprite);
 		Assert.Equal(0, inventory.NumberOfNewFishes);
-		Assert.Equal("1/" + pages, grid.pageNumberText.text);
-		Assert.False(grid.previousPageButton.gameObject.activeSelf);
+		Assert.Equal("1/" + pages, Shown(grid).pageNumberText.text);
+		Assert.False(Shown(grid).previousPageButton.gameObject.activeSelf);
 		Assert.False(entry(10).activeSelf);
 
-		Select(grid.nextPageButton);
+		Select(Shown(grid).nextPageButton);
 		Frames(10, 0.1f);
-		Assert.Equal("2/" + pages, grid.pageNumberText.text);
-		Assert.True(grid.previousPageButton.gameObject.activeSelf);
+		Assert.Equal("2/" + pages, Shown(grid).pageNumberText.text);
+		Assert.True(Shown(grid).previousPageButton.gameObject.activeSelf);
 		Assert.True(entry(10).activeSelf);
 		Assert.False(entry(0).activeSelf);
-		Select(grid.previousPageButton);
+		Select(Shown(grid).previousPageButton);
 		Frames(10, 0.1f);
 
 		// An uncaught fish can't be opened; a caught one opens its details.
-		Select(selectFish, entry(1).transform.Find("FishImage").gameObject);
-		Assert.False(detailsPage.activeSelf);
-		Select(selectFish, entry(0).transform.Find("FishImage").gameObject);
+		Select(Shown(selectFish), entry(1).transform.Find("FishImage").gameObject);
+		Assert.False(Shown(detailsPage).activeSelf);
+		Select(Shown(selectFish), entry(0).transform.Find("FishImage").gameObject);
 		Frames(2);
-		Assert.True(detailsPage.activeSelf);
-		Assert.False(gridPage.activeSelf);
+		Assert.True(Shown(detailsPage).activeSelf);
+		Assert.False(Shown(gridPage).activeSelf);
 		Localization loc = Service<Localization>();
 		FishData pike = FishRegistry.Instance.GetFishDatabyType(FishType.PunkPike);
-		Assert.Equal("Punk Pike: " + loc.FormatWeight(2.5f) + " (" + loc.FormatWeight(pike.TwoStarWeight) + ", " + loc.FormatWeight(pike.ThreeStarWeight) + "+)", info.text);
-		Assert.Equal((true, true, false), (details.star1.activeSelf, details.star2.activeSelf, details.star3.activeSelf));
-		Assert.NotNull(details.fishDisplay.GetComponentInChildren<Fish>());
+		Assert.Equal("Punk Pike: " + loc.FormatWeight(2.5f) + " (" + loc.FormatWeight(pike.TwoStarWeight) + ", " + loc.FormatWeight(pike.ThreeStarWeight) + "+)", Shown(info).text);
+		Assert.Equal((true, true, false), (Shown(details).star1.activeSelf, Shown(details).star2.activeSelf, Shown(details).star3.activeSelf));
+		Assert.NotNull(Shown(details).fishDisplay.GetComponentInChildren<Fish>());
 		Assert.False(inventory.UnopenedFishes.ContainsKey(FishType.PunkPike));
 		Assert.False(isNew(0));
 
 		FishODex.GoBackSignal.Dispatch();
-		Assert.True(gridPage.activeSelf);
-		Assert.False(detailsPage.activeSelf);
+		Assert.True(Shown(gridPage).activeSelf);
+		Assert.False(Shown(detailsPage).activeSelf);
+
+		// A fish caught while the phone is closed shows as new at the next opening, and opens.
+		Select(Shown(close));
+		inventory.AddToFishRecord(Caught(FishType.SkullBass, 0.5f));
+		Select(spawner);
+		Select(Shown(tab));
+		Frames(2);
+		int bass = FishRegistry.Instance.Fishes.FindIndex(f => f.fishType == FishType.SkullBass);
+		Assert.Equal(("Skull Bass", 1, true), (label(bass), starCount(bass), isNew(bass)));
+		Assert.Equal(0, inventory.NumberOfNewFishes);
+		Select(Shown(selectFish), entry(bass).transform.Find("FishImage").gameObject);
+		Frames(2);
+		Assert.True(Shown(detailsPage).activeSelf);
+		Assert.StartsWith("Skull Bass: ", Shown(info).text);
 	}
 
 	class Map
@@ -230,7 +260,8 @@ public class PhoneAndMapTests : GameTest
 
 		Select(spawner);
 		Frames(2);
-		return m;
+		return new Map { page = Shown(m.page), buyPage = Shown(m.buyPage), swampLabel = Shown(m.swampLabel), swamp = Shown(m.swamp), river = Shown(m.river),
+			swampButton = Shown(m.swampButton), cave = Shown(m.cave), buyLake = Shown(m.buyLake), buy = Shown(m.buy) };
 	}
 
 	static string Text(Component parent, string path)
@@ -324,13 +355,12 @@ public class PhoneAndMapTests : GameTest
 		SinkerCasting.CatchFishSignal.Dispatch(Caught(FishType.PunkPike, 1f));
 		Assert.True(root.activeSelf && missionButton.gameObject.activeInHierarchy);
 		Select(missionButton);
-		Assert.False(phone.gameObject.activeSelf);
+		Assert.Null(Object.FindObjectOfType<FishODex>());
 
 		Frames(50, 0.1f);
 		Select(missionButton);
-		Assert.True(phone.gameObject.activeSelf);
-		Assert.True(phone.missionLogContent.activeSelf);
-		Assert.False(phone.mapContent.activeSelf);
+		Assert.True(Shown(phone.missionLogContent).activeSelf);
+		Assert.False(Shown(phone.mapContent).activeSelf);
 		Assert.False(root.activeSelf);
 	}
 }
