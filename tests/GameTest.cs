@@ -124,6 +124,23 @@ public abstract class GameTest
 			: Quaternion.LookRotation(target.transform.TransformPoint(box.center) - eyes.cameraTransform.position);
 	}
 
+	CrosshairTimer eyes;
+
+	// Gazes at the button (or the part of it that is looked at) and presses the select key, as the
+	// player does through the crosshair, then looks away.
+	protected void Select(GazeButton button, GameObject target = null)
+	{
+		if (!eyes)
+			eyes = Eyes();
+		LookAt(eyes, target ?? button.gameObject);
+		Frames(3);
+		Input.SetKey(KeyCode.Space, true);
+		Frames();
+		Input.SetKey(KeyCode.Space, false);
+		LookAt(eyes, null);
+		Frames(2);
+	}
+
 	protected static void Frames(int count = 1, float deltaTime = 1f / 60f)
 	{
 		FrameLoop.Run(count, deltaTime);

@@ -33,12 +33,14 @@ public class InventoryTests : GameTest
 		GameObject phone = FrameLoop.Prefab("Phone");
 		phone.SetActive(false);
 		spawner = Make<FishODexSpawner>("Spawner");
+		spawner.transform.position = new Vector3(0f, -300f, 0f);
 		spawner.fishODex = phone.AddComponent<FishODex>();
 		spawner.fishODex.mapContent = Child(phone, "Map");
 		root = Child(phone, "Inventory");
 		root.SetActive(false);
 		Child(phone, "Tab").AddComponent<FishODexMenuButton>().content = root;
-		Child(phone, "Close").AddComponent<FishODexCloseButton>();
+		Child(phone, "Tab").transform.localPosition = new Vector3(0f, 80f, 0f);
+		Child(phone, "Close").AddComponent<FishODexCloseButton>().transform.localPosition = new Vector3(80f, 80f, 0f);
 		InventoryGUI gui = root.AddComponent<InventoryGUI>();
 		gui.descriptionHeader = Child("Header").AddComponent<Text>();
 		gui.descriptionText = Child("Description").AddComponent<Text>();
@@ -56,6 +58,7 @@ public class InventoryTests : GameTest
 		{
 			InventoryItemButtonBait bait = Child(type.ToString()).AddComponent<InventoryItemButtonBait>();
 			bait.baitType = type;
+			bait.transform.localPosition = new Vector3(30f * (int)type - 60f, 0f, 0f);
 			bait.defaultBackGround = plainBait;
 			bait.equippedBackGround = equippedBait;
 			bait.backgroundImage = bait.gameObject.AddComponent<Image>();
@@ -68,6 +71,7 @@ public class InventoryTests : GameTest
 			}
 		}
 		equip = Child("Equip").AddComponent<InventoryEquipButton>();
+		equip.transform.localPosition = new Vector3(0f, -60f, 0f);
 		equip.backGroundImage = equip.gameObject.AddComponent<Image>();
 		equip.buttonText = Child("Equip/Text").AddComponent<Text>();
 		Frames();
@@ -78,9 +82,9 @@ public class InventoryTests : GameTest
 	// The spawner opens a copy of the phone prefab; its tab shows the inventory screen.
 	void OpenPhone()
 	{
-		spawner.OnSelect(null);
+		Select(spawner);
 		FishODex phone = Object.FindObjectOfType<FishODex>();
-		phone.GetComponentInChildren<FishODexMenuButton>().OnSelect(null);
+		Select(phone.GetComponentInChildren<FishODexMenuButton>());
 		root = phone.transform.Find("Inventory").gameObject;
 		equip = root.GetComponentInChildren<InventoryEquipButton>();
 		Frames();
@@ -107,11 +111,11 @@ public class InventoryTests : GameTest
 
 		List<BaitType> equipped = new List<BaitType>();
 		InventoryGUI.equipBaitNotification.AddListener(b => equipped.Add(b));
-		Bait(BaitType.Bait2).OnSelect(null);
+		Select(Bait(BaitType.Bait2));
 		Assert.Equal("Shrimp", Text("Header"));
 		Assert.Equal("Equip", Text("Equip/Text"));
 		Assert.True(equip.IsSelectable(null));
-		equip.OnSelect(null);
+		Select(equip);
 		Assert.Equal(BaitType.Bait2, inventory.CurrentBait);
 		Assert.Equal(new[] { BaitType.Bait2 }, equipped);
 		Assert.Same(equippedBait, Bait(BaitType.Bait2).backgroundImage.sprite);
@@ -134,7 +138,7 @@ public class InventoryTests : GameTest
 	public void BaitWithNoneLeftCannotBeEquippedAndMissingBaitsAreHidden()
 	{
 		Inventory inventory = Open(0);
-		Bait(BaitType.Bait2).OnSelect(null);
+		Select(Bait(BaitType.Bait2));
 		Assert.Equal("Equip", Text("Equip/Text"));
 		Assert.False(equip.IsSelectable(null));
 		Assert.Equal(BaitType.Bait1, inventory.CurrentBait);
@@ -143,7 +147,7 @@ public class InventoryTests : GameTest
 		Assert.False(Child("Bait1QuestUpgrade").activeSelf);
 
 		// Bait bought while the phone is closed shows, with its count, at the next opening.
-		Object.FindObjectOfType<FishODexCloseButton>().OnSelect(null);
+		Select(Object.FindObjectOfType<FishODexCloseButton>());
 		Frames();
 		inventory.Baits[BaitType.BaitIAP1] = 5;
 		OpenPhone();

@@ -8,7 +8,6 @@ using Object = UnityEngine.Object;
 
 public class PhoneAndMapTests : GameTest
 {
-	CrosshairTimer crosshair;
 	FishODex phone;
 	FishODexSpawner spawner;
 
@@ -24,20 +23,6 @@ public class PhoneAndMapTests : GameTest
 	static T Child<T>(GameObject parent, string name) where T : Component
 	{
 		return Child(parent, name, typeof(T)).GetComponent<T>();
-	}
-
-	// Gaze at the object and press the select key, as the player does through the crosshair.
-	void Select(GazeButton button, GameObject target = null)
-	{
-		if (!crosshair)
-			crosshair = Eyes();
-		LookAt(crosshair, target ?? button.gameObject);
-		Frames(3);
-		Input.SetKey(KeyCode.Space, true);
-		Frames();
-		Input.SetKey(KeyCode.Space, false);
-		LookAt(crosshair, null);
-		Frames(2);
 	}
 
 	// The phone prefab, which the spawner copies at each opening.
