@@ -13,42 +13,91 @@ public class SessionTests : GameTest
 		return Path.Combine(Application.persistentDataPath, "GameSessions", id.ToString());
 	}
 
-	[Fact]
-	public void NewGameSavesAndContinuesAfterARestartThenIsDeleted()
+	CrosshairTimer eyes;
+
+	// The main menu as its scene holds it: slots 1 and 2, each with its delete control under it.
+	SessionSlotButton[] MainMenu()
 	{
-		GameSession sessions = Service<GameSession>();
+		Make<Startup>("Startup");
+		Frames();
+		SessionSlotButton[] slots = new SessionSlotButton[3];
+		for (int id = 1; id <= 2; id++)
+		{
+			slots[id] = Make<SessionSlotButton>("Slot" + id);
+			slots[id].transform.position = new Vector3(id * 3f, 0f, 0f);
+			slots[id].sessionId = id;
+			slots[id].label = Child(slots[id].gameObject, "Label").AddComponent<Text>();
+			slots[id].deleteButton = Child(slots[id].gameObject, "Delete");
+			slots[id].deleteButton.transform.localPosition = new Vector3(0f, -2f, 0f);
+			slots[id].deleteButton.AddComponent<DeleteSessionButton>();
+			Child(slots[id].deleteButton, "Label").AddComponent<Text>().text = "GUI_SessionDelete";
+			slots[id].deleteButton.transform.Find("Label").gameObject.AddComponent<ApplyLocalizedText>();
+		}
+		eyes = Eyes();
+		Frames();
+		return slots;
+	}
+
+	void Select(GameObject target)
+	{
+		LookAt(eyes, target);
+		Frames(3);
+		Input.SetKey(KeyCode.Space, true);
+		Frames();
+		Input.SetKey(KeyCode.Space, false);
+		LookAt(eyes, null);
+		Frames(2);
+	}
+
+	static void Quit()
+	{
+		Make<ApplicationEvent>("ApplicationEvent");
+		FrameLoop.Quit();
+	}
+
+	// J2: through the main menu's slots, a new game in slot 1, continued after a restart, then deleted; slot 2 keeps its save.
+	[Fact]
+	public void MainMenuSlotsStartContinueAndDeleteSavedGames()
+	{
+		Select(MainMenu()[2].gameObject);
+		Quit();
+
+		new SessionTests(); // a new process on the same persistent folder
+		SessionSlotButton[] slots = MainMenu();
+		Assert.Equal("New game", slots[1].label.text);
+		Assert.False(slots[1].deleteButton.activeSelf);
+		Select(slots[1].gameObject);
 		Quest quest = Service<Quest>();
-		sessions.StartSession(1);
 		Inventory inventory = Service<InventoryManager>().Inventory;
 		Assert.Equal("Intro01", quest.CurrentState.Id);
 		Assert.Equal(new[] { Location.Beach }, inventory.Licenses);
-		Assert.Equal(BaitType.Bait1, inventory.CurrentBait);
 		Assert.Equal("OceanLake01", SceneManager.GetActiveScene().name);
-		Assert.False(File.Exists(SlotFile(1)));
-
-		inventory.Money = 42;
-		inventory.FishRecords[FishType.SkullBass] = 1.5f;
 		quest.GoToNextState();
-		Assert.True(File.Exists(SlotFile(1)));
 		LoadScene.LoadSceneSignal.Dispatch("Swamp_01");
 		Make<EnterGamePlayScene>("EnterGamePlayScene");
+		inventory.FishRecords[FishType.SkullBass] = 1.5f; // a catch
+		Quit();
 
-		new SessionTests(); // a new process on the same persistent folder
-		sessions = Service<GameSession>();
-		quest = Service<Quest>();
-		Assert.Equal(1f / 23, sessions.GetQuestProgress(1));
-		Assert.Equal(1, sessions.GetNumUniqueCaughtFish(1));
-		sessions.StartSession(1);
-		Assert.Equal("Tutorial01", quest.CurrentState.Id);
-		Assert.Equal(42, Service<InventoryManager>().Inventory.Money);
+		new SessionTests();
+		slots = MainMenu();
+		Assert.Equal("Quest 4% - Fish kinds caught: 1", slots[1].label.text);
+		Assert.True(slots[1].deleteButton.activeSelf);
+		Assert.Equal("Delete", slots[1].deleteButton.GetComponentInChildren<Text>().text);
+		Assert.Equal("Quest 0% - Fish kinds caught: 0", slots[2].label.text);
+		Select(slots[1].gameObject);
+		Assert.Equal("Tutorial01", Service<Quest>().CurrentState.Id);
+		Assert.Equal(1.5f, Service<InventoryManager>().Inventory.FishRecords[FishType.SkullBass]);
 		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
 
-		int deleted = 0;
-		sessions.SessionDeletedSignal.AddListener(id => deleted = id);
-		sessions.DeleteSession(1);
-		Assert.Equal(1, deleted);
+		new SessionTests();
+		slots = MainMenu();
+		Select(slots[1].deleteButton);
+		Assert.Equal("New game", slots[1].label.text);
+		Assert.False(slots[1].deleteButton.activeSelf);
 		Assert.False(File.Exists(SlotFile(1)));
-		Assert.DoesNotContain(sessions.Sessions, s => s.Id == 1);
+		Assert.Equal("Quest 0% - Fish kinds caught: 0", slots[2].label.text);
+		Assert.True(slots[2].deleteButton.activeSelf);
+		Assert.True(File.Exists(SlotFile(2)));
 	}
 
 	[Fact]
