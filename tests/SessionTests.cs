@@ -13,8 +13,6 @@ public class SessionTests : GameTest
 		return Path.Combine(Application.persistentDataPath, "GameSessions", id.ToString());
 	}
 
-	CrosshairTimer eyes;
-
 	// The main menu as its scene holds it: slots 1 and 2, each with its delete control under it.
 	SessionSlotButton[] MainMenu()
 	{
@@ -33,20 +31,8 @@ public class SessionTests : GameTest
 			Child(slots[id].deleteButton, "Label").AddComponent<Text>().text = "GUI_SessionDelete";
 			slots[id].deleteButton.transform.Find("Label").gameObject.AddComponent<ApplyLocalizedText>();
 		}
-		eyes = Eyes();
 		Frames();
 		return slots;
-	}
-
-	void Select(GameObject target)
-	{
-		LookAt(eyes, target);
-		Frames(3);
-		Input.SetKey(KeyCode.Space, true);
-		Frames();
-		Input.SetKey(KeyCode.Space, false);
-		LookAt(eyes, null);
-		Frames(2);
 	}
 
 	static void Quit()
@@ -59,14 +45,14 @@ public class SessionTests : GameTest
 	[Fact]
 	public void MainMenuSlotsStartContinueAndDeleteSavedGames()
 	{
-		Select(MainMenu()[2].gameObject);
+		Select(MainMenu()[2]);
 		Quit();
 
 		new SessionTests(); // a new process on the same persistent folder
 		SessionSlotButton[] slots = MainMenu();
 		Assert.Equal("New game", slots[1].label.text);
 		Assert.False(slots[1].deleteButton.activeSelf);
-		Select(slots[1].gameObject);
+		Select(slots[1]);
 		Quest quest = Service<Quest>();
 		Inventory inventory = Service<InventoryManager>().Inventory;
 		Assert.Equal("Intro01", quest.CurrentState.Id);
@@ -84,14 +70,14 @@ public class SessionTests : GameTest
 		Assert.True(slots[1].deleteButton.activeSelf);
 		Assert.Equal("Delete", slots[1].deleteButton.GetComponentInChildren<Text>().text);
 		Assert.Equal("Quest 0% - Fish kinds caught: 0", slots[2].label.text);
-		Select(slots[1].gameObject);
+		Select(slots[1]);
 		Assert.Equal("Tutorial01", Service<Quest>().CurrentState.Id);
 		Assert.Equal(1.5f, Service<InventoryManager>().Inventory.FishRecords[FishType.SkullBass]);
 		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
 
 		new SessionTests();
 		slots = MainMenu();
-		Select(slots[1].deleteButton);
+		Select(slots[1].deleteButton.GetComponent<DeleteSessionButton>());
 		Assert.Equal("New game", slots[1].label.text);
 		Assert.False(slots[1].deleteButton.activeSelf);
 		Assert.False(File.Exists(SlotFile(1)));
@@ -149,7 +135,7 @@ public class SessionTests : GameTest
 		Assert.Equal("You caught 2 of 44 kinds of fish, and 1 of your records have three stars!", popup.textComponent.text);
 		Assert.True(ok.IsSelectable(ok.gameObject));
 
-		ok.OnSelect(ok.gameObject);
+		Select(ok);
 		Frames(40);
 		Assert.False(popup);
 	}
@@ -167,7 +153,7 @@ public class SessionTests : GameTest
 			label.transform.parent = button.transform;
 			Frames();
 			Assert.Equal("Swamp_01", label.text);
-			button.OnSelect(button.gameObject);
+			Select(button);
 		}
 		else
 			LoadScene.LoadSceneSignal.Dispatch("Swamp_01");
