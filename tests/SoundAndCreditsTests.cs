@@ -32,26 +32,68 @@ public class SoundAndCreditsTests : GameTest
 		return StartSoundManager();
 	}
 
+	// The settings page with its music and sounds switches side by side before the eyes.
+	static SoundSettingsButton[] SettingsPage()
+	{
+		GameObject page = new GameObject("Settings");
+		page.SetActive(false);
+		page.AddComponent<SettingsScreen>();
+		SoundSettingsButton[] buttons = new[] { true, false }.Select(music =>
+		{
+			GameObject node = new GameObject(music ? "Music" : "Sounds");
+			node.transform.SetParent(page.transform);
+			SoundSettingsButton button = node.AddComponent<SoundSettingsButton>();
+			button.transform.localPosition = new Vector3(music ? 0f : 50f, 0f, 20f);
+			button.gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
+			button.musicBtn = music;
+			button.selectedGlow = new GameObject("Glow").AddComponent<Image>();
+			button.selectedGlow.transform.SetParent(button.transform);
+			return button;
+		}).ToArray();
+		page.SetActive(true);
+		return buttons;
+	}
+
+	static void Select(CrosshairTimer eyes, GazeButton button)
+	{
+		LookAt(eyes, button.gameObject);
+		Frames(3);
+		Input.SetKey(KeyCode.Space, true);
+		Frames();
+		Input.SetKey(KeyCode.Space, false);
+		LookAt(eyes, null);
+		Frames(2);
+	}
+
+	static bool[] Glows(SoundSettingsButton[] page)
+	{
+		return page.Select(b => b.selectedGlow.gameObject.activeSelf).ToArray();
+	}
+
 	[Fact]
-	public void MusicAndSoundMutesAreSetOnTheMixerAndKeptOverARestart()
+	public void SettingsSwitchesMuteAndUnmuteMusicAndSoundsKeptOverARestart()
 	{
 		AudioMixer mixer = StartSoundManager();
-		SettingsScreen settings = Make<SettingsScreen>("Settings");
-		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.MuteMusic);
-		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.MuteSounds);
-		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.UnmuteSounds);
+		SoundSettingsButton[] page = SettingsPage();
+		Assert.Equal(new[] { true, true }, Glows(page));
+		CrosshairTimer eyes = Eyes();
+		Select(eyes, page[0]);
+		Select(eyes, page[1]);
+		Assert.Equal(new[] { -80f, -80f, -80f }, Volumes(mixer));
+		Select(eyes, page[1]);
 		Assert.Equal(new[] { -80f, 0f, 0f }, Volumes(mixer));
+		Assert.Equal(new[] { false, true }, Glows(page));
 
-		mixer = Restart(settings);
+		mixer = Restart(page[0].GetComponentInParent<SettingsScreen>());
 		Assert.Equal(new[] { -80f, 0f, 0f }, Volumes(mixer));
-		Assert.True(SoundManager.MusicMuted);
-
-		settings = Make<SettingsScreen>("Settings");
-		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.UnmuteMusic);
-		SettingsScreen.SoundSettingsSignal.Dispatch(SoundSettingsEventType.MuteSounds);
-		mixer = Restart(settings);
+		page = SettingsPage();
+		Assert.Equal(new[] { false, true }, Glows(page));
+		eyes = Eyes();
+		Select(eyes, page[0]);
+		Select(eyes, page[1]);
+		Assert.Equal(new[] { true, false }, Glows(page));
+		mixer = Restart(page[0].GetComponentInParent<SettingsScreen>());
 		Assert.Equal(new[] { 0f, -80f, -80f }, Volumes(mixer));
-		Assert.True(SoundManager.SoundsMuted && !SoundManager.MusicMuted);
 	}
 
 	[Fact]
