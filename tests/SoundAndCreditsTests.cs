@@ -54,17 +54,6 @@ public class SoundAndCreditsTests : GameTest
 		return buttons;
 	}
 
-	static void Select(CrosshairTimer eyes, GazeButton button)
-	{
-		LookAt(eyes, button.gameObject);
-		Frames(3);
-		Input.SetKey(KeyCode.Space, true);
-		Frames();
-		Input.SetKey(KeyCode.Space, false);
-		LookAt(eyes, null);
-		Frames(2);
-	}
-
 	static bool[] Glows(SoundSettingsButton[] page)
 	{
 		return page.Select(b => b.selectedGlow.gameObject.activeSelf).ToArray();
@@ -76,11 +65,10 @@ public class SoundAndCreditsTests : GameTest
 		AudioMixer mixer = StartSoundManager();
 		SoundSettingsButton[] page = SettingsPage();
 		Assert.Equal(new[] { true, true }, Glows(page));
-		CrosshairTimer eyes = Eyes();
-		Select(eyes, page[0]);
-		Select(eyes, page[1]);
+		Select(page[0]);
+		Select(page[1]);
 		Assert.Equal(new[] { -80f, -80f, -80f }, Volumes(mixer));
-		Select(eyes, page[1]);
+		Select(page[1]);
 		Assert.Equal(new[] { -80f, 0f, 0f }, Volumes(mixer));
 		Assert.Equal(new[] { false, true }, Glows(page));
 
@@ -88,9 +76,8 @@ public class SoundAndCreditsTests : GameTest
 		Assert.Equal(new[] { -80f, 0f, 0f }, Volumes(mixer));
 		page = SettingsPage();
 		Assert.Equal(new[] { false, true }, Glows(page));
-		eyes = Eyes();
-		Select(eyes, page[0]);
-		Select(eyes, page[1]);
+		Select(page[0]);
+		Select(page[1]);
 		Assert.Equal(new[] { true, false }, Glows(page));
 		mixer = Restart(page[0].GetComponentInParent<SettingsScreen>());
 		Assert.Equal(new[] { 0f, -80f, -80f }, Volumes(mixer));
@@ -115,10 +102,10 @@ public class SoundAndCreditsTests : GameTest
 	}
 
 	// Credits left from Swamp_01: line A starts visible, line B below the lower bound.
-	static Text[] Credits()
+	Text[] Credits()
 	{
 		SceneManager.LoadScene("Swamp_01");
-		Make<CreditsButton>("CreditsButton").OnSelect(null);
+		Select(Make<CreditsButton>("CreditsButton"));
 		Assert.Equal("Credits", SceneManager.GetActiveScene().name);
 		GameObject frame = new GameObject("Frame");
 		GameObject upper = new GameObject("UpperBounds"), lower = new GameObject("LowerBounds"), lines = new GameObject("Lines");
@@ -198,7 +185,7 @@ public class SoundAndCreditsTests : GameTest
 	{
 		Service<GameSession>().StartSession(4);
 		Service<InventoryManager>().Inventory.Money = 55;
-		Make<ReturnToDocksButton>("ReturnToDocks").OnSelect(null);
+		Select(Make<ReturnToDocksButton>("ReturnToDocks"));
 		Assert.Equal("TheDocks01", SceneManager.GetActiveScene().name);
 		Assert.Equal(55, SavedMoney(4));
 	}
