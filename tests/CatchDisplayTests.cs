@@ -17,6 +17,9 @@ public class CatchDisplayTests : FishingScene
 	{
 		Quest quest = Game(state);
 		Display(root);
+		Transform canvas = root.GetComponentInChildren<CatchDisplayHolder>().CatchDisplayPrefab.transform.Find("Canvas");
+		canvas.Find("ButtonKeep").localPosition = new Vector3(-1f, -1f, 0f);
+		canvas.Find("MissionProgress/MissionLogButton").localPosition = new Vector3(1f, -1f, 0f);
 		Frames(2, Dt);
 		panel = root.GetComponentInChildren<CatchDisplay>(true);
 		CatchDisplay.CatchDisplaySignal.AddListener(shown.Add);
@@ -52,14 +55,14 @@ public class CatchDisplayTests : FishingScene
 		Assert.Equal("Catch any fish 1/1", Text("MissionProgress/MissionCardBottom/Label"));
 		Assert.True(panel.transform.Find("Canvas/MissionProgress/MissionCardBottom/Done").gameObject.activeSelf);
 		ButtonEffect keep = panel.transform.Find("Canvas/ButtonKeep").GetComponent<ButtonEffect>();
-		keep.OnSelect(null);
+		Select(keep);
 		Assert.True(panel.gameObject.activeSelf);
 		Frames(250, Dt);
 		Assert.Equal(new[] { Show, StartCountUp, Star1, Star2, Shine2, CatchDisplayEventType.Record }, shown);
 		Assert.Equal(Weight(0.5f), Text("TextWeight"));
 		Assert.Equal("New fish!", Text("TextNewRecord"));
 		Assert.Equal("Tutorial02", quest.CurrentState.Id);
-		keep.OnSelect(null);
+		Select(keep);
 		Assert.False(panel.gameObject.activeSelf);
 		Assert.Equal(new[] { Hide, KeepButton }, shown.Skip(6));
 		Assert.Equal("Tutorial03", quest.CurrentState.Id);
@@ -77,7 +80,7 @@ public class CatchDisplayTests : FishingScene
 		Assert.Equal("Coins 5/200", Text("MissionProgress/MissionCardBottom/Label"));
 		ButtonEffect missionLog = panel.transform.Find("Canvas/MissionProgress/MissionLogButton").GetComponent<ButtonEffect>();
 		Assert.True(missionLog.gameObject.activeInHierarchy);
-		missionLog.OnSelect(null);
+		Select(missionLog);
 		Assert.False(panel.gameObject.activeSelf);
 		Assert.Equal(new[] { FishODexSpawnContent.MissionLog }, opened);
 	}

@@ -42,6 +42,7 @@ public class DialogTests : GameTest
 			Child(canvas, "ContinueButton").AddComponent<ContinueDialogButton>();
 			bubbles[i] = bubble.AddComponent<SpeechBubble>();
 			bubbles[i].characterId = speakers[i];
+			bubble.transform.position = new Vector3(2f * i, 2f, 0f);
 		}
 		return bubbles;
 	}
@@ -51,9 +52,9 @@ public class DialogTests : GameTest
 		return bubble.transform.Find("SpeechCanvas").gameObject.activeSelf ? bubble.GetComponentInChildren<Text>().text : null;
 	}
 
-	static void Continue(SpeechBubble bubble)
+	void Continue(SpeechBubble bubble)
 	{
-		bubble.GetComponentInChildren<ContinueDialogButton>().OnSelect(null);
+		Select(bubble.GetComponentInChildren<ContinueDialogButton>());
 	}
 
 	static T Keeper<T>(string[] greetings, string[] fillers) where T : ShopKeeperInteraction
@@ -81,7 +82,7 @@ public class DialogTests : GameTest
 		Continue(bubbles[1]);
 		Assert.Null(Said(bubbles[1]));
 		Frames(1, 0.05f);
-		Assert.Equal("You: Th", Said(bubbles[0]));
+		Assert.Equal("You: The ", Said(bubbles[0]));
 		Continue(bubbles[0]);
 		Assert.Equal("You: The boss sent me. I need better gear.", Said(bubbles[0]));
 		Continue(bubbles[0]);
@@ -92,7 +93,7 @@ public class DialogTests : GameTest
 		Assert.Equal("BuyReel01", quest.CurrentState.Id);
 		Assert.Null(Said(bubbles[1]));
 		Assert.True(keeper.IsSelectable(null));
-		keeper.OnSelect(null);
+		Select(keeper);
 		Frames(60, 0.05f);
 		Assert.Equal("Jim Bob: First things first: that old reel won't do.", Said(bubbles[1]));
 	}
@@ -111,7 +112,7 @@ public class DialogTests : GameTest
 		foreach (string line in expected)
 		{
 			Assert.True(keeper.IsSelectable(null));
-			keeper.OnSelect(null);
+			Select(keeper);
 			Frames(60, 0.05f);
 			SpeechBubble bubble = line.StartsWith("Jim") ? bubbles[1] : bubbles[2];
 			Assert.Equal(line, Said(bubble));
@@ -149,21 +150,21 @@ public class DialogTests : GameTest
 		Assert.Equal("<color=red>Boss: </color>", Chat(chat));
 		Frames(60, 0.05f);
 		Assert.Equal("<color=red>Boss: </color>Hey rookie, welcome to your new job!", Chat(chat));
-		chat.continueButton.OnSelect(null);
+		Select(chat.continueButton);
 		Frames(1, 0.05f);
-		Assert.Equal("<color=red>Boss: </color>Th", Chat(chat));
-		chat.continueButton.OnSelect(null);
+		Assert.Equal("<color=red>Boss: </color>The ", Chat(chat));
+		Select(chat.continueButton);
 		Assert.Equal("<color=red>Boss: </color>The lakes need their fish counted, and you're the one to catch them.", Chat(chat));
-		chat.continueButton.OnSelect(null);
+		Select(chat.continueButton);
 		Frames(60, 0.05f);
 		Assert.Equal("<color=blue>You: </color>Sounds fun. Where do I start?", Chat(chat));
-		chat.continueButton.OnSelect(null);
+		Select(chat.continueButton);
 		Frames(60, 0.05f);
 
 		Assert.Null(Chat(chat));
 		Assert.Equal("<color=red>Boss: </color>Right there on the beach. Close your phone and pick up that rod.", chat.typewriter.GetComponent<Text>().text);
 		Assert.Equal("Intro01", quest.CurrentState.Id);
-		Make<FishODexCloseButton>("Close").OnSelect(null);
+		Select(Make<FishODexCloseButton>("Close"));
 		Assert.Equal("Tutorial01", quest.CurrentState.Id);
 	}
 
@@ -182,10 +183,10 @@ public class DialogTests : GameTest
 		chat.gameObject.SetActive(true);
 		Frames(60, 0.05f);
 		Assert.Equal("<color=red>Boss: </color>Nice work in the swamp!", Chat(chat));
-		chat.continueButton.OnSelect(null);
+		Select(chat.continueButton);
 		Frames(60, 0.05f);
 		Assert.Equal("<color=red>Boss: </color>Dharma Mae called. She has something for you at the docks.", Chat(chat));
-		chat.continueButton.OnSelect(null);
+		Select(chat.continueButton);
 		Frames(60, 0.05f);
 		Assert.Equal("TalkToDarma07", quest.CurrentState.Id);
 
@@ -220,8 +221,7 @@ public class DialogTests : GameTest
 		finally { File.Delete(file); }
 		Assert.Equal("First\nSecond", Said(bubbles[1]));
 		Continue(bubbles[1]);
-		Frames(1);
-		Continue(bubbles[0]);
+		Frames(10);
 		Assert.Equal("You: Done", Said(bubbles[0]));
 		Continue(bubbles[0]);
 		Assert.Equal("FormatTest", ended);

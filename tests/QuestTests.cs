@@ -173,6 +173,8 @@ public class QuestTests : GameTest
 		Play("catch:TrashBoot");
 		GameObject log = new GameObject("MissionLog");
 		FlipPageButton left = Add<FlipPageButton>(log, "LeftButton"), right = Add<FlipPageButton>(log, "RightButton");
+		left.transform.localPosition = new Vector3(-2f, 0f, 0f);
+		right.transform.localPosition = new Vector3(2f, 0f, 0f);
 		GameObject content = Child(log, "ScrollingMask/ScrollingContent");
 		MissionCardUI[] cards = Enumerable.Range(1, 4).Select(i => Card(content, i)).ToArray();
 		log.AddComponent<MissionLog>();
@@ -185,15 +187,14 @@ public class QuestTests : GameTest
 		Assert.True(left.gameObject.activeSelf);
 		Assert.False(right.gameObject.activeSelf);
 
-		left.OnSelect(null);
+		Select(left);
 		Frames(30);
 		Assert.Equal(3, page().PageNumber);
 		Assert.Equal(new[] { "Get new bait from Dharma Mae [x]", "Travel to the swamp [x]", "Catch a Skull Bass in the swamp [x]" }, Shown(page()));
 		Assert.True(page().transform.Find("MissionCompletedCheckmark").GetComponent<Image>().enabled);
 		Assert.True(right.gameObject.activeSelf);
 
-		right.OnSelect(null);
-		right.OnSelect(null);
+		Select(right);
 		Frames(30);
 		Assert.Equal(4, page().PageNumber);
 

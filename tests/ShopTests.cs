@@ -26,7 +26,7 @@ public class ShopTests : GameTest
 			Child(panel, path).AddComponent<Text>();
 		Child(panel, "Canvas/BuyDialog/BuyButton/ButtonImage").AddComponent<Image>();
 		Child(panel, "Canvas/BuyDialog/BuyButton").AddComponent<BuyButton>();
-		Child(panel, "Canvas/BuyDialog/CancelButton").AddComponent<BuyItemCancelButton>();
+		Child(panel, "Canvas/BuyDialog/CancelButton").AddComponent<BuyItemCancelButton>().transform.localPosition = new Vector3(0f, -2f, 0f);
 		Child(panel, "Canvas/PriceTag").AddComponent<BuyPriceTag>();
 		Make<BuyItemGUIHolder>("BuyItemGUIHolder").BuyItemGuiRef = panel.AddComponent<BuyItemGUI>();
 		return manager.Inventory;
@@ -56,7 +56,7 @@ public class ShopTests : GameTest
 		Frames();
 
 		Assert.True(launch.IsSelectable(null));
-		launch.OnSelect(null);
+		Select(launch);
 		Assert.True(panel.activeSelf);
 		Assert.Equal("Speed Reel", Shown("BuyDialog/HeadlineDialog"));
 		Assert.Equal("Reels in the line faster.", Shown("BuyDialog/TextDescription"));
@@ -66,7 +66,7 @@ public class ShopTests : GameTest
 		Assert.False(launch.IsSelectable(null));
 
 		Assert.True(Button.IsSelectable(null));
-		Button.OnSelect(null);
+		Select(Button);
 		Assert.Equal(15, inventory.Money);
 		Assert.Equal(ReelType.Reel2, inventory.Reel);
 		Assert.Equal("BuyBobber01", Service<Quest>().CurrentState.Id);
@@ -81,11 +81,11 @@ public class ShopTests : GameTest
 		Inventory inventory = Begin("BuyReel01", 25);
 		LaunchShopGUIButton launch = Item<BuyableReel>(r => r.reelType = ReelType.Reel2);
 		Frames();
-		launch.OnSelect(null);
+		Select(launch);
 		Frames(30, 0.02f);
 		Assert.NotEqual(new Vector3(1, 1, 1), launch.transform.position);
 
-		Child(panel, "Canvas/BuyDialog/CancelButton").GetComponent<BuyItemCancelButton>().OnSelect(null);
+		Select(Child(panel, "Canvas/BuyDialog/CancelButton").GetComponent<BuyItemCancelButton>());
 		Assert.False(panel.activeSelf);
 		Frames(100, 0.02f);
 		Assert.Equal(new Vector3(1, 1, 1), launch.transform.position);
@@ -127,12 +127,13 @@ public class ShopTests : GameTest
 		Inventory inventory = Begin("BuyReel01", 200);
 		LaunchShopGUIButton reel2 = Item<BuyableReel>(r => r.reelType = ReelType.Reel2);
 		LaunchShopGUIButton reel3 = Item<BuyableReel>(r => r.reelType = ReelType.Reel3);
+		reel3.transform.position = new Vector3(-1, 1, 1);
 		Frames();
-		reel2.OnSelect(null);
-		Button.OnSelect(null);
+		Select(reel2);
+		Select(Button);
 		Frames(90, 0.02f);
-		reel3.OnSelect(null);
-		Button.OnSelect(null);
+		Select(reel3);
+		Select(Button);
 		Assert.Equal(ReelType.Reel3, inventory.Reel);
 		Assert.Equal(70, inventory.Money);
 
@@ -146,8 +147,8 @@ public class ShopTests : GameTest
 		Inventory inventory = Begin("BuyBait01", 30);
 		LaunchShopGUIButton launch = Item<BuyableBait>(b => { b.baitType = BaitType.Bait2; b.buyAmount = 5; });
 		Frames();
-		launch.OnSelect(null);
-		Button.OnSelect(null);
+		Select(launch);
+		Select(Button);
 		Assert.Equal(30, inventory.Money);
 		Assert.Equal(5, inventory.Baits[BaitType.Bait2]);
 		Assert.Equal("GoToSwamp01", Service<Quest>().CurrentState.Id);
@@ -156,9 +157,9 @@ public class ShopTests : GameTest
 		Frames(90, 0.02f);
 		Assert.True(launch);
 		Assert.Equal(new Vector3(1, 1, 1), launch.transform.position);
-		launch.OnSelect(null);
+		Select(launch);
 		Assert.Equal("20", Shown("PriceTag/TextPrice"));
-		Button.OnSelect(null);
+		Select(Button);
 		Assert.Equal(10, inventory.Money);
 		Assert.Equal(10, inventory.Baits[BaitType.Bait2]);
 	}
@@ -177,8 +178,8 @@ public class ShopTests : GameTest
 			: Item<BuyableLicense>(l => l.location = Location.Swamp);
 		LaunchShopGUIButton launch = shelf();
 		Frames();
-		launch.OnSelect(null);
-		Button.OnSelect(null);
+		Select(launch);
+		Select(Button);
 		Assert.Equal(left, inventory.Money);
 		Assert.Equal(next, Service<Quest>().CurrentState.Id);
 		Assert.Contains(id, new[] { inventory.Rod.ToString().ToLower(), inventory.Bobber.ToString().ToLower(), inventory.Licenses[inventory.Licenses.Count - 1].ToString().ToLower() });
@@ -187,7 +188,7 @@ public class ShopTests : GameTest
 
 		launch = shelf();
 		Frames();
-		launch.OnSelect(null);
+		Select(launch);
 		Assert.False(Button.IsSelectable(null));
 	}
 
@@ -221,9 +222,9 @@ public class ShopTests : GameTest
 		Assert.True(launch.IsSelectable(null));
 		Assert.True(Wobbling(launch.transform));
 
-		launch.OnSelect(null);
+		Select(launch);
 		Assert.Equal("BuyReel01Shopkeep1_03", heard[heard.Count - 1]);
-		Button.OnSelect(null);
+		Select(Button);
 		Assert.Equal(ForceBuyEventType.End, heard[heard.Count - 1]);
 	}
 
@@ -269,13 +270,13 @@ public class ShopTests : GameTest
 		LaunchShopGUIButton launch = Item<BuyableBait>(b => b.baitType = BaitType.Bait2);
 		Frames();
 		Assert.True(Wobbling(jar.transform));
-		launch.OnSelect(null);
+		Select(launch);
 		Assert.False(Wobbling(jar.transform));
-		Child(panel, "Canvas/BuyDialog/CancelButton").GetComponent<BuyItemCancelButton>().OnSelect(null);
+		Select(Child(panel, "Canvas/BuyDialog/CancelButton").GetComponent<BuyItemCancelButton>());
 		Assert.True(Wobbling(jar.transform));
 		Frames(100, 0.02f);
-		launch.OnSelect(null);
-		Button.OnSelect(null);
+		Select(launch);
+		Select(Button);
 		Assert.Equal(Vector3.one, jar.transform.localScale);
 		Assert.False(Wobbling(jar.transform));
 	}
