@@ -163,7 +163,7 @@ public class PhoneAndMapTests : GameTest
 		Assert.False(inventory.UnopenedFishes.ContainsKey(FishType.PunkPike));
 		Assert.False(isNew(0));
 
-		FishODex.GoBackSignal.Dispatch();
+		Select(Shown(tab));
 		Assert.True(Shown(gridPage).activeSelf);
 		Assert.False(Shown(detailsPage).activeSelf);
 
