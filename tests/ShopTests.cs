@@ -137,7 +137,8 @@ public class ShopTests : GameTest
 		Assert.Equal(ReelType.Reel3, inventory.Reel);
 		Assert.Equal(70, inventory.Money);
 
-		LaunchShopGUIButton.LaunchShopSignal.Dispatch("reel2", BuyableItem.ItemType.Reel);
+		// The shop scene loaded again holds the bought reel on its shelf.
+		Select(Item<BuyableReel>(r => r.reelType = ReelType.Reel2));
 		Assert.Equal("Sold out", Shown("BuyDialog/BuyButton/TextButtonInfo"));
 	}
 
