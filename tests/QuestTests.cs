@@ -108,7 +108,7 @@ public class QuestTests : GameTest
 			Play(walk[i + 1]);
 		}
 		Assert.Equal("FinishedGame", quest.CurrentState.Id);
-		Assert.Equal(new[] { Location.Beach, Location.Shop01, Location.Swamp, Location.Cave }, inventory.Licenses);
+		Assert.Equal(new[] { Location.Beach, Location.Shop01, Location.Swamp }, inventory.Licenses);
 		Assert.True(quest.Missions.All(m => m.MissionCompleted));
 	}
 

@@ -170,13 +170,13 @@ public class ShopTests : GameTest
 	[Theory]
 	[InlineData("BuyBobber01", "bobber2", 100, 85, "BuyBait01")]
 	[InlineData("BuyRod01", "rod2", 100, 0, "GoToCave01")]
-	[InlineData("GoToSwamp01", "swamp", 250, 150, "GoToSwamp01")]
+	[InlineData("GoToCherryFalls01", "cherryfalls", 250, 50, "GoToCherryFalls01")]
 	public void BoughtGearIsEquippedAndALicenceAdded(string state, string id, int money, int left, string next)
 	{
 		Inventory inventory = Begin(state, money);
 		Func<LaunchShopGUIButton> shelf = () => id.StartsWith("rod") ? Item<BuyableRod>(r => r.rodType = RodType.Rod2)
 			: id.StartsWith("bobber") ? Item<BuyableBobber>(b => b.bobberType = BobberType.Bobber2)
-			: Item<BuyableLicense>(l => l.location = Location.Swamp);
+			: Item<BuyableLicense>(l => l.location = Location.CherryFalls);
 		LaunchShopGUIButton launch = shelf();
 		Frames();
 		Select(launch);
