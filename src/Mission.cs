@@ -6,9 +6,9 @@ using System;
 /// </summary>
 public class Mission {
 	/// <summary>
-	/// Stands for "no mission": number 0 and no parts.
+	/// Stands for "no mission": number -1 and no parts.
 	/// </summary>
-	public static readonly Mission Empty = new Mission(0, new MissionPart[0]);
+	public static readonly Mission Empty = new Mission(-1, new MissionPart[0]);
 
 	public Mission(int missionNumber, MissionPart[] parts) {
 		this.MissionNumber = missionNumber;

@@ -181,7 +181,7 @@ public class QuestTests : GameTest
 		Frames();
 
 		Func<MissionCardUI> page = () => cards.Single(c => c.gameObject.activeSelf && c.PageNumber * 1400f == -content.transform.localPosition.x);
-		Assert.Equal(4, page().PageNumber);
+		Assert.Equal(5, page().PageNumber);
 		Assert.Equal(new[] { "Read the message from the boss [x]", "Visit Dharma Mae at the docks [x]", "Fish 3 pieces of trash out of the beach 1/3" }, Shown(page()));
 		Assert.False(page().transform.Find("MissionCompletedBg").GetComponent<Image>().enabled);
 		Assert.True(left.gameObject.activeSelf);
@@ -189,14 +189,14 @@ public class QuestTests : GameTest
 
 		Select(left);
 		Frames(30);
-		Assert.Equal(3, page().PageNumber);
+		Assert.Equal(4, page().PageNumber);
 		Assert.Equal(new[] { "Get new bait from Dharma Mae [x]", "Travel to the swamp [x]", "Catch a Skull Bass in the swamp [x]" }, Shown(page()));
 		Assert.True(page().transform.Find("MissionCompletedCheckmark").GetComponent<Image>().enabled);
 		Assert.True(right.gameObject.activeSelf);
 
 		Select(right);
 		Frames(30);
-		Assert.Equal(4, page().PageNumber);
+		Assert.Equal(5, page().PageNumber);
 
 		// FinishedGame is in no mission: the log opens on the last mission, done.
 		Enter("FinishedGame");

@@ -163,12 +163,17 @@ public class SettingsAndGazeTests : GameTest
 		Assert.Equal(keyDowns, inputs.FindAll(i => i == InputType.KeyDown).Count);
 	}
 
-	[Fact]
-	public void RodHidesWhileTheControllerIsOutOfView()
+	// In a mission, or past them all (FinishedGame).
+	[Theory]
+	[InlineData("Tutorial01")]
+	[InlineData("FinishedGame")]
+	public void RodHidesWhileTheControllerIsOutOfView(string state)
 	{
+		Service<InventoryManager>().InitializeInventory(null);
 		Quest quest = Service<Quest>();
 		quest.InitializeQuest(null);
-		quest.GoToNextState();
+		while (quest.CurrentState.Id != state)
+			quest.GoToNextState();
 		Transform head = new GameObject("Head").transform;
 		ControllerUnhider unhider = Make<ControllerUnhider>("ControllerUnhider");
 		unhider.cameraTransform = head;
