@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The settings page's switch for the music (musicBtn) or the sounds: selecting it mutes them or
-/// unmutes them; its glow shows while they are on.
+/// unmutes them, and saves the choice; its glow shows while they are on.
 /// </summary>
 public class SoundSettingsButton : ButtonEffect {
 
@@ -25,6 +25,8 @@ public class SoundSettingsButton : ButtonEffect {
 			SettingsScreen.SoundSettingsSignal.Dispatch (Muted ? SoundSettingsEventType.UnmuteMusic : SoundSettingsEventType.MuteMusic);
 		else
 			SettingsScreen.SoundSettingsSignal.Dispatch (Muted ? SoundSettingsEventType.UnmuteSounds : SoundSettingsEventType.MuteSounds);
+		// Saved at once, so the choice holds when the game quits on this page.
+		SettingsScreen.SoundSettingsSignal.Dispatch (SoundSettingsEventType.SavePersistantSettings);
 		OnEnable ();
 		return base.OnSelect (obj);
 	}

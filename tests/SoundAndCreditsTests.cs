@@ -22,11 +22,16 @@ public class SoundAndCreditsTests : GameTest
 		return new[] { "MusicVolume", "Sound1Volume", "Sound2Volume" }.Select(k => { float v; mixer.GetFloat(k, out v); return v; }).ToArray();
 	}
 
-	// Leaves the settings page (which saves), then tears the game down and starts it again.
+	// Leaves the settings page (null: quits the game on it), then tears the game down and starts it again.
 	static AudioMixer Restart(SettingsScreen settings)
 	{
-		settings.gameObject.SetActive(false);
-		SceneManager.LoadScene("Quit");
+		if (settings == null)
+			FrameLoop.Quit();
+		else
+		{
+			settings.gameObject.SetActive(false);
+			SceneManager.LoadScene("Quit");
+		}
 		FrameLoop.Reset();
 		IoCContainer.Reset();
 		return StartSoundManager();
@@ -79,7 +84,7 @@ public class SoundAndCreditsTests : GameTest
 		Select(page[0]);
 		Select(page[1]);
 		Assert.Equal(new[] { true, false }, Glows(page));
-		mixer = Restart(page[0].GetComponentInParent<SettingsScreen>());
+		mixer = Restart(null);
 		Assert.Equal(new[] { 0f, -80f, -80f }, Volumes(mixer));
 	}
 
