@@ -364,7 +364,7 @@ public class CrosshairTimer : MonoBehaviour
                 }
 
 
-            } while (newButton == target.button);
+            } while (System.Object.ReferenceEquals(newButton, target.button));
         }
 
 
