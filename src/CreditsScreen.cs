@@ -28,6 +28,7 @@ public class CreditsScreen : MonoBehaviour
 	float scrollSpeed = 0.8f;
 	float scrollY;
 	bool creditsCompleted = false;
+	bool keyPressed = false;
 
 	/// <summary>
 	/// Start the scroll process.
@@ -63,9 +64,13 @@ public class CreditsScreen : MonoBehaviour
 	}
 	
 	void OnInputSignal(InputType type) {
-		// Any key release leaves early; the flag stops a second scene load after completion was
-		// already scheduled.
-		if(type == InputType.KeyUp && !creditsCompleted) {
+		// A key released after a press made while the credits run leaves early, not the release of
+		// the press that opened them; the completed flag stops a second scene load after completion
+		// was already scheduled.
+		if(type == InputType.KeyDown) {
+			keyPressed = true;
+		}
+		if(type == InputType.KeyUp && keyPressed && !creditsCompleted) {
 			NavigateBack();
 		}
 	}

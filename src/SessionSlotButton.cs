@@ -37,6 +37,7 @@ public class SessionSlotButton : GazeButton {
 	{
 		bool saved = gameSession.Sessions.Exists (s => s.Id == sessionId);
 		deleteButton.SetActive (saved);
+		label.font = localization.GetLanguageFont ();
 		label.text = saved ? string.Format (localization.GetString ("GUI_SessionProgress"), (int)(gameSession.GetQuestProgress (sessionId) * 100), gameSession.GetNumUniqueCaughtFish (sessionId)) : localization.GetString ("GUI_SessionEmpty");
 	}
 

@@ -75,8 +75,15 @@ public class SessionTests : GameTest
 		Assert.Equal(1.5f, Service<InventoryManager>().Inventory.FishRecords[FishType.SkullBass]);
 		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
 
+		// In Chinese, the slots take the Chinese font.
+		string zh = Path.Combine(AppContext.BaseDirectory, "Resources", "Strings", "zh");
+		Directory.CreateDirectory(zh);
+		File.Copy(Path.Combine(zh, "..", "en", "Strings.csv"), Path.Combine(zh, "Strings.csv"), true);
 		new SessionTests();
+		Service<Localization>().SetLanguage("zh");
 		slots = MainMenu();
+		Directory.Delete(zh, true);
+		Assert.Equal("mini-jian-caocuyuan", slots[1].label.font.name);
 		Select(slots[1].deleteButton.GetComponent<DeleteSessionButton>());
 		Assert.Equal("New game", slots[1].label.text);
 		Assert.False(slots[1].deleteButton.activeSelf);

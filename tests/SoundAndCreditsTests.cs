@@ -150,7 +150,12 @@ public class SoundAndCreditsTests : GameTest
 	[Fact]
 	public void KeyLeavesTheCreditsEarly()
 	{
+		// Opened while the button is held: its release does not leave.
+		Input.SetButton("Interact", true);
 		Credits();
+		Input.SetButton("Interact", false);
+		Frames();
+		Assert.Equal("Credits", SceneManager.GetActiveScene().name);
 		Input.SetButton("Interact", true);
 		Frames();
 		Input.SetButton("Interact", false);
