@@ -14,6 +14,7 @@ public class DebugTests : GameTest
 	static Inventory Scene()
 	{
 		Service<GameSession>().CreateNewSession("OceanLake01", 0, true);
+		Frames();
 		Registries();
 		return Service<InventoryManager>().Inventory;
 	}

@@ -40,6 +40,7 @@ public abstract class FishingScene : GameTest
 	{
 		Frames(1, 10f);
 		Service<GameSession>().CreateNewSession("OceanLake01", 0, false);
+		Frames();
 		Quest quest = Service<Quest>();
 		quest.InitializeQuest(new Session { QuestState = quest.GetStateFromId(state) });
 		Service<InventoryManager>().Inventory.CurrentBait = bait;

@@ -15,6 +15,7 @@ public class QuestTests : GameTest
 	{
 		Make<FishRegistry>("FishRegistry");
 		Service<GameSession>().StartSession(++session);
+		Frames();
 		quest = Service<Quest>();
 		inventory = Service<InventoryManager>().Inventory;
 	}
@@ -51,7 +52,7 @@ public class QuestTests : GameTest
 					if (a[0] == "catch")
 						CatchDisplay.CatchDisplaySignal.Dispatch(CatchDisplayEventType.Hide);
 					break;
-				case "travel": SceneManager.LoadScene(a[1]); Make<EnterGamePlayScene>("EnterGamePlayScene"); break;
+				case "travel": SceneManager.LoadScene(a[1]); Frames(); Make<EnterGamePlayScene>("EnterGamePlayScene"); break;
 				case "buy":
 				case "show":
 					BuyableItem.BuyableItemSignal.Dispatch(a[1], a[0] == "buy" ? BuyableItemEventType.ItemPurchased : BuyableItemEventType.ShowItem,

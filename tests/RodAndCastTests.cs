@@ -20,6 +20,7 @@ public class RodAndCastTests : GameTest, IDisposable
 	{
 		GameSession session = Service<GameSession>();
 		session.CreateNewSession("OceanLake01", 0, false);
+		Frames();
 		Quest quest = Service<Quest>();
 		while (quest.CurrentState.Id != state)
 			quest.GoToNextState();

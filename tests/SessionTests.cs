@@ -17,7 +17,7 @@ public class SessionTests : GameTest
 	SessionSlotButton[] MainMenu()
 	{
 		Make<Startup>("Startup");
-		Frames();
+		Frames(2);
 		SessionSlotButton[] slots = new SessionSlotButton[3];
 		for (int id = 1; id <= 2; id++)
 		{
@@ -60,6 +60,7 @@ public class SessionTests : GameTest
 		Assert.Equal("OceanLake01", SceneManager.GetActiveScene().name);
 		quest.GoToNextState();
 		LoadScene.LoadSceneSignal.Dispatch("Swamp_01");
+		Frames();
 		Make<EnterGamePlayScene>("EnterGamePlayScene");
 		inventory.FishRecords[FishType.SkullBass] = 1.5f; // a catch
 		Quit();
@@ -113,6 +114,7 @@ public class SessionTests : GameTest
 	public void FinishingTheGameShowsTheEndPopupUntilOk()
 	{
 		Service<GameSession>().StartSession(4);
+		Frames();
 		Make<FishRegistry>("FishRegistry");
 		EndGamePopup popup = Make<EndGamePopup>("EndGamePopup");
 		Transform canvas = new GameObject("Canvas").transform;
@@ -164,6 +166,7 @@ public class SessionTests : GameTest
 		}
 		else
 			LoadScene.LoadSceneSignal.Dispatch("Swamp_01");
+		Frames();
 		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
 		Make<EnterGamePlayScene>("EnterGamePlayScene");
 		// The lake of the scene stocks from the scene's fish table.

@@ -63,6 +63,7 @@ public class SettingsAndGazeTests : GameTest
 	{
 		GameSession sessions = Service<GameSession>();
 		sessions.StartSession(slot);
+		Frames();
 		if (inTutorial01)
 			Service<Quest>().GoToNextState();
 		MakeRodAssembler();

@@ -31,6 +31,7 @@ public class SoundAndCreditsTests : GameTest
 		{
 			settings.gameObject.SetActive(false);
 			SceneManager.LoadScene("Quit");
+			Frames();
 		}
 		FrameLoop.Reset();
 		IoCContainer.Reset();
@@ -110,6 +111,7 @@ public class SoundAndCreditsTests : GameTest
 	Text[] Credits()
 	{
 		SceneManager.LoadScene("Swamp_01");
+		Frames();
 		Select(Make<CreditsButton>("CreditsButton"));
 		Assert.Equal("Credits", SceneManager.GetActiveScene().name);
 		GameObject frame = new GameObject("Frame");
@@ -159,7 +161,7 @@ public class SoundAndCreditsTests : GameTest
 		Input.SetButton("Interact", true);
 		Frames();
 		Input.SetButton("Interact", false);
-		Frames();
+		Frames(2);
 		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
 	}
 
@@ -178,13 +180,14 @@ public class SoundAndCreditsTests : GameTest
 	{
 		Service<GameSession>().StartSession(sessionId);
 		SceneManager.LoadScene(scene);
+		Frames();
 		Service<InventoryManager>().Inventory.Money = 77;
 		Make<ApplicationEvent>("ApplicationEvent");
 		Make<FishingGameBackButtonBehavior>("BackButton");
 		Make<DayDreamApplicationExit>("Exit");
 		Frames();
 		Input.SetKey(KeyCode.Escape, true);
-		Frames();
+		Frames(2);
 		Assert.Equal(quits, FrameLoop.HasQuit);
 		Assert.Equal("TheDocks01", SceneManager.GetActiveScene().name);
 		Assert.Equal(saves ? 77 : -1, SavedMoney(sessionId));
@@ -194,6 +197,7 @@ public class SoundAndCreditsTests : GameTest
 	public void ReturnToDocksButtonSavesAndLoadsTheDocks()
 	{
 		Service<GameSession>().StartSession(4);
+		Frames();
 		Service<InventoryManager>().Inventory.Money = 55;
 		Select(Make<ReturnToDocksButton>("ReturnToDocks"));
 		Assert.Equal("TheDocks01", SceneManager.GetActiveScene().name);

@@ -9,7 +9,7 @@ public class StartupTests : GameTest
 	public void StartLoadsTheMainMenu()
 	{
 		Make<Startup>("Startup");
-		Frames();
+		Frames(2);
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 	}
 

@@ -24,6 +24,7 @@ public class TutorialTests : GameTest
 	void Beach(string state, bool withTutorial, string scene = "OceanLake01")
 	{
 		SceneManager.LoadScene(scene);
+		Frames();
 		Service<InventoryManager>().InitializeInventory(null);
 		quest = Service<Quest>();
 		quest.InitializeQuest(new Session { QuestState = quest.GetStateFromId(state) });

@@ -12,7 +12,7 @@ namespace UnityEngine
 		// True once Quit has sent OnApplicationQuit.
 		public static bool HasQuit { get; private set; }
 
-		// Runs frames: Start, FixedUpdate, Update, coroutines and Invokes, LateUpdate, end-of-frame coroutines, Destroy.
+		// Runs frames: a pending scene load, Start, FixedUpdate, Update, coroutines and Invokes, LateUpdate, end-of-frame coroutines, Destroy.
 		public static void Run(int frames, float deltaTime = 1f / 60f)
 		{
 			running = true;
@@ -20,6 +20,7 @@ namespace UnityEngine
 			{
 				for (int i = 0; i < frames && !HasQuit; i++)
 				{
+					SceneManager.LoadPending();
 					Time.frameCount++;
 					Time.deltaTime = Time.fixedDeltaTime = deltaTime;
 					Time.t += deltaTime;
@@ -85,6 +86,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Input.Clear();
 			SceneManager.active = "";
+			SceneManager.pending = null;
 			SceneManager.handle++;
 			PlayerPrefs.Clear();
 		}

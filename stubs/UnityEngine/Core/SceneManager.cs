@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.SceneManagement): the active scene; loading one destroys the old scene's objects (no content is loaded).
+// Stand-in for the Unity engine (UnityEngine.SceneManagement): the active scene; loading one, at the next frame, destroys the old scene's objects (no content is loaded).
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -20,8 +20,16 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return new Scene { sceneName = active }; }
 
-		public static void LoadScene(string sceneName)
+		// Loads at the next frame, as the engine does: the old scene lives to the end of this one.
+		internal static string pending;
+
+		public static void LoadScene(string sceneName) { pending = sceneName; }
+
+		internal static void LoadPending()
 		{
+			if (pending == null) return;
+			string sceneName = pending;
+			pending = null;
 			foreach (GameObject g in GameObject.all.ToArray())
 				if (!g.destroyed && !g.asset && g.scene != -1 && g.transform.parentT == null) g.Kill();
 			handle++;
