@@ -146,23 +146,25 @@ public class DialogTests : GameTest
 	{
 		Quest quest = QuestAt("Intro01");
 		ChatContent chat = Phone();
+		// The phone's text box: the lines wrap, the speaker's colour tags taking no width.
+		chat.typewriter.GetComponent<RectTransform>().sizeDelta = new Vector2(500f, 150f);
 		Frames(2);
 		Assert.Equal("<color=red>Boss: </color>", Chat(chat));
 		Frames(60, 0.05f);
-		Assert.Equal("<color=red>Boss: </color>Hey rookie, welcome to your new job!", Chat(chat));
+		Assert.Equal("<color=red>Boss: </color>Hey rookie, welcome \nto your new job!", Chat(chat));
 		Select(chat.continueButton);
 		Frames(1, 0.05f);
 		Assert.Equal("<color=red>Boss: </color>The ", Chat(chat));
 		Select(chat.continueButton);
-		Assert.Equal("<color=red>Boss: </color>The lakes need their fish counted, and you're the one to catch them.", Chat(chat));
+		Assert.Equal("<color=red>Boss: </color>The lakes need their \nfish counted, and you're \nthe one to catch them.", Chat(chat));
 		Select(chat.continueButton);
 		Frames(60, 0.05f);
-		Assert.Equal("<color=blue>You: </color>Sounds fun. Where do I start?", Chat(chat));
+		Assert.Equal("<color=blue>You: </color>Sounds fun. Where do \nI start?", Chat(chat));
 		Select(chat.continueButton);
 		Frames(60, 0.05f);
 
 		Assert.Null(Chat(chat));
-		Assert.Equal("<color=red>Boss: </color>Right there on the beach. Close your phone and pick up that rod.", chat.typewriter.GetComponent<Text>().text);
+		Assert.Equal("<color=red>Boss: </color>Right there on the \nbeach. Close your phone \nand pick up that rod.", chat.typewriter.GetComponent<Text>().text);
 		Assert.Equal("Intro01", quest.CurrentState.Id);
 		Select(Make<FishODexCloseButton>("Close"));
 		Assert.Equal("Tutorial01", quest.CurrentState.Id);

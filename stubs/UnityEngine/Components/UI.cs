@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI, UnityEngine text layout): plain data holders; nothing is drawn. TextGenerator wraps lines approximately (a glyph is half the font size wide).
+// Stand-in for the Unity engine (UnityEngine.UI, UnityEngine text layout): plain data holders; nothing is drawn. TextGenerator wraps lines approximately (a glyph is half the font size wide, rich-text tags none).
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -36,16 +36,19 @@ namespace UnityEngine
 		{
 			lines.Clear();
 			lines.Add(new UILineInfo { startCharIdx = 0, height = size });
-			int max = Math.Max(1, (int)(width / (size * 0.5f))), start = 0, space = -1;
+			int max = Math.Max(1, (int)(width / (size * 0.5f))), start = 0, space = -1, tags = 0;
 			for (int i = 0; i < t.Length; i++)
 			{
-				if (t[i] == '\n') { start = i + 1; space = -1; }
+				// Rich-text tags take no width.
+				if (t[i] == '<' && t.IndexOf('>', i) > 0) { tags += t.IndexOf('>', i) - i + 1; i = t.IndexOf('>', i); continue; }
+				if (t[i] == '\n') { start = i + 1; space = -1; tags = 0; }
 				else
 				{
 					if (t[i] == ' ') space = i;
-					if (i - start < max) continue;
+					if (i - start - tags < max) continue;
 					start = space > start ? space + 1 : i;
 					space = -1;
+					tags = 0;
 				}
 				lines.Add(new UILineInfo { startCharIdx = start, height = size });
 			}
