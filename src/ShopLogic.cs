@@ -34,6 +34,8 @@ public class ShopLogic : MonoBehaviour
 
 	void OnLaunchShop (string itemId, BuyableItem.ItemType itemType) 
 	{
+		if (shopIsOpen)
+			return;
 		showingItemId = itemId;
 		showingItemType = itemType;
 		shopIsOpen = true;

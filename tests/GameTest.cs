@@ -141,6 +141,22 @@ public abstract class GameTest
 		Frames(2);
 	}
 
+	// Opens the phone (a prefab with its map page and close button) by its spawner and closes it by
+	// its close button, through the gaze.
+	protected void OpenAndClosePhone()
+	{
+		GameObject phone = FrameLoop.Prefab("FishODex");
+		phone.SetActive(false);
+		FishODex fishODex = phone.AddComponent<FishODex>();
+		fishODex.mapContent = Child(phone, "Map");
+		Child(phone, "Close").AddComponent<FishODexCloseButton>();
+		FishODexSpawner spawner = Make<FishODexSpawner>("Spawner");
+		spawner.transform.position = new Vector3(0f, -300f, 0f);
+		spawner.fishODex = fishODex;
+		Select(spawner);
+		Select(UnityEngine.Object.FindObjectOfType<FishODexCloseButton>());
+	}
+
 	protected static void Frames(int count = 1, float deltaTime = 1f / 60f)
 	{
 		FrameLoop.Run(count, deltaTime);

@@ -197,16 +197,7 @@ public class RodAndCastTests : GameTest, IDisposable
 		Aim(10f, 0f);
 		Assert.Equal(1, assembler.transform.parent.GetComponentInChildren<AimMarker>().transform.childCount);
 		// The phone, opened and closed by its close button, leaves the rod taking the click.
-		GameObject phone = FrameLoop.Prefab("FishODex");
-		phone.SetActive(false);
-		FishODex dex = phone.AddComponent<FishODex>();
-		dex.mapContent = Child(phone, "Map");
-		Child(phone, "Close").AddComponent<FishODexCloseButton>();
-		FishODexSpawner spawner = Make<FishODexSpawner>("Spawner");
-		spawner.transform.position = new Vector3(0f, -300f, 0f);
-		spawner.fishODex = dex;
-		Select(spawner);
-		Select(UnityEngine.Object.FindObjectOfType<FishODexCloseButton>());
+		OpenAndClosePhone();
 		Frames(60);
 		Vector3 hanging = Bobber().transform.position;
 		int played = MasterAudio.Played.Count;

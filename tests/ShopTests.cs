@@ -84,6 +84,12 @@ public class ShopTests : GameTest
 		Select(launch);
 		Frames(30, 0.02f);
 		Assert.NotEqual(new Vector3(1, 1, 1), launch.transform.position);
+		// The phone, opened and closed meanwhile, lets no second item be launched over the first.
+		LaunchShopGUIButton other = Item<BuyableBobber>(b => b.bobberType = BobberType.Bobber2);
+		other.transform.position = new Vector3(3, 1, 1);
+		OpenAndClosePhone();
+		Select(other);
+		Assert.Equal("Speed Reel", Shown("BuyDialog/HeadlineDialog"));
 
 		Select(Child(panel, "Canvas/BuyDialog/CancelButton").GetComponent<BuyItemCancelButton>());
 		Assert.False(panel.activeSelf);
