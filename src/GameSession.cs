@@ -214,6 +214,7 @@ public class GameSession
             isCheating = true;
             Session cheatSession = CreateCheatSession(sceneName);
             CurrentSession = cheatSession;
+            Sessions.Add(cheatSession);
             quest.InitializeQuest(cheatSession);
             inventoryManager.InitializeInventory(cheatSession);
             isInitialized = true;

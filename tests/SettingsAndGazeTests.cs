@@ -59,11 +59,17 @@ public class SettingsAndGazeTests : GameTest
 	[Theory]
 	[InlineData(1, false)]
 	[InlineData(2, true)]
+	[InlineData(-1, false)] // the cheat session of a scene entered without one
 	public void SwitchingCastingModeRebuildsTheRodUnlessInTutorial01(int slot, bool inTutorial01)
 	{
 		GameSession sessions = Service<GameSession>();
-		sessions.StartSession(slot);
+		if (slot < 0)
+			LoadScene.LoadSceneSignal.Dispatch("Swamp_01");
+		else
+			sessions.StartSession(slot);
 		Frames();
+		if (slot < 0)
+			Make<EnterGamePlayScene>("EnterGamePlayScene");
 		if (inTutorial01)
 			Service<Quest>().GoToNextState();
 		MakeRodAssembler();
