@@ -54,9 +54,11 @@ public class BobberHintLogic : MonoBehaviour
                 reelingIn = true;
                 break;
 
+            case FishingRodEventType.StartAutoReelIn:
             case FishingRodEventType.StopReelIn:
                 // Stopping the reel restarts the idle count, so the player gets a full 2.5 seconds
-                // again before the reminder.
+                // again before the reminder. Every reel-in ends in the automatic pull, which also
+                // ends the reeling when the button is held past the end and no stop comes.
                 reelInIdleTimer = 0;
                 reelingIn = false;
                 break;

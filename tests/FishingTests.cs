@@ -172,6 +172,22 @@ public abstract class FishingScene : GameTest
 		Frames(1, Dt);
 	}
 
+	// A cast by swinging the controller: pressed, pulled back, swung forward and released.
+	protected static void SwingCast()
+	{
+		GvrController.State = GvrConnectionState.Connected;
+		Frames(60, Dt);
+		Button(true);
+		for (int i = -5; i <= 12; i++)
+		{
+			GvrController.Orientation = Quaternion.Euler(-100f + 5f * Mathf.Max(0, i), 0f, 0f);
+			Button(i < 12);
+		}
+		GvrController.Orientation = Quaternion.identity;
+		Frames(1, Dt);
+		GvrController.State = GvrConnectionState.Disconnected;
+	}
+
 	protected string[] HintTexts()
 	{
 		return root.GetComponentsInChildren<BobberHint>().Select(h => h.GetComponent<TextMesh>().text).Where(t => t != "").ToArray();
@@ -335,17 +351,7 @@ public class FishingTests : FishingScene
 		Lake(10f);
 		Rod(0.1f);
 		GearRegistry.Instance.rods[0].Defualt.GetComponent<SinkerCastingAdvanced>().avrageCount = 5;
-		GvrController.State = GvrConnectionState.Connected;
-		Frames(60, Dt);
-		Button(true);
-		for (int i = -5; i <= 12; i++)
-		{
-			GvrController.Orientation = Quaternion.Euler(-100f + 5f * Mathf.Max(0, i), 0f, 0f);
-			Button(i < 12);
-		}
-		GvrController.Orientation = Quaternion.identity;
-		Frames(1, Dt);
-		GvrController.State = GvrConnectionState.Disconnected;
+		SwingCast();
 		Assert.True(Until(() => fishEvents.Contains(FishEventType.Hook), 30f));
 
 		float struck = Time.time, maxTension = 0f;
@@ -373,6 +379,31 @@ public class FishingTests : FishingScene
 		Frames(5, Dt);
 		Assert.Null(Bobber().GetComponentInChildren<TensionMeter>());
 		Assert.Equal(new[] { text }, HintTexts());
+	}
+
+	// The first cast falls short of the fish and is reeled in with the button held past the end, so
+	// that the release, coming with the rod back at aiming, stops nothing; the reeling still ends,
+	// and a fish hooked after a second, longer cast and left unreeled gets the reminder.
+	[Fact]
+	public void AFishLeftUnreeledAfterAReelInHeldToItsEndGetsTheReminder()
+	{
+		Game("Tutorial02");
+		Lake(1f);
+		Rod();
+		new GameObject("BobberHintLogic").AddComponent<BobberHintLogic>();
+		GearRegistry.Instance.rods[0].Defualt.GetComponent<SinkerCastingAdvanced>().avrageCount = 5;
+		GearRegistry.Instance.bobbers[0].prefab.GetComponent<Bobber>().hookedLengthMultiplier = 3f;
+		SwingCast();
+		SinkerCasting casting = rod.rodHolder.GetComponentInChildren<SinkerCasting>();
+		Assert.True(Until(() => casting.currentState == SinkerCasting.FishingState.InWater, 5f));
+		Button(true);
+		Assert.True(Until(() => reeledIn.Count > 0, 20f));
+		Button(false);
+		GvrController.Orientation = Quaternion.Euler(-20f, 0f, 0f);
+		SwingCast();
+		Assert.True(Until(() => fishEvents.Contains(FishEventType.Hook), 30f));
+		Frames(130, Dt);
+		Assert.Equal(new[] { reelInReminder }, hints);
 	}
 
 	[Fact]
