@@ -69,11 +69,13 @@ public class SinkerCastingAdvanced : SinkerCasting
 
     private void Update()
     {
-		// A controller recenter during PreCasting drops the charge and goes back to aiming.
+		// A controller recenter during PreCasting drops the charge and goes back to aiming; the cast
+		// ends without the abort sound, as the player gave up no throw.
 		if (GvrController.Recentered && currentState == FishingState.PreCasting) {
 
             currentState = FishingState.Aiming;
             charged = false;
+            FishingRodSignal.Dispatch(FishingRodEventType.StopCasting);
         }
     }
 

@@ -189,14 +189,26 @@ public class SettingsAndGazeTests : GameTest
 		controller.idleMaterial = new Material();
 
 		RodRotator holder = Make<RodRotator>("RodHolder");
-		SinkerCasting rod = Child<SinkerCasting>(holder, "Rod");
+		SinkerCasting rod = Child<SinkerCastingAdvanced>(holder, "Rod");
 		rod.rodTip = Child<SpringJoint>(holder, "RodTip").transform;
+		rod.rodTip.localPosition = new Vector3(0f, 1.2f, 1.5f);
 		rod.targetMarketPrefab = FrameLoop.Prefab("AimMarker");
 		rod.gameRootTransform = head;
 		rod.mainCamera = Make<Camera>("Camera");
+		Make<InputManagerDayDream>("Input");
 		Frames(30);
 		Assert.True(rod.gameObject.activeSelf);
 		Assert.Equal(0f, controller.idleMaterial.color.a);
+
+		// A gesture cast that a recenter drops while the button is held leaves the check running.
+		Input.SetButton("Interact", true);
+		Frames();
+		Assert.Equal(SinkerCasting.FishingState.PreCasting, rod.currentState);
+		GvrController.Recentered = true;
+		Frames();
+		GvrController.Recentered = false;
+		Input.SetButton("Interact", false);
+		Frames();
 
 		head.localEulerAngles = new Vector3(0, 90, 0);
 		Frames(60);
