@@ -39,6 +39,8 @@ public class DataTests : GameTest
 		{
 			CSVTable stock = Service<FishParser>().GetFishBySceneName(scene);
 			Assert.True(stock.HasHeader("Default"));
+			// The map shows a lake's kinds caught out of 10; the beach also holds three kinds of trash.
+			Assert.Equal(scene == "OceanLake01" ? 13 : 10, stock.NumRows - 1);
 			for (int i = 1; i < stock.NumRows; i++)
 				registry.GetFishDatabyType(EnumHelper.GetEnumByName<FishType>(stock.GetRow(i).GetColumn(0)));
 		}

@@ -134,14 +134,14 @@ public class SessionTests : GameTest
 
 		Inventory inventory = Service<InventoryManager>().Inventory;
 		inventory.FishRecords[FishType.SkullBass] = 2.9f;
-		inventory.FishRecords[FishType.GoldFish] = 0.2f;
+		inventory.FishRecords[FishType.TinyWhite] = 0.2f;
 		inventory.FishRecords[FishType.ShamanPerch] = 0.6f;
 		Quest quest = Service<Quest>();
 		while (quest.CurrentState.Id != "FinishedGame")
 			quest.GoToNextState();
 		Frames(180);
 		Assert.True(canvas.gameObject.activeSelf);
-		Assert.Equal("You caught 2 of 44 kinds of fish, and 1 of your records have three stars!", popup.textComponent.text);
+		Assert.Equal("You caught 2 of 43 kinds of fish, and 1 of your records have three stars!", popup.textComponent.text);
 		Assert.True(ok.IsSelectable(ok.gameObject));
 
 		Select(ok);
