@@ -368,7 +368,7 @@ public class FishingTests : FishingScene
 		if (text == null)
 		{
 			Assert.Equal(new[] { true }, reeledIn);
-			Assert.Contains(CaptureEnd, fishEvents);
+			Assert.Equal(new[] { CaptureEnd, PullUpFromWater }, fishEvents.SkipWhile(e => e != CaptureEnd));
 			Assert.Equal(new[] { fish }, caught);
 			Assert.Empty(hints);
 			return;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate; SpringJoint pulls its bodies together past maxDistance; Raycast tests BoxCollider shapes.
+// Stand-in for the Unity engine (UnityEngine): physics components as plain data holders; Rigidbody integrates gravity, forces, drag and constraints in its FixedUpdate; SpringJoint pulls its bodies together past maxDistance, FixedJoint holds its body to the connected one; Raycast tests BoxCollider shapes.
 using System;
 namespace UnityEngine
 {
@@ -105,5 +105,20 @@ namespace UnityEngine
 			if (own != null) own.AddForce(f);
 		}
 	}
-	public class FixedJoint : Joint { }
+	// Holds its body, unless kinematic, at the offset from the connected body that it had at its first step, moving at that body's
+	// velocity; the connected body is not pulled back (a one-way hold).
+	public class FixedJoint : Joint
+	{
+		[NonSerialized] bool held;
+		[NonSerialized] Vector3 offset;
+		void FixedUpdate()
+		{
+			Rigidbody own = GetComponent<Rigidbody>();
+			if (connectedBody == null || own == null || own.isKinematic) return;
+			Transform c = connectedBody.transform;
+			if (!held) { held = true; offset = c.InverseTransformPoint(transform.position); }
+			transform.position = c.TransformPoint(offset);
+			own.velocity = connectedBody.velocity;
+		}
+	}
 }
