@@ -451,6 +451,8 @@ public class FishingTests : FishingScene
 		FishBehavior.BobberHintSignal.Dispatch(castTooEarly);
 		Frames(30, Dt);
 		Assert.Equal(new[] { "The line broke!", "Released too early!" }, HintTexts());
+		// Each hint fades on its own copy of the font's material.
+		Assert.Equal(2, root.GetComponentsInChildren<BobberHint>().Where(h => h.GetComponent<TextMesh>().text != "").Select(h => h.GetComponent<Renderer>().material.color.a).Distinct().Count());
 		Vector3 marker = root.transform.Find("AimMarker(Clone)").position;
 		shown = root.GetComponentsInChildren<BobberHint>().Single(h => h.GetComponent<TextMesh>().text == "Released too early!");
 		Assert.True(Mathf.Abs(marker.x - shown.transform.position.x) + Mathf.Abs(marker.z - shown.transform.position.z) < 0.001f);

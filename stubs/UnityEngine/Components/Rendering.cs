@@ -17,6 +17,7 @@ namespace UnityEngine
 		public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) ? (float)v : 0f; }
 		public void SetTextureOffset(string name, Vector2 offset) { props[name + "_Offset"] = offset; }
 		public void EnableKeyword(string k) { keywords.Add(k); }
+		internal Material Copy() { return new Material { props = new Dictionary<string, object>(props), keywords = new HashSet<string>(keywords), renderQueue = renderQueue, name = name + " (Instance)" }; }
 	}
 	public class Renderer : Component
 	{
@@ -24,7 +25,9 @@ namespace UnityEngine
 		public Material sharedMaterial;
 		public int sortingOrder;
 		Bounds? setBounds;
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+		[System.NonSerialized] Material own;
+		// Reading material gives this renderer its own copy of a shared one, as the engine does; an assigned one is its own.
+		public Material material { get { if (sharedMaterial != null && !ReferenceEquals(sharedMaterial, own)) sharedMaterial = own = sharedMaterial.Copy(); return sharedMaterial; } set { sharedMaterial = own = value; } }
 		public Bounds bounds { get { return setBounds ?? new Bounds(transform.position, transform.lossyScale); } set { setBounds = value; } }
 	}
 	public class MeshRenderer : Renderer { }
