@@ -28,6 +28,9 @@ public abstract class BuyableItem : MonoBehaviour
 	[Dependency]
 	public Quest Quest { get; set; }
 
+	[Dependency]
+	public GameSession GameSession { get; set; }
+
 	//offset position from the UI anchor when the item is being viewed
 	public Vector3 UIAnchorOffset = new Vector3(0f, 0f, -0.1f);
 
@@ -167,8 +170,10 @@ public abstract class BuyableItem : MonoBehaviour
 			itemData.shopBehavior == global::BuyableItemData.BuyableType.ConsumableNonIAP;
 		
 		// Inventory is updated before any animation, so the purchase counts even if the object is
-		// destroyed early.
+		// destroyed early; it is saved at once, as the quest's autosave for the step the purchase
+		// completed ran before the item was added.
 		AddItemToInventory ();
+		GameSession.ManuallySaveSession ();
 
 		var targetPos = boughtItemTargetPos.position;
 

@@ -1,3 +1,4 @@
+using CakewalkIoC;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,6 +13,8 @@ public class ShopTests : GameTest
 	// ShopLogic, the buy panel (inactive until an item is shown) and its holder.
 	Inventory Begin(string state, int money)
 	{
+		Service<GameSession>().StartSession(1);
+		Frames();
 		Quest quest = Service<Quest>();
 		InventoryManager manager = Service<InventoryManager>();
 		manager.InitializeInventory(null);
@@ -197,6 +200,11 @@ public class ShopTests : GameTest
 		Frames();
 		Select(launch);
 		Assert.False(Button.IsSelectable(null));
+
+		// The saved game holds the item too.
+		IoCContainer.Reset();
+		Inventory saved = Service<GameSession>().Sessions.Find(s => s.Id == 1).Inventory;
+		Assert.Contains(id, new[] { saved.Rod.ToString().ToLower(), saved.Bobber.ToString().ToLower(), saved.Licenses[saved.Licenses.Count - 1].ToString().ToLower() });
 	}
 
 	static bool Wobbling(Transform t)
