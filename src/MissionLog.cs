@@ -80,6 +80,8 @@ public class MissionLog : MonoBehaviour
 	{
 		if (QuestManager != null && startHasRun)
 		{
+			// The cards are rebuilt even on the same page, as the quest may have moved on.
+			IsInitialized = false;
 			Scroll(GetLastPage(), false);
 		}
 	}

@@ -199,6 +199,12 @@ public class QuestTests : GameTest
 		Frames(30);
 		Assert.Equal(5, page().PageNumber);
 
+		// A catch while the log is hidden shows on the same page when it is shown again.
+		log.SetActive(false);
+		Play("catch:TrashBeercan1");
+		log.SetActive(true);
+		Assert.Equal("Fish 3 pieces of trash out of the beach 2/3", Shown(page())[2]);
+
 		// FinishedGame is in no mission: the log opens on the last mission, done.
 		Enter("FinishedGame");
 		log.SetActive(false);
