@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
@@ -15,10 +16,12 @@ public class FishODexCallNotification : MonoBehaviour {
 
 	private bool calling;
 
-	void Start() {
+	IEnumerator Start() {
 		this.Inject();
 		Quest.EnterQuestStateSignal.AddListener(OnEnterQuestState);
 		FishODexSpawner.FishODexSpawnSignal.AddListener(OnSpawnFishODex);
+		// The one-frame wait lets listeners added in other Start methods hear the first ring.
+		yield return null;
 		SetCalling(Quest.CurrentState != null && Quest.CurrentState.HasNotification);
 	}
 

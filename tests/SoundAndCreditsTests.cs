@@ -92,18 +92,20 @@ public class SoundAndCreditsTests : GameTest
 	[Fact]
 	public void GameEventsPlayTheirSounds()
 	{
+		// A new game's first state calls; the phone's call notification starts before the sound manager.
+		Service<Quest>().InitializeQuest(null);
+		Transform phone = Make<FishODexCallNotification>("Phone").transform;
+		phone.position = new Vector3(1, 2, 3);
 		StartSoundManager();
 		MasterAudio.Played.Clear();
 		MasterAudio.FadedOut.Clear();
-		Transform phone = new GameObject("Phone").transform;
-		phone.position = new Vector3(1, 2, 3);
+		Frames();
 		Service<FishODexEvent>().Dispatch(FishODexEventType.Open, phone);
 		FishODex.SoundSignal.Dispatch(FishODexSoundEventType.Close);
-		FishODexCallNotification.CallSignal.Dispatch(phone, true);
-		FishODexCallNotification.CallSignal.Dispatch(phone, false);
+		FishODexSpawner.FishODexSpawnSignal.Dispatch(FishODexSpawnContent.Map);
 		CatchDisplay.CatchDisplaySignal.Dispatch(CatchDisplayEventType.Star3);
-		Assert.Equal(new[] { "UiSoundPowerOn", "UiSoundstatic", "Uidecline", "RingTone", "ScoreBoardStar03", "ScoreBoardChimes", "TestBoardEventHighScoreMusic" }, MasterAudio.Played.Select(s => s.Name));
-		Assert.Equal(phone.position, MasterAudio.Played[0].Position);
+		Assert.Equal(new[] { "RingTone", "UiSoundPowerOn", "UiSoundstatic", "Uidecline", "ScoreBoardStar03", "ScoreBoardChimes", "TestBoardEventHighScoreMusic" }, MasterAudio.Played.Select(s => s.Name));
+		Assert.Equal(phone.position, MasterAudio.Played[1].Position);
 		Assert.Equal(new[] { "RingTone" }, MasterAudio.FadedOut);
 	}
 
