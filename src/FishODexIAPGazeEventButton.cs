@@ -91,8 +91,9 @@ public class FishODexIAPGazeEventButton : MapGazeEventButton {
 	}
 
 	private void OnShow(){
-		// OnShow runs on every enable but the listener is removed only in OnDestroy, so
-		// re-enabling can add the handler more than once.
+		// OnShow runs on every enable and the listener is removed only in OnDestroy, so it is
+		// removed first, to be added once.
+		Quest.EnterQuestStateSignal.RemoveListener (OnEnterQuestState);
 		Quest.EnterQuestStateSignal.AddListener (OnEnterQuestState);
 		CheckQuestState ();
 		SetButtonState ();
