@@ -6,13 +6,16 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 	public class Component : Object
 	{
 		internal GameObject go;
 		internal bool awoken, live, started, dying;
 
-		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go.transform; } }
+		// A destroyed component's object can no longer be reached, as in the engine.
+		public GameObject gameObject { get { return Reach().go; } }
+		public Transform transform { get { return Reach().go.transform; } }
+		Component Reach() { if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return this; }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		internal override string GetName() { return go != null ? go.name : base.GetName(); }
 		internal override void SetName(string v) { if (go != null) go.name = v; else base.SetName(v); }
