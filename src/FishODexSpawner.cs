@@ -1,4 +1,5 @@
 using UnityEngine;
+using CakewalkIoC.Injection;
 using CakewalkIoC.Signal;
 
 /// <summary>
@@ -10,16 +11,35 @@ public class FishODexSpawner : GazeButton {
 
 	public static Signal<FishODexSpawnContent> FishODexSpawnSignal = new Signal<FishODexSpawnContent>();
 
+	[Dependency]
+	public FishingRodEvent FishingRodSignal { get; set; }
+
 	public FishODex fishODex;
 
 	private FishODex phone;
 
+	// From a cast until the line is in again; the rod takes the phone's closing as a return to aiming.
+	private bool lineOut;
+
 	void Start() {
 		FishODexSpawnSignal.AddListener(OnSpawnFishODex);
+		FishingRodSignal.AddListener(OnFishingRodSignal);
+		FishingLine.ReelInDoneSignal.AddListener(OnReelInDone);
 	}
 
 	void OnDestroy() {
 		FishODexSpawnSignal.RemoveListener(OnSpawnFishODex);
+		FishingRodSignal.RemoveListener(OnFishingRodSignal);
+		FishingLine.ReelInDoneSignal.RemoveListener(OnReelInDone);
+	}
+
+	private void OnFishingRodSignal(FishingRodEventType type) {
+		if (type == FishingRodEventType.StartCasting || type == FishingRodEventType.StopCasting)
+			lineOut = type == FishingRodEventType.StartCasting;
+	}
+
+	private void OnReelInDone(bool fishOnHook) {
+		lineOut = false;
 	}
 
 	private void OnSpawnFishODex(FishODexSpawnContent content) {
@@ -29,10 +49,10 @@ public class FishODexSpawner : GazeButton {
 	}
 
 	/// <summary>
-	/// Not selectable while the phone is open.
+	/// Not selectable while the phone is open or the line is out.
 	/// </summary>
 	public override bool IsSelectable(GameObject obj) {
-		return phone == null;
+		return phone == null && !lineOut;
 	}
 
 	public override PostSelectAction OnSelect(GameObject obj) {

@@ -142,8 +142,8 @@ public abstract class GameTest
 	}
 
 	// Opens the phone (a prefab with its map page and close button) by its spawner and closes it by
-	// its close button, through the gaze.
-	protected void OpenAndClosePhone()
+	// its close button, through the gaze; gives the spawner.
+	protected FishODexSpawner OpenAndClosePhone()
 	{
 		GameObject phone = FrameLoop.Prefab("FishODex");
 		phone.SetActive(false);
@@ -155,6 +155,7 @@ public abstract class GameTest
 		spawner.fishODex = fishODex;
 		Select(spawner);
 		Select(UnityEngine.Object.FindObjectOfType<FishODexCloseButton>());
+		return spawner;
 	}
 
 	protected static void Frames(int count = 1, float deltaTime = 1f / 60f)

@@ -197,7 +197,7 @@ public class RodAndCastTests : GameTest, IDisposable
 		Aim(10f, 0f);
 		Assert.Equal(1, assembler.transform.parent.GetComponentInChildren<AimMarker>().transform.childCount);
 		// The phone, opened and closed by its close button, leaves the rod taking the click.
-		OpenAndClosePhone();
+		FishODexSpawner spawner = OpenAndClosePhone();
 		Frames(60);
 		Vector3 hanging = Bobber().transform.position;
 		int played = MasterAudio.Played.Count;
@@ -210,6 +210,10 @@ public class RodAndCastTests : GameTest, IDisposable
 		Assert.Equal(SinkerCasting.FishingState.InWater, Rod().currentState);
 		Assert.True(Bobber().transform.position.z > hanging.z + 2f, "thrown out towards the aim marker");
 		Assert.InRange(Bobber().transform.position.y, -0.2f, 0.1f);
+		// With the line out the phone stays closed.
+		Select(spawner);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<FishODex>());
+		Assert.Equal(SinkerCasting.FishingState.InWater, Rod().currentState);
 	}
 
 	[Theory]
