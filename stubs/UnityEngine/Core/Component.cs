@@ -12,10 +12,11 @@ namespace UnityEngine
 		internal GameObject go;
 		internal bool awoken, live, started, dying;
 
-		// A destroyed component's object can no longer be reached, as in the engine.
+		// A destroyed component's object can no longer be reached, as in the engine; while its object's
+		// tree is being destroyed, the messages of that teardown still reach it.
 		public GameObject gameObject { get { return Reach().go; } }
 		public Transform transform { get { return Reach().go.transform; } }
-		Component Reach() { if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return this; }
+		Component Reach() { if (destroyed && (go.destroyed || !go.dying)) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return this; }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		internal override string GetName() { return go != null ? go.name : base.GetName(); }
 		internal override void SetName(string v) { if (go != null) go.name = v; else base.SetName(v); }
