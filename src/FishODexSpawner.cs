@@ -18,19 +18,21 @@ public class FishODexSpawner : GazeButton {
 
 	private FishODex phone;
 
-	// From a cast until the line is in again; the rod takes the phone's closing as a return to aiming.
+	// From a cast until the line is in again, with its fish handed over; the rod takes the phone's closing as a return to aiming.
 	private bool lineOut;
 
 	void Start() {
 		FishODexSpawnSignal.AddListener(OnSpawnFishODex);
 		FishingRodSignal.AddListener(OnFishingRodSignal);
 		FishingLine.ReelInDoneSignal.AddListener(OnReelInDone);
+		SinkerCasting.CatchFishSignal.AddListener(OnCatchFish);
 	}
 
 	void OnDestroy() {
 		FishODexSpawnSignal.RemoveListener(OnSpawnFishODex);
 		FishingRodSignal.RemoveListener(OnFishingRodSignal);
 		FishingLine.ReelInDoneSignal.RemoveListener(OnReelInDone);
+		SinkerCasting.CatchFishSignal.RemoveListener(OnCatchFish);
 	}
 
 	private void OnFishingRodSignal(FishingRodEventType type) {
@@ -38,7 +40,12 @@ public class FishODexSpawner : GazeButton {
 			lineOut = type == FishingRodEventType.StartCasting;
 	}
 
+	// A fish on the line is handed over a moment after the reel-in.
 	private void OnReelInDone(bool fishOnHook) {
+		lineOut = fishOnHook;
+	}
+
+	private void OnCatchFish(Fish fish) {
 		lineOut = false;
 	}
 

@@ -413,6 +413,7 @@ public class FishingTests : FishingScene
 		Lake(6f);
 		Rod();
 		Display(root);
+		FishODexSpawner spawner = OpenAndClosePhone();
 		Frames(10, Dt);
 		FishBehavior behavior = lake.Fishes[0];
 		FishBehavior[] stocked = lake.Fishes.ToArray();
@@ -421,6 +422,9 @@ public class FishingTests : FishingScene
 		FishingLine.ReelInDoneSignal.Dispatch(true);
 		Frames(50, Dt);
 		Assert.Empty(caught);
+		// The phone waits until the fish is handed over.
+		Select(spawner);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<FishODex>());
 		Frames(20, Dt);
 		Assert.Equal(new[] { behavior.fish }, caught);
 		Assert.False(behavior.fish.gameObject.activeSelf);
