@@ -170,7 +170,7 @@ public class EndGamePopup : MonoBehaviour
         LeanTween.moveLocal(banner.gameObject, bannerTargetPosition, 0.5f).setEase(LeanTweenType.easeOutSine).setOnComplete(() =>
         {
             // Timing: 0.5 s banner drop, 0.5 s pause, then trumpets.
-            LeanTween.delayedCall(0.5f, AnimateTrumpets);
+            LeanTween.delayedCall(gameObject, 0.5f, AnimateTrumpets);
         });
     }
 
