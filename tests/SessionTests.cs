@@ -76,12 +76,12 @@ public class SessionTests : GameTest
 		Assert.Equal(1.5f, Service<InventoryManager>().Inventory.FishRecords[FishType.SkullBass]);
 		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
 
-		// In Chinese, the slots take the Chinese font.
+		// With Chinese the saved language, the slots take the Chinese font.
 		string zh = Path.Combine(AppContext.BaseDirectory, "Resources", "Strings", "zh");
 		Directory.CreateDirectory(zh);
 		File.Copy(Path.Combine(zh, "..", "en", "Strings.csv"), Path.Combine(zh, "Strings.csv"), true);
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "LanguageSetting", "userLanguage"), "zh");
 		new SessionTests();
-		Service<Localization>().SetLanguage("zh");
 		slots = MainMenu();
 		Directory.Delete(zh, true);
 		Assert.Equal("mini-jian-caocuyuan", slots[1].label.font.name);
