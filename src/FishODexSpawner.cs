@@ -18,7 +18,8 @@ public class FishODexSpawner : GazeButton {
 
 	private FishODex phone;
 
-	// From a cast until the line is in again, with its fish handed over; the rod takes the phone's closing as a return to aiming.
+	// From a cast until the line is in again, with its fish handed over; the rod takes the phone's
+	// closing as a return to aiming.
 	private bool lineOut;
 
 	void Start() {

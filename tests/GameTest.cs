@@ -141,18 +141,25 @@ public abstract class GameTest
 		Frames(2);
 	}
 
-	// Opens the phone (a prefab with its map page and close button) by its spawner and closes it by
-	// its close button, through the gaze; gives the spawner.
-	protected FishODexSpawner OpenAndClosePhone()
+	// The phone prefab, with its (hidden) map page, and the spawner that copies it at each opening.
+	protected static FishODexSpawner PhoneSpawner()
 	{
 		GameObject phone = FrameLoop.Prefab("FishODex");
 		phone.SetActive(false);
-		FishODex fishODex = phone.AddComponent<FishODex>();
-		fishODex.mapContent = Child(phone, "Map");
-		Child(phone, "Close").AddComponent<FishODexCloseButton>();
 		FishODexSpawner spawner = Make<FishODexSpawner>("Spawner");
 		spawner.transform.position = new Vector3(0f, -300f, 0f);
-		spawner.fishODex = fishODex;
+		spawner.fishODex = phone.AddComponent<FishODex>();
+		spawner.fishODex.mapContent = Child(phone, "Map");
+		spawner.fishODex.mapContent.SetActive(false);
+		return spawner;
+	}
+
+	// Opens the phone (with a close button) by its spawner and closes it by its close button,
+	// through the gaze; gives the spawner.
+	protected FishODexSpawner OpenAndClosePhone()
+	{
+		FishODexSpawner spawner = PhoneSpawner();
+		Child(spawner.fishODex.gameObject, "Close").AddComponent<FishODexCloseButton>();
 		Select(spawner);
 		Select(UnityEngine.Object.FindObjectOfType<FishODexCloseButton>());
 		return spawner;

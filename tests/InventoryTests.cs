@@ -30,12 +30,8 @@ public class InventoryTests : GameTest
 		registry.ReelSpriteList = new[] { new InventoryImageRegistry.ReelSprite { reelType = ReelType.Reel3, sprite = reel3 } };
 		registry.BobberSpriteList = new[] { new InventoryImageRegistry.BobberSprite { bobberType = BobberType.Bobber2, sprite = bobber2 } };
 
-		GameObject phone = FrameLoop.Prefab("Phone");
-		phone.SetActive(false);
-		spawner = Make<FishODexSpawner>("Spawner");
-		spawner.transform.position = new Vector3(0f, -300f, 0f);
-		spawner.fishODex = phone.AddComponent<FishODex>();
-		spawner.fishODex.mapContent = Child(phone, "Map");
+		spawner = PhoneSpawner();
+		GameObject phone = spawner.fishODex.gameObject;
 		root = Child(phone, "Inventory");
 		root.SetActive(false);
 		Child(phone, "Tab").AddComponent<FishODexMenuButton>().content = root;

@@ -28,14 +28,9 @@ public class PhoneAndMapTests : GameTest
 	// The phone prefab, which the spawner copies at each opening.
 	void Phone()
 	{
-		GameObject g = FrameLoop.Prefab("FishODex");
-		g.SetActive(false);
-		phone = g.AddComponent<FishODex>();
-		phone.mapContent = Page("Map");
+		spawner = PhoneSpawner();
+		phone = spawner.fishODex;
 		phone.missionLogContent = Page("MissionLog");
-		spawner = Make<FishODexSpawner>("Spawner");
-		spawner.transform.position = new Vector3(0f, -300f, 0f);
-		spawner.fishODex = phone;
 	}
 
 	GameObject Page(string name)

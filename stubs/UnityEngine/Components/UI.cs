@@ -36,11 +36,11 @@ namespace UnityEngine
 		{
 			lines.Clear();
 			lines.Add(new UILineInfo { startCharIdx = 0, height = size });
-			int max = Math.Max(1, (int)(width / (size * 0.5f))), start = 0, space = -1, tags = 0;
+			int max = Math.Max(1, (int)(width / (size * 0.5f))), start = 0, space = -1, tags = 0, end;
 			for (int i = 0; i < t.Length; i++)
 			{
 				// Rich-text tags take no width.
-				if (t[i] == '<' && t.IndexOf('>', i) > 0) { tags += t.IndexOf('>', i) - i + 1; i = t.IndexOf('>', i); continue; }
+				if (t[i] == '<' && (end = t.IndexOf('>', i)) > i) { tags += end - i + 1; i = end; continue; }
 				if (t[i] == '\n') { start = i + 1; space = -1; tags = 0; }
 				else
 				{
