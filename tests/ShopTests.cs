@@ -174,6 +174,12 @@ public class ShopTests : GameTest
 		Assert.Equal(10, inventory.Baits[BaitType.Bait2]);
 	}
 
+	// The ids of the equipped rod and bobber and of the last licence.
+	static string[] Equipped(Inventory inventory)
+	{
+		return new[] { inventory.Rod.ToString().ToLower(), inventory.Bobber.ToString().ToLower(), inventory.Licenses[inventory.Licenses.Count - 1].ToString().ToLower() };
+	}
+
 	// Bought gear replaces what is equipped and a licence is added; the quest hears of a bought rod or bobber.
 	// On the shelf again (the scene loaded again) the bought item can't be bought twice.
 	[Theory]
@@ -192,7 +198,7 @@ public class ShopTests : GameTest
 		Select(Button);
 		Assert.Equal(left, inventory.Money);
 		Assert.Equal(next, Service<Quest>().CurrentState.Id);
-		Assert.Contains(id, new[] { inventory.Rod.ToString().ToLower(), inventory.Bobber.ToString().ToLower(), inventory.Licenses[inventory.Licenses.Count - 1].ToString().ToLower() });
+		Assert.Contains(id, Equipped(inventory));
 		Frames(90, 0.02f);
 		Assert.False(launch);
 
@@ -204,7 +210,7 @@ public class ShopTests : GameTest
 		// The saved game holds the item too.
 		IoCContainer.Reset();
 		Inventory saved = Service<GameSession>().Sessions.Find(s => s.Id == 1).Inventory;
-		Assert.Contains(id, new[] { saved.Rod.ToString().ToLower(), saved.Bobber.ToString().ToLower(), saved.Licenses[saved.Licenses.Count - 1].ToString().ToLower() });
+		Assert.Contains(id, Equipped(saved));
 	}
 
 	static bool Wobbling(Transform t)
