@@ -450,6 +450,11 @@ public class FishBehavior
             
             behavior.MoveAwayFromHook();
         }
+
+        public override void OnAutoReelIn(FishBehavior behavior, Fish fish)
+        {
+            behavior.MoveAwayFromHook();
+        }
     }
     
     private class NibblingState : FishState
@@ -532,6 +537,11 @@ public class FishBehavior
             }
             behavior.MoveAwayFromHook();
         }
+
+        public override void OnAutoReelIn(FishBehavior behavior, Fish fish)
+        {
+            behavior.MoveAwayFromHook();
+        }
     }
     
     private class HookedState : FishState
@@ -591,6 +601,11 @@ public class FishBehavior
             // timer.
             behavior.BeginCapture();
             behavior.ChangeState(behavior.capturedStruggleState);
+        }
+
+        public override void OnAutoReelIn(FishBehavior behavior, Fish fish)
+        {
+            behavior.MoveAwayFromHook();
         }
     }
     

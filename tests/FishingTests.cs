@@ -323,6 +323,28 @@ public class FishingTests : FishingScene
 		Assert.Equal(new[] { text }, HintTexts());
 	}
 
+	// A fish that comes to or bites the hook while the empty line is reeled in (a held button makes no strike) lets go
+	// when the final pull comes close to the rod, and no longer holds the hook where it bit.
+	[Theory]
+	[InlineData(Approach)]
+	[InlineData(Nibble)]
+	[InlineData(FishEventType.Hook)]
+	public void AFishBitingDuringAnEmptyReelInLetsGoAtTheFinalPull(FishEventType bite)
+	{
+		Fishing();
+		SinkerCasting casting = rod.rodHolder.GetComponentInChildren<SinkerCasting>();
+		Assert.True(Until(() => casting.currentState == SinkerCasting.FishingState.InWater, 5f));
+		Button(true);
+		Assert.True(Until(() => fishEvents.Contains(bite), 20f));
+		Bobber().transform.position = rod.rodTip.transform.position + new Vector3(0f, -1.2f, 1f);
+		Assert.True(Until(() => reeledIn.Count > 0, 2f));
+		Frames(10, Dt);
+		Assert.Equal(new[] { false }, reeledIn);
+		Assert.Equal(MoveAwayFromSinker, fishEvents.Last());
+		Assert.Null(Hook().Baitee);
+		Assert.InRange(Vector3.Distance(Hook().transform.position, Bobber().transform.position), 0f, 0.5f);
+	}
+
 	// Swimming across the hook just outside its nibble distance, a lured small fish (the fastest to
 	// the hook) turns in, its turning circle being smaller than that distance, rather than circling.
 	[Fact]
