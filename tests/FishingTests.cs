@@ -323,8 +323,9 @@ public class FishingTests : FishingScene
 		Assert.Equal(new[] { text }, HintTexts());
 	}
 
-	// A fish that comes to or bites the hook while the empty line is reeled in (a held button makes no strike) lets go
-	// when the final pull comes close to the rod, and no longer holds the hook where it bit.
+	// A fish that comes to or bites the hook while the empty line is reeled in (a held button makes
+	// no strike) lets go when the bobber comes close to the rod and the final pull starts, and no
+	// longer holds the hook where it bit.
 	[Theory]
 	[InlineData(Approach)]
 	[InlineData(Nibble)]
