@@ -6,13 +6,6 @@ using Xunit;
 
 public class DialogTests : GameTest
 {
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform);
-		return go;
-	}
-
 	static TypewriterText Typewriter(GameObject parent)
 	{
 		TypewriterText typewriter = Child(parent, "Text").AddComponent<TypewriterText>();
