@@ -630,9 +630,12 @@ public class FishBehavior
                 return;
             }
 
-            // The idle timer runs during the rush even while reeling, and only reel-in signals
-            // reset it.
-            behavior.captureIdleTime += Time.deltaTime;
+            // The idle timer runs during the rush only while not reeling, as in the fatigue state;
+            // reel-in signals reset it.
+            if (!behavior.beingReeledIn)
+            {
+                behavior.captureIdleTime += Time.deltaTime;
+            }
             if (behavior.captureIdleTime > behavior.captureIdleTimeout)
             {
                 BobberHintSignal.Dispatch(BobberHintType.idle);

@@ -404,6 +404,33 @@ public class FishingTests : FishingScene
 		Assert.Equal(new[] { text }, HintTexts());
 	}
 
+	// A big fish far out, reeled without a pause through its struggles (over five seconds of them in
+	// all) on a rod whose meter fills slowly, is landed and not let go as idle.
+	[Fact]
+	public void AFishReeledThroughLongStrugglesIsLandedNotLetGoAsIdle()
+	{
+		Fishing(1.5f);
+		Vector3 far = new Vector3(0f, 0f, 24f);
+		Bobber().transform.position = far;
+		Hook().transform.position = far + new Vector3(0f, -0.15f, 0f);
+		Frames(2, Dt);
+		FishBehavior behavior = lake.SpawnFish(FishType.HodRodCuda, far + new Vector3(0f, 0f, 0.42f));
+		behavior.StartInNormalMode();
+		behavior.Lure(Hook());
+		Assert.True(Until(() => fishEvents.Contains(FishEventType.Hook), 20f));
+		behavior.fish.weight = 12f;
+		Button(true);
+		float struggling = 0f;
+		Assert.True(Until(() =>
+		{
+			struggling += fishEvents.Last() == CaptureStruggle ? Dt : 0f;
+			return caught.Count > 0 || fishEvents.Contains(EscapeHook);
+		}, 40f));
+		Assert.InRange(struggling, 5f, 10f);
+		Assert.Equal(new[] { behavior.fish }, caught);
+		Assert.Empty(hints);
+	}
+
 	// The first cast falls short of the fish and is reeled in with the button held past the end, so
 	// that the release, coming with the rod back at aiming, stops nothing; the reeling still ends,
 	// and a fish hooked after a second, longer cast and left unreeled gets the reminder.
