@@ -57,8 +57,8 @@ public class InventoryItemButtonBait : InventoryItemButton {
 
 	public override PostSelectAction OnSelect(GameObject obj)
 	{
-		// Passes the amount cached at the last OnShow.
-		inventoryGUI.SelectBait(this.baitType, itemData, availableAmount);
+		// Passes the amount cached at the last OnShow; an infinite bait never runs out.
+		inventoryGUI.SelectBait(this.baitType, itemData, infiniteAmount ? int.MaxValue : availableAmount);
 		SoundSignal.Dispatch(FishODexSoundEventType.Select);
 		SetSelected(true);
 

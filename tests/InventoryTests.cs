@@ -122,10 +122,14 @@ public class InventoryTests : GameTest
 		root.SetActive(false);
 		inventory.Money = 7;
 		inventory.Baits[BaitType.Bait2] = 2;
+		inventory.Baits.Remove(BaitType.Bait1);
 		root.SetActive(true);
 		Assert.Equal("Carbon Rod", Text("Header"));
 		Assert.Equal("7", Text("Balance"));
 		Assert.Equal("2", Text("Bait2/Amount"));
+		// The infinite default bait, of which the inventory keeps no count, can be equipped again.
+		Select(Bait(BaitType.Bait1));
+		Assert.True(equip.IsSelectable(null));
 	}
 
 	// A bait with none left can't be equipped; one the inventory never had has no button; only the default
