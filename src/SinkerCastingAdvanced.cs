@@ -51,10 +51,12 @@ public class SinkerCastingAdvanced : SinkerCasting
 				if (!charged)
 				{
 					// The rod must first pass chargeAngle before any speed is sampled, so a swing
-					// that was not pulled back builds no speed.
+					// that was not pulled back builds no speed. Sampling starts afresh from here.
 					if (castingAngle > chargeAngle)
 					{
 						charged = true;
+						speedQueue.Clear();
+						oldAngle = rodHolder.forward;
 					}
 				} else
 				{
@@ -69,13 +71,15 @@ public class SinkerCastingAdvanced : SinkerCasting
 
     private void Update()
     {
-		// A controller recenter during PreCasting drops the charge and goes back to aiming; the cast
-		// ends without the abort sound, as the player gave up no throw.
+		// A controller recenter during PreCasting drops the charge and goes back to aiming, with the
+		// abort sound and the dangling line.
 		if (GvrController.Recentered && currentState == FishingState.PreCasting) {
 
             currentState = FishingState.Aiming;
             charged = false;
+            FishingRodSoundSignal.Dispatch(FishingRodSoundEventType.AbortCasting);
             FishingRodSignal.Dispatch(FishingRodEventType.StopCasting);
+            rodTipSpringJoint.spring = lineStrengthWhileDangling;
         }
     }
 

@@ -219,6 +219,7 @@ public class RodAndCastTests : GameTest, IDisposable
 	[Theory]
 	[InlineData(true, 12, true)]
 	[InlineData(true, 300, false)]
+	[InlineData(true, 0, false)]
 	[InlineData(false, 12, false)]
 	public void GestureCastThrowsOnAChargedFastSwingAndAbortsOtherwise(bool charge, int swingFrames, bool casts)
 	{
