@@ -50,6 +50,7 @@ public class BaitJar : MonoBehaviour
                 // Showing the bait stops the wobble. Putting it back resumes it. A purchase leaves
                 // the wobble off until the quest state changes.
                 wobble = false;
+                transform.localScale = originalScale;
                 break;
             case BuyableItemEventType.ItemPurchased:
                 break;

@@ -184,6 +184,7 @@ public class Bobber : MonoBehaviour {
 	
 	void OnCaptureBegin(Fish fish){
 		fishOnHook = true;
+		previousPosition = transform.position;
 		// The meter is a child so it is destroyed with the bobber; its rotation is set again every
 		// frame.
 		tensionMeter = (GameObject)Instantiate (tensionMeterPrefab, transform.position + tensionMeterOffset, Quaternion.identity);

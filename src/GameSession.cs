@@ -241,9 +241,9 @@ public class GameSession
 		try
 		{
 			BinaryFormatter bf = new BinaryFormatter ();
-			FileStream file = File.Create (Application.persistentDataPath +"/"+ CatalogueName +"/"+ CurrentSession.Id);
-			bf.Serialize (file, CurrentSession);
-			file.Close ();
+			using (FileStream file = File.Create (Application.persistentDataPath +"/"+ CatalogueName +"/"+ CurrentSession.Id)) {
+				bf.Serialize (file, CurrentSession);
+			}
 		} 
 		catch( Exception e)
 		{

@@ -233,9 +233,9 @@ public class InventoryManager
 		try 
 		{
 			var bf = new BinaryFormatter ();
-			var file = File.Create (catalogueName + fileName);
-			bf.Serialize (file, DurableInventory);
-			file.Close ();
+			using (var file = File.Create (catalogueName + fileName)) {
+				bf.Serialize (file, DurableInventory);
+			}
 		} 
 		catch( Exception e)
 		{

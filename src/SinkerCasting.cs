@@ -467,7 +467,7 @@ public class SinkerCasting : MonoBehaviour
         endPosition.x *= b;
 
         FishingRodSignal.Dispatch(FishingRodEventType.HideRod);
-        LeanTween.move(rodHolder.gameObject, endPosition, time).setEase(LeanTweenType.easeOutSine);
+        LeanTween.moveLocal(rodHolder.gameObject, endPosition, time).setEase(LeanTweenType.easeOutSine);
         LeanTween.rotateLocal(rodHolder.gameObject, rotationToRod.eulerAngles, time).setEase(LeanTweenType.easeOutSine).setOnComplete(() => gameObject.SetActive(false)).setOnUpdateRatio((arg1, ratio) =>
         {
             // Alpha fades to 0 within the first alphaHideRatio of the tween; with 0.2, alpha is
