@@ -254,6 +254,8 @@ public class CatchDisplay : MonoBehaviour
 	/// starts fresh.
 	/// </summary>
 	private void Reset() {
+		StopTweens();
+
 		for (int i = 0; i < stars.Length; i++) {
 			stars[i].InitializeAndHide();
 			starOutlines[i].SetActive(true);
@@ -627,6 +629,8 @@ public class CatchDisplay : MonoBehaviour
         currentWeightText.text = localization.FormatWeight(currentStats.Weight);
 
         fishHolder.transform.localScale = currentStats.Scale;
+        // A shine already shown is not shown again, so its cancelled scale-up is finished here.
+        shine.transform.localScale = Vector3.one;
 
         stars[0].PlaceAtTargetPos();
         starOutlines[0].SetActive(false);

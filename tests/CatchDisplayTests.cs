@@ -85,6 +85,20 @@ public class CatchDisplayTests : FishingScene
 		Assert.Equal(new[] { FishODexSpawnContent.MissionLog }, opened);
 	}
 
+	// A second catch while the first is still being revealed shows its own stars and shine alone.
+	[Fact]
+	public void ASecondCatchWhileThePanelRevealsTheFirstShowsOnlyItsOwn()
+	{
+		Scene();
+		Catch(0.56f);
+		Frames(10, Dt);
+		shown.Clear();
+		Catch(0.40f);
+		Frames(400, Dt);
+		Assert.Equal(new[] { Show, StartCountUp, Star1, Shine1 }, shown);
+		Assert.Equal(1, Enumerable.Range(1, 3).Count(i => panel.transform.Find("Star" + i).localScale != Vector3.zero));
+	}
+
 	[Theory]
 	[InlineData(0.40f, 1)]
 	[InlineData(0.41f, 2)]
