@@ -75,6 +75,10 @@ public class ApplyLocalizedText : MonoBehaviour {
             throw new Exception(gameObject.ToString(), e);
         }
 
+        // Table cells hold a literal backslash-n; it becomes a real line break after lookup and
+        // before uppercasing would turn it into backslash-N.
+        TextComponent.text = TextComponent.text.Replace("\\n", Environment.NewLine);
+
         if (MakeUppercase) {
             TextComponent.text = TextComponent.text.ToUpper();
         }
@@ -82,9 +86,5 @@ public class ApplyLocalizedText : MonoBehaviour {
         if (useLocalizedFont) {
             TextComponent.font = localization.GetLanguageFont();
         }
-
-        // Table cells hold a literal backslash-n; it becomes a real line break only after lookup
-        // and uppercasing.
-        TextComponent.text = TextComponent.text.Replace("\\n", Environment.NewLine);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,7 +15,7 @@ public class LocalizationTests : GameTest, IDisposable
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Directory.CreateDirectory(testLanguage);
-		File.WriteAllText(Path.Combine(testLanguage, "Strings.csv"), "Key,Text\nDialog_You,Du\nGUI_kg_abbreviation,kg\n");
+		File.WriteAllText(Path.Combine(testLanguage, "Strings.csv"), "Key,Text\nDialog_You,Du\nGUI_kg_abbreviation,kg\nTwo_Lines,one\\ntwo\n");
 	}
 
 	public void Dispose()
@@ -32,6 +33,15 @@ public class LocalizationTests : GameTest, IDisposable
 		Frames();
 		Assert.Equal("You", text.text);
 		Assert.Same(Service<Localization>().GetLanguageFont(), text.font);
+
+		// An uppercase label breaks its line where the table's cell holds a backslash-n.
+		Service<Localization>().SetLanguage("xx");
+		Text lines = Make<Text>("Lines");
+		lines.text = "Two_Lines";
+		ApplyLocalizedText apply = lines.gameObject.AddComponent<ApplyLocalizedText>();
+		typeof(ApplyLocalizedText).GetField("MakeUppercase", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(apply, true);
+		Frames();
+		Assert.Equal("ONE" + Environment.NewLine + "TWO", lines.text);
 	}
 
 	[Fact]
