@@ -47,6 +47,11 @@ public class CatchDisplayMissionCard : MonoBehaviour
 		label.text = text;
 		label.font = font;
 		checkmark.SetActive(completed);
+		// A card that wobbled is reused at its own scale.
+		if (wobble)
+		{
+			transform.localScale = startScale;
+		}
 		wobble = completed;
 		gameObject.SetActive(true);
 	}

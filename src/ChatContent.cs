@@ -57,7 +57,7 @@ public class ChatContent : DialogView
         LeanTween.delayedCall(.01f, StartShowing);
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         typewriter.finishedSignal.RemoveListener(OnTypewriterFinished);
     }

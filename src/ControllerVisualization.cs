@@ -151,7 +151,7 @@ public class ControllerVisualization : MonoBehaviour {
 		switch(type)
 		{
 			case ControllerHideEventType.Hidden:
-				SetVisible(false);
+				SetVisible(alwaysVisible);
 				break;
 			case ControllerHideEventType.Visible:
 				SetVisible(true);

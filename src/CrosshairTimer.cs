@@ -94,7 +94,7 @@ public class CrosshairTimer : MonoBehaviour
 		if (cameraTransform == null) {
 			Debug.LogError("ERROR: missing camera object on " + name);
 			this.enabled = false;
-			yield return false;
+			yield break;
 		}
 
 		yield return null;

@@ -215,7 +215,7 @@ public class FishODexIAPGazeEventButton : MapGazeEventButton {
 			LeanTween.cancel (infoLabel.gameObject);
 			// The fade out runs on the background object, while the fade in ran on the label, so
 			// each cancel only stops tweens on its own object.
-			LeanTween.value (infoBackground.gameObject, infoBackground.color.a, 0, 0.4f).setOnUpdate (SetInfoAlpha);
+			LeanTween.value (infoBackground.gameObject, infoLabel.color.a, 0, 0.4f).setOnUpdate (SetInfoAlpha);
 		}
 		guiMapEvent.Dispatch (GuiMapEventType.StopGaze, location);
 	}

@@ -32,7 +32,10 @@ public class GlitchyScreenGradientMask : MonoBehaviour
 
     void Start()
     {
-        UpdateMaterial();
+        if (materialToUpdate != null)
+        {
+            UpdateMaterial();
+        }
     }
 
     private void Update()

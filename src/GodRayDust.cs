@@ -21,6 +21,6 @@ public class GodRayDust : MonoBehaviour
 
         // Renderer.material gives this renderer its own material copy, so shared users of the
         // material do not scroll.
-        dustRenderer.material.SetTextureOffset("_MainTex", uvOffset);
+        dustRenderer.material.SetTextureOffset(textureName, uvOffset);
     }
 }

@@ -23,7 +23,11 @@ public class StereoCamera : MonoBehaviour {
   Transform rightAnchor;
 
   void Start() {
+#if UNITY_EDITOR
+    DisplayMode mode = displayModeInEditor;
+#else
     DisplayMode mode = displayModeOnDevice;
+#endif  // UNITY_EDITOR
 
     Camera[] cameras = GetComponentsInChildren<Camera>();
     Camera camera = cameras[0];

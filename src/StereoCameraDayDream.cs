@@ -20,7 +20,11 @@ public class StereoCameraDayDream : MonoBehaviour {
 
   // Use this for initialization
   void Start () {
+#if UNITY_EDITOR
+    DisplayMode mode = displayModeInEditor;
+#else
     DisplayMode mode = displayModeOnDevice;
+#endif  // UNITY_EDITOR
 
     GvrViewer viewer = GetComponent<GvrViewer>();
     viewer.VRModeEnabled = mode == DisplayMode.TwoCameras;

@@ -77,6 +77,11 @@ public class TypewriterText : MonoBehaviour
                         continue;
                     }
                 }
+                else
+                {
+                    // A wrap point inside the prefix or at its end has no place in the text.
+                    continue;
+                }
                 // A hard break at each wrap point found for the full text keeps partial text
                 // breaking at the same places while it types.
                 this.text = this.text.Insert(index, "\n");

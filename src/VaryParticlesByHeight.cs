@@ -32,7 +32,7 @@ public class VaryParticlesByHeight : MonoBehaviour {
         // E.g. height 0.6, middleY 0, y -0.15: fraction 0.5, with falloff 2 the factor is 1 - 0.25
         // = 0.75. At middleY it is full rate.
         float fraction = (middleY - y) / heightHalf;
-        float emissionFactor = 1.0f - Mathf.Pow(fraction, falloff);
+        float emissionFactor = 1.0f - Mathf.Pow(Mathf.Abs(fraction), falloff);
         emissionRate = emissionFactor * maxEmissionRate;
 	}
 }
