@@ -178,6 +178,11 @@ public class DialogTests : GameTest
 		chat.gameObject.SetActive(true);
 		Frames(60, 0.05f);
 		Assert.Equal("<color=red>Boss: </color>Nice work in the swamp!", Chat(chat));
+		// Left for another tab and back in the middle of the chat, it starts it again.
+		chat.gameObject.SetActive(false);
+		chat.gameObject.SetActive(true);
+		Frames(60, 0.05f);
+		Assert.Equal("<color=red>Boss: </color>Nice work in the swamp!", Chat(chat));
 		Select(chat.continueButton);
 		Frames(60, 0.05f);
 		Assert.Equal("<color=red>Boss: </color>Dharma Mae called. She has something for you at the docks.", Chat(chat));
