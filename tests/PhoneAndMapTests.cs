@@ -279,8 +279,13 @@ public class PhoneAndMapTests : GameTest
 		Assert.Equal("1/10", Text(map.cave, "CatchLabel"));
 		Assert.False(map.cave.transform.Find("PriceLabel").gameObject.activeSelf);
 
-		Select(map.swampButton);
-		Assert.Equal("Swamp_01", SceneManager.GetActiveScene().name);
+		// The bought lake takes the player there, and the quest moves on to a state the closed
+		// phone's lake buttons would be disabled in.
+		map.cave.disabledQuestStates = new[] { "CatchCave01" };
+		Select(map.cave);
+		Assert.Equal("Cave01", SceneManager.GetActiveScene().name);
+		Make<EnterGamePlayScene>("EnterGamePlayScene");
+		Assert.Equal("CatchCave01", Service<Quest>().CurrentState.Id);
 	}
 
 	[Theory]
