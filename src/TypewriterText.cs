@@ -77,9 +77,9 @@ public class TypewriterText : MonoBehaviour
                         continue;
                     }
                 }
-                else
+                else if (index < 0)
                 {
-                    // A wrap point inside the prefix or at its end has no place in the text.
+                    // A wrap point inside the prefix has no place in the text.
                     continue;
                 }
                 // A hard break at each wrap point found for the full text keeps partial text
