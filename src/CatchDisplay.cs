@@ -255,6 +255,7 @@ public class CatchDisplay : MonoBehaviour
 	/// </summary>
 	private void Reset() {
 		StopTweens();
+		LeanTween.cancel(newRecordText.gameObject);
 
 		for (int i = 0; i < stars.Length; i++) {
 			stars[i].InitializeAndHide();
