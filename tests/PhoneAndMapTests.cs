@@ -245,7 +245,7 @@ public class PhoneAndMapTests : GameTest
 		Select(spawner);
 		Frames(2);
 		return new Map { page = Shown(m.page), buyPage = Shown(m.buyPage), swampLabel = Shown(m.swampLabel), swamp = Shown(m.swamp), river = Shown(m.river),
-			swampButton = Shown(m.swampButton), cave = Shown(m.cave), buyLake = Shown(m.buyLake), buy = Shown(m.buy) };
+			cave = Shown(m.cave), buyLake = Shown(m.buyLake), buy = Shown(m.buy) };
 	}
 
 	static string Text(Component parent, string path)
